@@ -360,7 +360,7 @@ namespace EmailRecoverySoftware
 		{
 			// Raw bytes are passed to sgMTM4TK05 for formatting, unlike the typed helpers, which
 			// use the shared format string.
-			return EmailRecoverySoftware.sgMTM4TK05(Api.RetrieveColumn(e, i, this.XXYLfde0x6));
+			return EmailRecoverySoftware.ToHexString(Api.RetrieveColumn(e, i, this.XXYLfde0x6));
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private static void OnClosedNoOp2(object e, FormClosedEventArgs i)

@@ -1,0 +1,166 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Windows.Forms;
+using Aspose.Email.Outlook.Pst;
+using Domino;
+
+namespace EmailRecoverySoftware
+{
+    /// <summary>
+    /// Exports the task and calendar views checked in the tree: to DestinationStoreName.pst, one
+    /// store folder a view, or to one .bin file an entry.
+    /// </summary>
+    public partial class ExportNSFOptions : Form
+    {
+        public NotesDatabase database;
+        public string tempPath;
+        public TreeView treeView;
+        public ListOfFolder defolderlist;
+        public ListOfFolder sysdefolderlist;
+        public ListOfFolder userdefolderlist;
+        public string SoftwareAs;
+        public Product pd;
+        public string DestinationStoreName;
+
+        private string xM6DybCiPu;
+        private string mxRfbkFWAs;
+        private FolderList JNnfLQTQZt;
+        private FolderInfo q6sDq5S97Z;
+
+        public ExportNSFOptions()
+        {
+            InitializeComponent();
+        }
+
+        private void OnBrowseClick(object sender, EventArgs e)
+        {
+            using (var dialog = new FolderBrowserDialog())
+            {
+                if (dialog.ShowDialog() == DialogResult.OK)
+                {
+                    destinationBox.Text = dialog.SelectedPath;
+                }
+            }
+        }
+
+        private void OnStartClick(object sender, EventArgs e)
+        {
+            xM6DybCiPu = formatBox.Text;
+            mxRfbkFWAs = destinationBox.Text;
+            var views = CheckedViews();
+            startButton.Enabled = false;
+            var worker = new BackgroundWorker();
+            worker.DoWork += (s, args) => ExportViews(views);
+            worker.RunWorkerCompleted += (s, args) =>
+            {
+                startButton.Enabled = true;
+                MessageBox.Show(args.Error == null ? "Export is done." : args.Error.Message, pd.pd_title);
+            };
+            worker.RunWorkerAsync();
+        }
+
+        /// <summary>
+        /// The views whose node is checked in the tree. A node's key is the view's path as
+        /// LoadNotesDatabase put it into the tree, with a trailing separator.
+        /// </summary>
+        private List<FolderList> CheckedViews()
+        {
+            var views = new List<FolderList>();
+            foreach (var list in new[] { defolderlist, sysdefolderlist, userdefolderlist })
+            {
+                for (int i = 0; list != null && i < list.Count; i++)
+                {
+                    FolderList view = list.Retrieve(i);
+                    string str = view.folderpath.Replace("($Drafts)", "").Replace("($Inbox)", "").Replace("($Sent)", "");
+                    if (list == sysdefolderlist)
+                    {
+                        if (str.IndexOf("Trash.") == -1)
+                        {
+                            continue;
+                        }
+                        str = str.Replace("Trash.", "");
+                    }
+                    if (treeView.Nodes.Find(str + "\\", true).Any(n => n.Checked))
+                    {
+                        views.Add(view);
+                    }
+                }
+            }
+            return views;
+        }
+
+        private static bool IsTaskView(string name)
+        {
+            return name.Replace(" ", "").IndexOf("todo", StringComparison.OrdinalIgnoreCase) >= 0;
+        }
+
+        private static bool IsCalendarView(string name)
+        {
+            return name.IndexOf("Calendar", StringComparison.OrdinalIgnoreCase) >= 0;
+        }
+
+        /// <summary>Runs off the UI thread: expressView for a task view, expressView1 for a calendar view.</summary>
+        private void ExportViews(List<FolderList> views)
+        {
+            Directory.CreateDirectory(mxRfbkFWAs);
+            Directory.CreateDirectory(tempPath);
+            PersonalStorage store = xM6DybCiPu == "PST" ? PersonalStorage.Create(Path.Combine(mxRfbkFWAs, DestinationStoreName + ".pst")) : null;
+            try
+            {
+                foreach (FolderList view in views)
+                {
+                    bool task = IsTaskView(view.foldername);
+                    if (!task && !IsCalendarView(view.foldername))
+                    {
+                        continue;
+                    }
+                    JNnfLQTQZt = view;
+                    XLZDjSuhQk.Invoke((MethodInvoker)delegate { XLZDjSuhQk.AddObject(JNnfLQTQZt); });
+                    if (store != null)
+                    {
+                        q6sDq5S97Z = store.RootFolder.AddSubFolder(view.foldername, task ? "IPF.Task" : "IPF.Appointment");
+                    }
+                    if (task)
+                    {
+                        expressView(view.foldername);
+                    }
+                    else
+                    {
+                        expressView1(view.foldername);
+                    }
+                }
+            }
+            finally
+            {
+                if (store != null)
+                {
+                    store.Dispose();
+                }
+            }
+        }
+
+        /// <summary>An item's values as one text, separated by semicolons, with none after the last.</summary>
+        private static string removeLastValueSeparator(object values)
+        {
+            return string.Join(";", (object[])values);
+        }
+
+        /// <summary>Keeps letters, digits, spaces, '-' and '_', so the text can name a file.</summary>
+        internal static string RemoveSpecialCharacters(string text)
+        {
+            var kept = new StringBuilder();
+            foreach (char c in text)
+            {
+                if (char.IsLetterOrDigit(c) || c == ' ' || c == '-' || c == '_')
+                {
+                    kept.Append(c);
+                }
+            }
+            return kept.ToString();
+        }
+    }
+}
