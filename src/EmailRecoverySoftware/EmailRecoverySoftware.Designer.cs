@@ -87,6 +87,7 @@ namespace EmailRecoverySoftware
             OGOL4eGanu.HideSelection = false;
             OGOL4eGanu.ImageList = folderImages;
             OGOL4eGanu.Name = "OGOL4eGanu";
+            OGOL4eGanu.AfterSelect += OnFolderSelected;
             // 
             // messageList
             // 
@@ -101,6 +102,7 @@ namespace EmailRecoverySoftware
             messageList.Dock = DockStyle.Fill;
             messageList.MultiSelect = false;
             messageList.Name = "messageList";
+            messageList.SelectedIndexChanged += OnMessageSelected;
             // 
             // message view: header boxes, body and attachments
             // 

@@ -427,9 +427,7 @@ namespace EmailRecoverySoftware
             frm.Owner = this;
             frm.pd = o5ULTI4VO3;
             frm.StartPosition = FormStartPosition.CenterScreen;
-            frm.FormClosed += (s, args) =>
-            {
-            };
+            frm.FormClosed += new BrowseDialogContext { Dialog = frm, Owner = this }.OnDialogClosed;
 
             frm.ShowDialog();
             #endregion

@@ -1,0 +1,178 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Windows.Forms;
+using Aspose.Email.Outlook;
+using MailEncoding;
+using StringHelpers;
+
+namespace EmailRecoverySoftware
+{
+    /// <summary>Listing the messages of a selected folder, and showing a selected message.</summary>
+    public partial class EmailRecoverySoftware : Form
+    {
+        private void OnFolderSelected(object sender, TreeViewEventArgs e)
+        {
+            clsFolderList folder = folderList.FirstOrDefault(f => f.TreeNode == e.Node);
+            if (folder == null)
+            {
+                return;
+            }
+            messageList.ClearObjects();
+            var worker = new BackgroundWorker();
+            worker.DoWork += (s, args) => ListFolderMessages(folder);
+            worker.RunWorkerCompleted += (s, args) =>
+            {
+                HideProgressEnableTree();
+                if (args.Error != null)
+                {
+                    MessageBox.Show(args.Error.Message, o5ULTI4VO3.pd_title);
+                }
+            };
+            ShowProgressDisableTree();
+            worker.RunWorkerAsync();
+        }
+
+        /// <summary>Runs off the UI thread: lists the messages of a mail file, an EML folder or an MSG folder.</summary>
+        private void ListFolderMessages(clsFolderList folder)
+        {
+            string path = MailFolderReader.NodePath(folder.TreeNode);
+            if (operationType == StringTable.WBvYS9Ip7h(202384) && File.Exists(path))
+            {
+                var context = new FolderListContext { Owner = this, cFolderInfo = folder };
+                List<byte[]> messages = MailFolderReader.SplitMailFile(path);
+                var progress = new ProgressUpdater { Context = context, countfile = messages.Count };
+                Invoke(new MethodInvoker(progress.InitializeProgress));
+                var counters = new MessageCounters { counter = messages.Count };
+                for (int i = 0; i < messages.Count; i++)
+                {
+                    Mime message = Mime.Parse(messages[i]);
+                    counters.countj = i + 1;
+                    var updater = new MessageListUpdater { Counters = counters, Progress = progress, Folder = context, tempheader = Header(message, path, i), subject = message.MainEntity.Subject };
+                    Invoke(new MethodInvoker(updater.AddHeaderToList));
+                    Invoke(new MethodInvoker(updater.ShowMessageStatus));
+                }
+            }
+            else if (operationType == StringTable.WBvYS9Ip7h(202396) && Directory.Exists(path))
+            {
+                var context = new FolderFormContext { Owner = this, cFolderInfo = folder };
+                string[] files = Directory.GetFiles(path, "*.eml").OrderBy(f => f).ToArray();
+                var progress = new FolderProgressInitializer { Context = context, countfile = files.Length };
+                Invoke(new MethodInvoker(progress.InitializeProgress));
+                var counters = new MimeMessageCounters { counter = files.Length };
+                for (int i = 0; i < files.Length; i++)
+                {
+                    Mime message = Mime.Parse(files[i]);
+                    counters.countj = i + 1;
+                    var updater = new MimeMessageUpdater { Counters = counters, Progress = progress, Folder = context, message = message, tempheader = Header(message, files[i], 0) };
+                    Invoke(new MethodInvoker(updater.AddHeaderToList));
+                    Invoke(new MethodInvoker(updater.ShowMessageStatus));
+                }
+            }
+            else if (operationType == StringTable.WBvYS9Ip7h(202406) && Directory.Exists(path))
+            {
+                var context = new FolderProgressContext { Owner = this, cFolderInfo = folder };
+                string[] files = Directory.GetFiles(path, "*.msg").OrderBy(f => f).ToArray();
+                var progress = new FolderProgressUpdater { Context = context, countfile = files.Length };
+                Invoke(new MethodInvoker(progress.InitializeProgress));
+                var counters = new FolderMessageCounters { counter = files.Length };
+                for (int i = 0; i < files.Length; i++)
+                {
+                    MapiMessage message = MapiMessage.FromFile(files[i]);
+                    counters.countj = i + 1;
+                    var header = new clsMessageHeader { szFrom = Sender(message), szSubject = message.Subject, szTO = message.DisplayTo ?? string.Empty, szDate = message.DeliveryTime.ToString(), FilePath = files[i] };
+                    var updater = new FolderMessageUpdater { Counters = counters, Progress = progress, Folder = context, tempheader = header, subject = message.Subject };
+                    Invoke(new MethodInvoker(updater.AddHeaderToList));
+                    Invoke(new MethodInvoker(updater.ShowMessageStatus));
+                }
+            }
+        }
+
+        private static clsMessageHeader Header(Mime message, string path, int index)
+        {
+            return new clsMessageHeader
+            {
+                szFrom = message.MainEntity.From,
+                szSubject = message.MainEntity.Subject,
+                szTO = message.MainEntity.To,
+                szDate = message.MainEntity.Date.ToString(),
+                FilePath = path,
+                MessageIndex = index
+            };
+        }
+
+        private static string Sender(MapiMessage message)
+        {
+            return string.IsNullOrEmpty(message.SenderName) || message.SenderName == message.SenderEmailAddress
+                ? message.SenderEmailAddress
+                : message.SenderName + " <" + message.SenderEmailAddress + ">";
+        }
+
+        private void OnMessageSelected(object sender, EventArgs e)
+        {
+            var header = messageList.SelectedObject as clsMessageHeader;
+            if (header == null)
+            {
+                return;
+            }
+            if (operationType == StringTable.WBvYS9Ip7h(202406))
+            {
+                MapiMessage message = MapiMessage.FromFile(header.FilePath);
+                ShowMessage(header, message.BodyHtml, message.BodyRtf, message.Body, message.Attachments.Select(a => Tuple.Create(a.LongFileName, a.BinaryData)));
+            }
+            else
+            {
+                Mime message = operationType == StringTable.WBvYS9Ip7h(202384)
+                    ? Mime.Parse(MailFolderReader.SplitMailFile(header.FilePath)[header.MessageIndex])
+                    : Mime.Parse(header.FilePath);
+                ShowMessage(header, message.BodyHtml, null, message.BodyText, message.Attachments.Select(a => Tuple.Create(a.ContentDisposition_FileName, a.Data)));
+            }
+        }
+
+        /// <summary>
+        /// Writes the body as an HTML file in the temporary folder (an RTF body converted, a plain
+        /// one escaped), saves the attachments beside it, and shows them through MailDisplayUpdater.
+        /// </summary>
+        private void ShowMessage(ExMailHeaderClass header, string html, string rtf, string text, IEnumerable<Tuple<string, byte[]>> attachments)
+        {
+            string viewFolder = Path.Combine(EDBTempPath, "view");
+            if (Directory.Exists(viewFolder))
+            {
+                Directory.Delete(viewFolder, true);
+            }
+            Directory.CreateDirectory(viewFolder);
+            if (string.IsNullOrEmpty(html) && !string.IsNullOrEmpty(rtf))
+            {
+                var state = new RtfConversionState { rtfString = rtf };
+                new RtfConverterContext { Source = state, markupConverter = new MarkupConverter.MarkupConverter1() }.ConvertToHtml();
+                html = state.output;
+            }
+            if (string.IsNullOrEmpty(html))
+            {
+                html = "<html><body><pre>" + WebUtility.HtmlEncode(text ?? string.Empty) + "</pre></body></html>";
+            }
+            string tempFile = Path.Combine(viewFolder, "message.html");
+            File.WriteAllText(tempFile, html);
+            header.Attachment = new List<ExMessageAttachment>();
+            foreach (var attachment in attachments)
+            {
+                string fileName = Path.GetFileName(attachment.Item1);
+                string filePath = Path.Combine(viewFolder, fileName);
+                File.WriteAllBytes(filePath, attachment.Item2 ?? new byte[0]);
+                header.Attachment.Add(new ExMessageAttachment { FileName = fileName, FilePath = filePath });
+            }
+            var display = new MailDisplayUpdater
+            {
+                HeaderHolder = new HeaderHolder { messageHeader = header },
+                text3 = "Date: " + header.szDate + "    Attachments: " + header.Attachment.Count,
+                tempFile = tempFile,
+                MainForm = this
+            };
+            display.ShowHeaderFields();
+            display.ShowMailBody();
+        }
+    }
+}
