@@ -34,10 +34,10 @@ namespace Tests
             return main;
         }
 
-        [Fact]
+        [Fact, Trait("Category", "Program")]
         public void StartShowsTheTrialTitleTheEvaluationDialogAndEveryCommand()
         {
-            Ui.Run(() => StartProgram((main, dialog) =>
+            Ui.RunProgram(() => StartProgram((main, dialog) =>
             {
                 Product product = Ui.Get<Product>(main, "o5ULTI4VO3");
                 Assert.Equal(product.pd_title + "236288" + product.pd_version, main.Text);
@@ -150,12 +150,12 @@ namespace Tests
             });
         }
 
-        [Fact]
+        [Fact, Trait("Category", "Program")]
         public void QuitAndExitEndTheProgram()
         {
             foreach (string item in new[] { "quitButton", "exitMenuItem" })
             {
-                Ui.Run(() => StartProgram((main, dialog) =>
+                Ui.RunProgram(() => StartProgram((main, dialog) =>
                 {
                     dialog.Close();
                     Ui.When<MainForm>(window => Ui.Click(window, item));

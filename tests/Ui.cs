@@ -16,22 +16,66 @@ namespace Tests
         private const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
 
         // What an answer threw: the windows are closed and Run throws it.
-        [ThreadStatic]
         private static Exception answerError;
 
-        /// <summary>Runs body on a new STA thread and rethrows what it throws.</summary>
+        // Mono's WinForms keeps to one UI thread: every test's body runs on this one, in turn.
+        private static readonly System.Collections.Concurrent.BlockingCollection<Action> work = new System.Collections.Concurrent.BlockingCollection<Action>();
+
+        static Ui()
+        {
+            var thread = new Thread(() =>
+            {
+                foreach (Action action in work.GetConsumingEnumerable())
+                {
+                    action();
+                }
+            });
+            thread.IsBackground = true;
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.Start();
+        }
+
+        /// <summary>Runs body on the UI thread and rethrows what it, or an answer, throws.</summary>
         public static void Run(Action body)
+        {
+            Exception error = null;
+            var finished = new ManualResetEventSlim();
+            work.Add(() =>
+            {
+                answerError = null;
+                try { body(); }
+                catch (Exception e) { error = e; }
+                error = answerError ?? error;
+                foreach (Form open in Application.OpenForms.Cast<Form>().ToList())
+                {
+                    open.Close();
+                }
+                finished.Set();
+            });
+            Assert.True(finished.Wait(TimeSpan.FromSeconds(40)), "the UI thread did not finish");
+            if (error != null)
+            {
+                throw new Exception(error.Message, error);
+            }
+        }
+
+        /// <summary>
+        /// Runs the whole program (Program.Main) on a thread of its own, for its Application.Run and
+        /// Application.Exit are the thread's; what it or an answer throws is rethrown.
+        /// </summary>
+        public static void RunProgram(Action start)
         {
             Exception error = null;
             var thread = new Thread(() =>
             {
-                try { body(); }
+                answerError = null;
+                try { start(); }
                 catch (Exception e) { error = e; }
                 error = answerError ?? error;
             });
             thread.SetApartmentState(ApartmentState.STA);
             thread.Start();
-            Assert.True(thread.Join(TimeSpan.FromSeconds(40)), "the UI thread did not finish");
+            Assert.True(thread.Join(TimeSpan.FromSeconds(40)), "the program did not end");
             if (error != null)
             {
                 throw new Exception(error.Message, error);
@@ -48,7 +92,7 @@ namespace Tests
                 {
                     throw answerError;
                 }
-                Assert.True(clock.Elapsed < TimeSpan.FromSeconds(20), "timed out");
+                Assert.True(clock.Elapsed < TimeSpan.FromSeconds(20), "timed out; open: " + string.Join(", ", Application.OpenForms.Cast<Form>().Select(f => f.GetType().Name + (f.GetType().Name == "MessageBoxForm" ? ":" + f.GetType().GetField("msgbox_text", Any).GetValue(f) : ""))));
                 Application.DoEvents();
                 Thread.Sleep(10);
             }
@@ -94,7 +138,8 @@ namespace Tests
             When(f => f.GetType().Name == "MessageBoxForm", f =>
             {
                 answer((string)f.GetType().GetField("msgbox_text", Any).GetValue(f));
-                f.Close();
+                // A scan shows its message from its own thread: the box is closed on that thread.
+                f.Invoke((MethodInvoker)f.Close);
             });
         }
 

@@ -16,7 +16,8 @@ namespace EmailRecoverySoftware
         private static readonly int[] KindNumbers = { 5330, 204450, 204460, 202360, 202384, 202396, 202406 };
 
         public Product pd;
-        public bool CancelProcess;
+        // Closing the dialog in any way but OK cancels it.
+        public bool CancelProcess = true;
         public bool advanceRecovery;
         public string FileRecoveryType;
         public string EDBFilePath;

@@ -123,10 +123,10 @@ namespace EmailRecoverySoftware
                     {
                         try
                         {
-                            // Takes the text after the last backslash, e.g. "C:\mail\Archive"
-                            // gives "Archive". If there is no backslash, LastIndexOf returns -1
+                            // Takes the text after the last directory separator, e.g. "C:\mail\Archive"
+                            // gives "Archive". If there is no separator, LastIndexOf returns -1
                             // and the whole string is kept.
-                            String name = directory.Substring(directory.LastIndexOf('\\') + 1, directory.Length - directory.LastIndexOf('\\') - 1);
+                            String name = directory.Substring(directory.LastIndexOf(Path.DirectorySeparatorChar) + 1, directory.Length - directory.LastIndexOf(Path.DirectorySeparatorChar) - 1);
                             TreeNode myNode = new TreeNode(name);
                             myNode.ImageIndex = 0;
                             myNode.StateImageIndex = 0;

@@ -666,10 +666,10 @@ namespace EmailRecoverySoftware
                     {
                         try
                         {
-                            // Takes the text after the last backslash. For "C:\Mail\Inbox" the
-                            // result is "Inbox". A path with no backslash is kept whole (index -1
+                            // Takes the text after the last directory separator. For "C:\Mail\Inbox" the
+                            // result is "Inbox". A path with no separator is kept whole (index -1
                             // + 1 = 0).
-                            string folderName = directory.Substring(directory.LastIndexOf('\\') + 1, directory.Length - directory.LastIndexOf('\\') - 1);
+                            string folderName = directory.Substring(directory.LastIndexOf(Path.DirectorySeparatorChar) + 1, directory.Length - directory.LastIndexOf(Path.DirectorySeparatorChar) - 1);
                             TreeNode myNode = new TreeNode(folderName);
                             myNode.ImageIndex = 0;
                             myNode.StateImageIndex = 0;
