@@ -266,13 +266,13 @@ namespace Aspose.Email.Outlook.Pst
             return new PersonalStorage { Archive = archive };
         }
 
-        /// <summary>Opens the store at path; a file that is not such a store throws.</summary>
+        /// <summary>Opens the store at path to read it; a file that is not such a store throws.</summary>
         public static PersonalStorage FromFile(string path)
         {
             ZipArchive archive;
             try
             {
-                archive = new ZipArchive(File.Open(path, FileMode.Open, FileAccess.ReadWrite), ZipArchiveMode.Update);
+                archive = new ZipArchive(File.Open(path, FileMode.Open, FileAccess.Read, FileShare.Read), ZipArchiveMode.Read);
             }
             catch (InvalidDataException)
             {

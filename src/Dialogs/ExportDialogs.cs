@@ -52,9 +52,17 @@ namespace EmailRecoverySoftware
     {
         public string SourceOSTPath;
 
+        /// <summary>A checked folder's messages, read from the store at SourceOSTPath; type holds its path in the store.</summary>
         protected override IEnumerable<MapiMessage> ReadMessages(clsFolderList folder)
         {
-            throw new NotImplementedException("Export of OST and PST stores comes with the OST and PST issue.");
+            using (var store = Aspose.Email.Outlook.Pst.PersonalStorage.FromFile(SourceOSTPath))
+            {
+                var storeFolder = MailFolderReader.FindStoreFolder(store.RootFolder, folder.type);
+                foreach (var info in storeFolder == null ? new Aspose.Email.Outlook.Pst.MessageInfoCollection() : storeFolder.GetContents())
+                {
+                    yield return store.ExtractMessage(info);
+                }
+            }
         }
     }
 

@@ -6,6 +6,7 @@ using System.Linq;
 using System.Text;
 using System.Windows.Forms;
 using Licensing;
+using Aspose.Email.Outlook.Pst;
 using Microsoft.Isam.Esent.Interop;
 
 namespace EmailRecoverySoftware
@@ -144,9 +145,48 @@ namespace EmailRecoverySoftware
             throw new NotImplementedException("Loading an Exchange database comes with the EDB issue.");
         }
 
+        /// <summary>
+        /// Loads an OST or PST store: the file's name as root, then its folders nested, checked, with
+        /// their message counts; each folder is recorded in folderList with its path in the store.
+        /// </summary>
         private void CfKr2Y3kqI(string path)
         {
-            throw new NotImplementedException("Loading an OST or PST store comes with the OST and PST issue.");
+            POArgka3ln();
+            PersonalStorage store;
+            try
+            {
+                store = PersonalStorage.FromFile(path);
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message, o5ULTI4VO3.pd_title);
+                return;
+            }
+            using (store)
+            {
+                var file = new FileNodeContext { Owner = this, filename = System.IO.Path.GetFileName(path) };
+                var fileAdder = new FileNodeAdder { FileContext = file };
+                Invoke(new MethodInvoker(fileAdder.AddFileNode));
+                foreach (FolderInfo folder in store.RootFolder.GetSubFolders())
+                {
+                    var builder = new FolderNodeBuilder { InfoHolder = new FolderInfoHolder { folderInfo = folder }, FileAdder = fileAdder, FileNodeContext = file, countmessage = folder.GetContents().Count };
+                    Invoke(new MethodInvoker(builder.AddFolderWithCount));
+                    folderList.Add(new clsFolderList { TreeNode = builder.tempNode, type = folder.RetrieveFullPath() });
+                    AddSubFolderNodes(folder, builder.tempNode);
+                }
+                Invoke(new MethodInvoker(file.Node.Expand));
+            }
+        }
+
+        private void AddSubFolderNodes(FolderInfo parent, TreeNode parentNode)
+        {
+            foreach (FolderInfo folder in parent.GetSubFolders())
+            {
+                var builder = new CheckedFolderNodeBuilder { InfoContext = new FolderInfoContext { folderInfo = folder }, ImageHolder = new ImageIndexHolder(), MailboxNodeContext = new MailboxNodeContext { Owner = this, Node = parentNode }, countmessage = folder.GetContents().Count };
+                Invoke(new MethodInvoker(builder.AddCheckedFolderWithCount));
+                folderList.Add(new clsFolderList { TreeNode = builder.tempNode, type = folder.RetrieveFullPath() });
+                AddSubFolderNodes(folder, builder.tempNode);
+            }
         }
 
         private void MH6bZwm6GL(TreeView treeView, string path)

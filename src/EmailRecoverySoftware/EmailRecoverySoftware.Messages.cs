@@ -6,6 +6,7 @@ using System.Linq;
 using System.Net;
 using System.Windows.Forms;
 using Aspose.Email.Outlook;
+using Aspose.Email.Outlook.Pst;
 using MailEncoding;
 using StringHelpers;
 
@@ -39,6 +40,26 @@ namespace EmailRecoverySoftware
         /// <summary>Runs off the UI thread: lists the messages of a mail file, an EML folder or an MSG folder.</summary>
         private void ListFolderMessages(clsFolderList folder)
         {
+            if (IsStore())
+            {
+                using (var store = PersonalStorage.FromFile(StorePath()))
+                {
+                    var holder = new FolderHolder { folderInfo = MailFolderReader.FindStoreFolder(store.RootFolder, folder.type) };
+                    var counter = new FolderMessageCounter { FolderHolder = holder, messageInfoCollection = holder.folderInfo.GetContents(), MainForm = this };
+                    Invoke(new MethodInvoker(counter.SetFolderProgress));
+                    var state = new MessageCounterState { counter = counter.messageInfoCollection.Count };
+                    for (int i = 0; i < counter.messageInfoCollection.Count; i++)
+                    {
+                        MapiMessage message = store.ExtractMessage(counter.messageInfoCollection[i]);
+                        state.Index = i + 1;
+                        var header = new clsMessageHeader { szFrom = Sender(message), szSubject = message.Subject, szTO = message.DisplayTo ?? string.Empty, szDate = message.DeliveryTime.ToString(), FilePath = folder.type, MessageIndex = i };
+                        var adder = new MessageRowAdder { CounterState = state, FolderMessageCounter = counter, FolderHolder = holder, message = message, tempheader = header };
+                        Invoke(new MethodInvoker(adder.AddMessageRow));
+                        Invoke(new MethodInvoker(adder.SetMessageStatus));
+                    }
+                }
+                return;
+            }
             string path = MailFolderReader.NodePath(folder.TreeNode);
             if (operationType == StringTable.WBvYS9Ip7h(202384) && File.Exists(path))
             {
@@ -91,6 +112,17 @@ namespace EmailRecoverySoftware
             }
         }
 
+        private bool IsStore()
+        {
+            return operationType == StringTable.WBvYS9Ip7h(204450) || operationType == StringTable.WBvYS9Ip7h(204460);
+        }
+
+        /// <summary>The OST or PST file loaded: RunScanInBackground reads the first from exportFilePath, the other from importFilePath.</summary>
+        private string StorePath()
+        {
+            return operationType == StringTable.WBvYS9Ip7h(204450) ? exportFilePath : importFilePath;
+        }
+
         private static clsMessageHeader Header(Mime message, string path, int index)
         {
             return new clsMessageHeader
@@ -118,9 +150,20 @@ namespace EmailRecoverySoftware
             {
                 return;
             }
-            if (operationType == StringTable.WBvYS9Ip7h(202406))
+            if (operationType == StringTable.WBvYS9Ip7h(202406) || IsStore())
             {
-                MapiMessage message = MapiMessage.FromFile(header.FilePath);
+                MapiMessage message;
+                if (IsStore())
+                {
+                    using (var store = PersonalStorage.FromFile(StorePath()))
+                    {
+                        message = store.ExtractMessage(MailFolderReader.FindStoreFolder(store.RootFolder, header.FilePath).GetContents()[header.MessageIndex]);
+                    }
+                }
+                else
+                {
+                    message = MapiMessage.FromFile(header.FilePath);
+                }
                 ShowMessage(header, message.BodyHtml, message.BodyRtf, message.Body, message.Attachments.Select(a => Tuple.Create(a.LongFileName, a.BinaryData)));
             }
             else

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Text;
 using System.Windows.Forms;
+using Aspose.Email.Outlook.Pst;
 
 namespace EmailRecoverySoftware
 {
@@ -12,6 +13,20 @@ namespace EmailRecoverySoftware
         public static string NodePath(TreeNode node)
         {
             return node.FullPath.Replace(node.TreeView.PathSeparator, Path.DirectorySeparatorChar.ToString());
+        }
+
+        /// <summary>The folder of a store whose full path is given, searched from folder down; null where there is none.</summary>
+        public static FolderInfo FindStoreFolder(FolderInfo folder, string fullPath)
+        {
+            foreach (FolderInfo sub in folder.GetSubFolders())
+            {
+                FolderInfo found = sub.RetrieveFullPath() == fullPath ? sub : FindStoreFolder(sub, fullPath);
+                if (found != null)
+                {
+                    return found;
+                }
+            }
+            return null;
         }
 
         /// <summary>
