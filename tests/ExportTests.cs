@@ -82,6 +82,11 @@ namespace Tests
                 MainForm main = MainWindowTests.ShowMainWindow();
                 FolderSourceTests.Open(main, 4, mbox, mbox + "-temp");
                 Export(main, "BIN", mboxOut, Ui.Get<TreeView>(main, "OGOL4eGanu").Nodes[0].Nodes[0].Nodes[0]);
+                main.Close();
+            });
+            Ui.Run(() =>
+            {
+                MainForm main = MainWindowTests.ShowMainWindow();
                 FolderSourceTests.Open(main, 6, msg, msg + "-temp");
                 Export(main, "BIN", msgOut, Ui.Get<TreeView>(main, "OGOL4eGanu").Nodes[0]);
                 main.Close();

@@ -101,7 +101,7 @@ namespace EmailRecoverySoftware
             }
         }
 
-        private static void BrowseFolder(TextBox box)
+        internal static void BrowseFolder(TextBox box)
         {
             using (var dialog = new FolderBrowserDialog())
             {

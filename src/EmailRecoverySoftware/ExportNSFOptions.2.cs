@@ -38,13 +38,7 @@ namespace EmailRecoverySoftware
 
         private void OnBrowseClick(object sender, EventArgs e)
         {
-            using (var dialog = new FolderBrowserDialog())
-            {
-                if (dialog.ShowDialog() == DialogResult.OK)
-                {
-                    destinationBox.Text = dialog.SelectedPath;
-                }
-            }
+            BrowseLoadDialog.BrowseFolder(destinationBox);
         }
 
         private void OnStartClick(object sender, EventArgs e)
