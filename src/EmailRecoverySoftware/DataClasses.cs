@@ -114,8 +114,10 @@ namespace EmailRecoverySoftware
         public int MessageIndex;
     }
 
+    /// <summary>A document of a Notes view, as the message list shows it.</summary>
     public class MailLinkList : ExMailHeaderClass
     {
+        public Domino.NotesDocument Document;
     }
 
     public class AttachmentList

@@ -17,14 +17,24 @@ namespace EmailRecoverySoftware
     {
         private void OnFolderSelected(object sender, TreeViewEventArgs e)
         {
+            Action list;
             clsFolderList folder = folderList.FirstOrDefault(f => f.TreeNode == e.Node);
-            if (folder == null)
+            FolderList view = NotesViewOf(e.Node);
+            if (folder != null)
+            {
+                list = () => ListFolderMessages(folder);
+            }
+            else if (view != null)
+            {
+                list = () => ListViewDocuments(view);
+            }
+            else
             {
                 return;
             }
             messageList.ClearObjects();
             var worker = new BackgroundWorker();
-            worker.DoWork += (s, args) => ListFolderMessages(folder);
+            worker.DoWork += (s, args) => list();
             worker.RunWorkerCompleted += (s, args) =>
             {
                 HideProgressEnableTree();
@@ -112,6 +122,57 @@ namespace EmailRecoverySoftware
             }
         }
 
+        /// <summary>The Notes view whose node this is, when a Notes database is loaded.</summary>
+        private FolderList NotesViewOf(TreeNode node)
+        {
+            if (operationType != StringTable.WBvYS9Ip7h(202360) || notesDatabase == null)
+            {
+                return null;
+            }
+            foreach (var list in new[] { TTaamoHn9t, unknownFolders, otherFolders })
+            {
+                for (int i = 0; i < list.Count; i++)
+                {
+                    if (ExportNSFOptions.ViewKey(list.Retrieve(i), list == otherFolders) == node.Name)
+                    {
+                        return list.Retrieve(i);
+                    }
+                }
+            }
+            return null;
+        }
+
+        /// <summary>Runs off the UI thread: lists a view's documents as MailLinkList rows.</summary>
+        private void ListViewDocuments(FolderList view)
+        {
+            Domino.NotesViewEntryCollection entries = notesDatabase.GetView(view.foldername).AllEntries;
+            var max = new NotesMaxSetter { notesViewCollection = entries, MainForm = this };
+            // UpdateMaximum widens the bar only past 100 entries, so the bar starts from its default of 100.
+            Invoke(new MethodInvoker(() => progressBar.Maximum = 100));
+            Invoke(new MethodInvoker(max.UpdateMaximum));
+            var counter = new RowCounter();
+            for (int i = 1; i <= entries.Count; i++)
+            {
+                Domino.NotesDocument doc = entries.GetNthEntry(i).Document;
+                counter.rowCount = i;
+                currentLink = new MailLinkList
+                {
+                    szFrom = ItemText(doc, "From"),
+                    szTO = ItemText(doc, "SendTo"),
+                    szSubject = ItemText(doc, "Subject"),
+                    szDate = ItemText(doc, "PostedDate"),
+                    Document = doc
+                };
+                var formatter = new MailRowFormatter { RowCounter = counter, MaxHolder = max, subject = currentLink.szSubject, mail_node = currentLink };
+                Invoke(new MethodInvoker(formatter.AddMailRow));
+            }
+        }
+
+        private static string ItemText(Domino.NotesDocument doc, string name)
+        {
+            return string.Join(";", (object[])doc.GetItemValue(name));
+        }
+
         private bool IsStore()
         {
             return operationType == StringTable.WBvYS9Ip7h(204450) || operationType == StringTable.WBvYS9Ip7h(204460);
@@ -145,6 +206,12 @@ namespace EmailRecoverySoftware
 
         private void OnMessageSelected(object sender, EventArgs e)
         {
+            var link = messageList.SelectedObject as MailLinkList;
+            if (link != null)
+            {
+                ShowNotesDocument(link);
+                return;
+            }
             var header = messageList.SelectedObject as clsMessageHeader;
             if (header == null)
             {
@@ -173,6 +240,19 @@ namespace EmailRecoverySoftware
                     : Mime.Parse(header.FilePath);
                 ShowMessage(header, message.BodyHtml, null, message.BodyText, message.Attachments.Select(a => Tuple.Create(a.ContentDisposition_FileName, a.Data)));
             }
+        }
+
+        /// <summary>Shows a Notes document; its $FILE attachments are extracted to the temporary folder.</summary>
+        private void ShowNotesDocument(MailLinkList link)
+        {
+            var attachments = new List<Tuple<string, byte[]>>();
+            foreach (object name in (object[])link.Document.GetItemValue("$FILE"))
+            {
+                string extracted = Path.Combine(EDBTempPath, Path.GetFileName(name.ToString()));
+                link.Document.GetAttachment(name.ToString()).ExtractFile(extracted);
+                attachments.Add(Tuple.Create(name.ToString(), File.ReadAllBytes(extracted)));
+            }
+            ShowMessage(link, ItemText(link.Document, "HTML_Body"), null, ItemText(link.Document, "Body"), attachments);
         }
 
         /// <summary>

@@ -57,10 +57,7 @@ namespace EmailRecoverySoftware
             worker.RunWorkerAsync();
         }
 
-        /// <summary>
-        /// The views whose node is checked in the tree. A node's key is the view's path as
-        /// LoadNotesDatabase put it into the tree, with a trailing separator.
-        /// </summary>
+        /// <summary>The views whose node is checked in the tree.</summary>
         private List<FolderList> CheckedViews()
         {
             var views = new List<FolderList>();
@@ -69,22 +66,32 @@ namespace EmailRecoverySoftware
                 for (int i = 0; list != null && i < list.Count; i++)
                 {
                     FolderList view = list.Retrieve(i);
-                    string str = view.folderpath.Replace("($Drafts)", "").Replace("($Inbox)", "").Replace("($Sent)", "");
-                    if (list == sysdefolderlist)
-                    {
-                        if (str.IndexOf("Trash.") == -1)
-                        {
-                            continue;
-                        }
-                        str = str.Replace("Trash.", "");
-                    }
-                    if (treeView.Nodes.Find(str + "\\", true).Any(n => n.Checked))
+                    string key = ViewKey(view, list == sysdefolderlist);
+                    if (key != null && treeView.Nodes.Find(key, true).Any(n => n.Checked))
                     {
                         views.Add(view);
                     }
                 }
             }
             return views;
+        }
+
+        /// <summary>
+        /// The key of a view's node in the tree: its path as LoadNotesDatabase put it there, with a
+        /// trailing separator; null for a view of the other list that the tree leaves out.
+        /// </summary>
+        internal static string ViewKey(FolderList view, bool otherFolder)
+        {
+            string str = view.folderpath.Replace("($Drafts)", "").Replace("($Inbox)", "").Replace("($Sent)", "");
+            if (otherFolder)
+            {
+                if (str.IndexOf("Trash.") == -1)
+                {
+                    return null;
+                }
+                str = str.Replace("Trash.", "");
+            }
+            return str + "\\";
         }
 
         private static bool IsTaskView(string name)
