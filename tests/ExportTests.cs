@@ -13,7 +13,7 @@ namespace Tests
     public class ExportTests
     {
         /// <summary>Checks the tree's nodes, clicks Export, chooses the output and waits for "done".</summary>
-        private static void Export(MainForm main, string format, string destination, params TreeNode[] nodes)
+        internal static void Export(MainForm main, string format, string destination, params TreeNode[] nodes)
         {
             foreach (TreeNode node in nodes)
             {

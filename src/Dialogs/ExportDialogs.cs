@@ -86,9 +86,19 @@ namespace EmailRecoverySoftware
         public bool ispubdb;
         public List<ExMailBoxFolderTreeClass> AllMailboxFolderTreeList;
 
+        /// <summary>The folders of the database are the checked ones of its tree; the store is named after the database.</summary>
+        protected override void OnLoad(EventArgs e)
+        {
+            FolderList = AllMailboxFolderTreeList.Select(f => new clsFolderList { TreeNode = f.FolderTreeNode, type = f.MailboxNumber + ":" + f.FolderId }).ToList();
+            DestinationStoreName = Path.GetFileNameWithoutExtension(EDBFilePath);
+            base.OnLoad(e);
+        }
+
+        /// <summary>A folder's messages, read through the session the dialog is handed; type holds "mailbox:folder".</summary>
         protected override IEnumerable<MapiMessage> ReadMessages(clsFolderList folder)
         {
-            throw new NotImplementedException("Export of Exchange databases comes with the EDB issue.");
+            string[] ids = folder.type.Split(':');
+            return EmailRecoverySoftware.ReadEdbMessages(session, ExVeddbDbid, ids[0], r => (string)r["FolderId"] == ids[1]);
         }
     }
 }

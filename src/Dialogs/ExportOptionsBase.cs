@@ -92,7 +92,9 @@ namespace EmailRecoverySoftware
                 {
                     // Every SoftwareAs value other than "EXPRESS" caps each folder at 30 messages.
                     var messages = ReadMessages(folder).Take(SoftwareAs == "EXPRESS" ? int.MaxValue : 30).ToList();
-                    FolderInfo storeFolder = store == null ? null : store.RootFolder.AddSubFolder(folder.TreeNode.Text);
+                    // A node whose text carries a " [n]" count has the bare folder name as its key.
+                    string name = string.IsNullOrEmpty(folder.TreeNode.Name) ? folder.TreeNode.Text : folder.TreeNode.Name;
+                    FolderInfo storeFolder = store == null ? null : store.RootFolder.AddSubFolder(name);
                     Invoke((MethodInvoker)delegate { progressBar.Maximum = messages.Count; });
                     for (int rowCount = 1; rowCount <= messages.Count; rowCount++)
                     {

@@ -82,11 +82,14 @@ namespace EmailRecoverySoftware
         }
     }
 
+    /// <summary>A folder of an Exchange database: its node, class, name, mailbox and id, and its headers once read.</summary>
     public class ExMailBoxFolderTreeClass
     {
         public TreeNode FolderTreeNode;
         public string CLSTYPE;
         public string FOLDER_NAME;
+        public string MailboxNumber;
+        public string FolderId;
         public List<ExMailHeaderClass> MessageHeaderList;
     }
 

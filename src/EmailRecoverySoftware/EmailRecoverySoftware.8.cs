@@ -140,10 +140,6 @@ namespace EmailRecoverySoftware
             folderList.Clear();
         }
 
-        private void STxrzNUpwg()
-        {
-            throw new NotImplementedException("Loading an Exchange database comes with the EDB issue.");
-        }
 
         /// <summary>
         /// Loads an OST or PST store: the file's name as root, then its folders nested, checked, with
@@ -189,15 +185,6 @@ namespace EmailRecoverySoftware
             }
         }
 
-        private void MH6bZwm6GL(TreeView treeView, string path)
-        {
-            throw new NotImplementedException("The Exchange folder tree comes with the EDB issue.");
-        }
-
-        private void vUWM9qZKnG(ExMailBoxFolderTreeClass folder)
-        {
-            throw new NotImplementedException("Exchange message headers come with the EDB issue.");
-        }
 
         /// <summary>The image of a store folder, from its name or else its container class.</summary>
         private int GetFolderImageIndex(string name, string containerClass)

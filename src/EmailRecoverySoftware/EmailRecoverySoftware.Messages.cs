@@ -17,6 +17,11 @@ namespace EmailRecoverySoftware
     {
         private void OnFolderSelected(object sender, TreeViewEventArgs e)
         {
+            if (operationType == StringTable.WBvYS9Ip7h(5330))
+            {
+                LoadSelectedFolderHeaders();
+                return;
+            }
             Action list;
             clsFolderList folder = folderList.FirstOrDefault(f => f.TreeNode == e.Node);
             FolderList view = NotesViewOf(e.Node);
@@ -215,6 +220,11 @@ namespace EmailRecoverySoftware
             var header = messageList.SelectedObject as clsMessageHeader;
             if (header == null)
             {
+                return;
+            }
+            if (operationType == StringTable.WBvYS9Ip7h(5330))
+            {
+                ShowEdbMessage(header);
                 return;
             }
             if (operationType == StringTable.WBvYS9Ip7h(202406) || IsStore())
