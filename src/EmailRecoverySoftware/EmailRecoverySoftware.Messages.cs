@@ -67,8 +67,7 @@ namespace EmailRecoverySoftware
                     {
                         MapiMessage message = store.ExtractMessage(counter.messageInfoCollection[i]);
                         state.Index = i + 1;
-                        var header = new clsMessageHeader { szFrom = Sender(message), szSubject = message.Subject, szTO = message.DisplayTo ?? string.Empty, szDate = message.DeliveryTime.ToString(), FilePath = folder.type, MessageIndex = i };
-                        var adder = new MessageRowAdder { CounterState = state, FolderMessageCounter = counter, FolderHolder = holder, message = message, tempheader = header };
+                        var adder = new MessageRowAdder { CounterState = state, FolderMessageCounter = counter, FolderHolder = holder, message = message, tempheader = Header(message, folder.type, i) };
                         Invoke(new MethodInvoker(adder.AddMessageRow));
                         Invoke(new MethodInvoker(adder.SetMessageStatus));
                     }
@@ -119,8 +118,7 @@ namespace EmailRecoverySoftware
                 {
                     MapiMessage message = MapiMessage.FromFile(files[i]);
                     counters.countj = i + 1;
-                    var header = new clsMessageHeader { szFrom = Sender(message), szSubject = message.Subject, szTO = message.DisplayTo ?? string.Empty, szDate = message.DeliveryTime.ToString(), FilePath = files[i] };
-                    var updater = new FolderMessageUpdater { Counters = counters, Progress = progress, Folder = context, tempheader = header, subject = message.Subject };
+                    var updater = new FolderMessageUpdater { Counters = counters, Progress = progress, Folder = context, tempheader = Header(message, files[i], 0), subject = message.Subject };
                     Invoke(new MethodInvoker(updater.AddHeaderToList));
                     Invoke(new MethodInvoker(updater.ShowMessageStatus));
                 }
@@ -202,11 +200,19 @@ namespace EmailRecoverySoftware
             };
         }
 
-        private static string Sender(MapiMessage message)
+        private static clsMessageHeader Header(MapiMessage message, string path, int index)
         {
-            return string.IsNullOrEmpty(message.SenderName) || message.SenderName == message.SenderEmailAddress
-                ? message.SenderEmailAddress
-                : message.SenderName + " <" + message.SenderEmailAddress + ">";
+            return new clsMessageHeader
+            {
+                szFrom = string.IsNullOrEmpty(message.SenderName) || message.SenderName == message.SenderEmailAddress
+                    ? message.SenderEmailAddress
+                    : message.SenderName + " <" + message.SenderEmailAddress + ">",
+                szSubject = message.Subject,
+                szTO = message.DisplayTo ?? string.Empty,
+                szDate = message.DeliveryTime.ToString(),
+                FilePath = path,
+                MessageIndex = index
+            };
         }
 
         private void OnMessageSelected(object sender, EventArgs e)
