@@ -133,13 +133,9 @@ namespace Aspose.Email.Outlook
                 DisplayCc = mime.Cc.ToString(),
                 DeliveryTime = mime.Date.DateTime
             };
-            foreach (var part in mime.Attachments.OfType<MimeKit.MimePart>())
+            foreach (var attachment in MailEncoding.Mime.DecodedAttachments(mime))
             {
-                using (var data = new MemoryStream())
-                {
-                    part.Content.DecodeTo(data);
-                    message.Attachments.Add(part.FileName ?? "attachment", data.ToArray());
-                }
+                message.Attachments.Add(attachment.Key, attachment.Value);
             }
             return message;
         }

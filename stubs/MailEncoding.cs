@@ -41,15 +41,24 @@ namespace MailEncoding
                     Date = message.Date.DateTime
                 }
             };
+            foreach (var attachment in DecodedAttachments(message))
+            {
+                mime.Attachments.Add(new MimeEntity { ContentDisposition_FileName = attachment.Key, Data = attachment.Value });
+            }
+            return mime;
+        }
+
+        /// <summary>Each attachment of a message: its file name and its decoded bytes.</summary>
+        internal static IEnumerable<KeyValuePair<string, byte[]>> DecodedAttachments(MimeKit.MimeMessage message)
+        {
             foreach (var part in message.Attachments.OfType<MimeKit.MimePart>())
             {
                 using (var data = new MemoryStream())
                 {
                     part.Content.DecodeTo(data);
-                    mime.Attachments.Add(new MimeEntity { ContentDisposition_FileName = part.FileName ?? "attachment", Data = data.ToArray() });
+                    yield return new KeyValuePair<string, byte[]>(part.FileName ?? "attachment", data.ToArray());
                 }
             }
-            return mime;
         }
     }
 
