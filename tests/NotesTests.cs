@@ -76,6 +76,27 @@ namespace Tests
         }
 
         [Fact]
+        public void ADatabaseOpenedAfterAOneMessageFolderWasListedStillBuildsItsTree()
+        {
+            string folder = MailData.NewFolder();
+            string pst = Path.Combine(folder, "mail.pst");
+            using (var store = PersonalStorage.Create(pst))
+            {
+                store.RootFolder.AddSubFolder("Inbox").AddSubFolder("Projects").AddMessage(new Aspose.Email.Outlook.MapiMessage { Subject = "One" });
+            }
+            string nsf = Database();
+            Ui.Run(() =>
+            {
+                MainForm main = MainWindowTests.ShowMainWindow();
+                FolderSourceTests.Open(main, 2, pst, folder + "-temp");
+                FolderSourceTests.Select(main, Ui.Get<TreeView>(main, "OGOL4eGanu").Nodes[0].Nodes[0].Nodes[0], 1);
+                FolderSourceTests.Open(main, 3, nsf, nsf + "-temp");
+                Assert.Equal("($Calendar)", Node(main, "\\($Calendar)\\").Text);
+                main.Close();
+            });
+        }
+
+        [Fact]
         public void APathWithNoDatabaseGivesThePresentMessage()
         {
             string missing = Path.Combine(MailData.NewFolder(), "none.nsf");

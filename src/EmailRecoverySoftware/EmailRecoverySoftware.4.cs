@@ -132,6 +132,7 @@ namespace EmailRecoverySoftware
 		{
 			this.OGOL4eGanu.Nodes.Clear();
 			this.progressBar.Visible = true;
+			this.progressBar.Maximum = 100;
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void HideProgress()

@@ -447,6 +447,7 @@ namespace EmailRecoverySoftware
             {
                 OGOL4eGanu.Nodes.Clear();
                 progressBar.Visible = true;
+                progressBar.Maximum = 100;
             }
 
             // Exactly one branch runs, chosen by operationType. An unmatched value does nothing,
