@@ -165,12 +165,20 @@ namespace Aspose.Email.Outlook
 
         private static void AddRecipients(string list, Action<string, string, MsgKit.Enums.AddressType, MsgKit.Enums.MapiObjectType, MsgKit.Enums.RecipientRowDisplayType> add)
         {
-            MimeKit.InternetAddressList addresses;
-            if (!string.IsNullOrWhiteSpace(list) && MimeKit.InternetAddressList.TryParse(list.Replace(';', ','), out addresses))
+            // Entries are ';'-separated; one that is not an address (an Exchange display name) is kept by its name.
+            foreach (string entry in (list ?? string.Empty).Split(';'))
             {
-                foreach (var mailbox in addresses.Mailboxes)
+                MimeKit.InternetAddressList addresses;
+                if (MimeKit.InternetAddressList.TryParse(entry, out addresses))
                 {
-                    add(mailbox.Address, mailbox.Name ?? mailbox.Address, MsgKit.Enums.AddressType.Smtp, MsgKit.Enums.MapiObjectType.MAPI_MAILUSER, MsgKit.Enums.RecipientRowDisplayType.MessagingUser);
+                    foreach (var mailbox in addresses.Mailboxes)
+                    {
+                        add(mailbox.Address, mailbox.Name ?? mailbox.Address, MsgKit.Enums.AddressType.Smtp, MsgKit.Enums.MapiObjectType.MAPI_MAILUSER, MsgKit.Enums.RecipientRowDisplayType.MessagingUser);
+                    }
+                }
+                else if (entry.Trim().Length > 0)
+                {
+                    add(string.Empty, entry.Trim(), MsgKit.Enums.AddressType.Smtp, MsgKit.Enums.MapiObjectType.MAPI_MAILUSER, MsgKit.Enums.RecipientRowDisplayType.MessagingUser);
                 }
             }
         }

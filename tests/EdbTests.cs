@@ -25,7 +25,7 @@ namespace Tests
             }
         }
 
-        /// <summary>Mailbox 101 "Ann": Inbox (2 messages, one with an encoded subject and an attachment), Projects under it (31), Calendar.</summary>
+        /// <summary>Mailbox 101 "Ann": Inbox (2 messages, one with an encoded subject and an attachment, one to a display name), Projects under it (31), Calendar.</summary>
         private static string Database()
         {
             string path = Path.Combine(MailData.NewFolder(), "priv.edb");
@@ -40,12 +40,13 @@ namespace Tests
                 Execute(connection, "INSERT INTO Folder_101 VALUES (1, 0, 'Inbox', 'IPF.Note'), (2, 1, 'Projects', 'IPF.Note'), (3, 0, 'Calendar', 'IPF.Appointment')");
                 Execute(connection, "CREATE TABLE Message_101 (MessageDocumentId INTEGER, FolderId INTEGER, Sender TEXT, DisplayTo TEXT, Subject TEXT, DateReceived TEXT, InternetMessageId TEXT, Body TEXT, BodyHtml TEXT)");
                 Execute(connection, "CREATE TABLE Attachment_101 (MessageDocumentId INTEGER, FileName TEXT, Content BLOB)");
-                Execute(connection, "INSERT INTO Message_101 VALUES (@p0, 1, 'ann@example.com', 'bob@example.com', @p1, '2024-05-06 07:08:09', 'a1@example.com', 'first body', NULL)", 1, "=?utf-8?B?R3LDvMOfZQ==?=");
-                Execute(connection, "INSERT INTO Message_101 VALUES (@p0, 1, 'ann@example.com', 'bob@example.com', @p1, '2024-05-07 07:08:09', 'a2@example.com', 'second body', NULL)", 2, "Plain");
+                const string message = "INSERT INTO Message_101 VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7, NULL)";
+                Execute(connection, message, 1, 1, "ann@example.com", "bob@example.com", "=?utf-8?B?R3LDvMOfZQ==?=", "2024-05-06 07:08:09", "a1@example.com", "first body");
+                Execute(connection, message, 2, 1, "ann@example.com", "Uma Exchange", "Plain", "2024-05-07 07:08:09", "a2@example.com", "second body");
                 Execute(connection, "INSERT INTO Attachment_101 VALUES (@p0, @p1, @p2)", 1, "notes.txt", System.Text.Encoding.ASCII.GetBytes("some notes"));
                 for (int i = 0; i < 31; i++)
                 {
-                    Execute(connection, "INSERT INTO Message_101 VALUES (@p0, 2, 'carl@example.com', 'ann@example.com', @p1, '2024-06-01', @p2, 'project', NULL)", 10 + i, "Project " + i, "p" + i + "@example.com");
+                    Execute(connection, message, 10 + i, 2, "carl@example.com", "ann@example.com", "Project " + i, "2024-06-01", "p" + i + "@example.com", "project");
                 }
             }
             return path;
@@ -133,9 +134,10 @@ namespace Tests
             {
                 var folders = store.RootFolder.GetSubFolders();
                 Assert.Equal(new[] { "Inbox:2", "Projects:30" }, folders.Select(f => f.DisplayName + ":" + f.GetContents().Count).OrderBy(n => n));
-                var first = store.ExtractMessage(folders.Single(f => f.DisplayName == "Inbox").GetContents()[0]);
-                Assert.Equal("Grüße", first.Subject);
-                Assert.Equal("notes.txt", first.Attachments.Single().LongFileName);
+                var inbox = folders.Single(f => f.DisplayName == "Inbox").GetContents().Select(store.ExtractMessage).ToList();
+                Assert.Equal("Grüße", inbox[0].Subject);
+                Assert.Equal("notes.txt", inbox[0].Attachments.Single().LongFileName);
+                Assert.Equal(new[] { "bob@example.com", "Uma Exchange" }, inbox.Select(m => m.DisplayTo));
             }
         }
     }
