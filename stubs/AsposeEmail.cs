@@ -50,7 +50,7 @@ namespace Aspose.Email.Mail
 
 namespace Aspose.Email.Outlook
 {
-    public enum TaskSaveFormat { Unknown, Msg }
+    public enum TaskSaveFormat { Unknown }
 
     /// <summary>An item that a store or a file holds as MSG.</summary>
     public abstract class MapiItem

@@ -14,11 +14,11 @@ namespace Microsoft.Isam.Esent.Interop
     public struct JET_TABLEID { internal int Value; }
     public struct JET_COLUMNID { internal int Value; }
 
-    public enum JET_CP { None = 0, ASCII = 1252, Unicode = 1200 }
-    public enum JET_coltyp { Nil = 0, Bit = 1, Long = 4, Currency = 5, IEEEDouble = 7, DateTime = 8, LongBinary = 11, LongText = 12 }
-    public enum OpenTableGrbit { None = 0, ReadOnly = 4 }
-    public enum OpenDatabaseGrbit { None = 0, ReadOnly = 1 }
-    public enum AttachDatabaseGrbit { None = 0, ReadOnly = 1 }
+    public enum JET_CP { None = 0, Unicode = 1200 }
+    public enum JET_coltyp { Long = 4, IEEEDouble = 7, DateTime = 8, LongBinary = 11, LongText = 12 }
+    public enum OpenTableGrbit { ReadOnly = 4 }
+    public enum OpenDatabaseGrbit { ReadOnly = 1 }
+    public enum AttachDatabaseGrbit { ReadOnly = 1 }
     public enum SetTableSequentialGrbit { None = 0 }
     public enum ResetTableSequentialGrbit { None = 0 }
 
@@ -123,14 +123,6 @@ namespace Microsoft.Isam.Esent.Interop
                 connection.Dispose();
                 Databases.Remove(dbid.Value);
             }
-        }
-
-        public static void JetEndSession(JET_SESID sesid, int grbit)
-        {
-        }
-
-        public static void JetTerm(JET_INSTANCE instance)
-        {
         }
 
         private static SqliteConnection Connection(JET_DBID dbid)

@@ -37,7 +37,7 @@ namespace Tests
                 Execute(connection, "CREATE TABLE Mailbox (MailboxNumber INTEGER, DisplayName TEXT)");
                 Execute(connection, "INSERT INTO Mailbox VALUES (@p0, @p1)", 101, "Ann");
                 Execute(connection, "CREATE TABLE Folder_101 (FolderId INTEGER, ParentFolderId INTEGER, DisplayName TEXT, ContainerClass TEXT)");
-                Execute(connection, "INSERT INTO Folder_101 VALUES (1, 0, 'Inbox', 'IPF.Note'), (2, 1, 'Projects', 'IPF.Note'), (3, 0, 'Calendar', 'IPF.Appointment')");
+                Execute(connection, "INSERT INTO Folder_101 VALUES (@p0, @p1, @p2, @p3), (@p4, @p5, @p6, @p7), (@p8, @p9, @p10, @p11)", 1, 0, "Inbox", "IPF.Note", 2, 1, "Projects", "IPF.Note", 3, 0, "Calendar", "IPF.Appointment");
                 Execute(connection, "CREATE TABLE Message_101 (MessageDocumentId INTEGER, FolderId INTEGER, Sender TEXT, DisplayTo TEXT, Subject TEXT, DateReceived TEXT, InternetMessageId TEXT, Body TEXT, BodyHtml TEXT)");
                 Execute(connection, "CREATE TABLE Attachment_101 (MessageDocumentId INTEGER, FileName TEXT, Content BLOB)");
                 const string message = "INSERT INTO Message_101 VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7, NULL)";

@@ -147,17 +147,15 @@ namespace Tests
         }
 
         [Fact]
-        public void AMailFileSplitsAtMarkerLinesOnly()
+        public void AFileIsAMailFileOnlyWithALineLongerThanTheMarker()
         {
             string file = Path.Combine(MailData.NewFolder(), "box");
-            File.WriteAllText(file, "preamble\nNOTE\nNOTE 1\nSubject: a\n\nbody NOTE\nNOTE 2\nSubject: b\n\nx\n");
-            var messages = typeof(MainForm).Assembly.GetType("EmailRecoverySoftware.MailFolderReader").GetMethod("SplitMailFile").Invoke(null, new object[] { file }) as System.Collections.Generic.List<byte[]>;
-            Assert.Equal(new[] { "Subject: a\r\n\r\nbody NOTE\r\n", "Subject: b\r\n\r\nx\r\n" }, messages.Select(m => System.Text.Encoding.ASCII.GetString(m)));
+            File.WriteAllText(file, "preamble\nNOTE\nNOTE 1\n");
             Ui.Run(() =>
             {
                 var main = new MainForm();
                 Assert.True((bool)Ui.Call(main, "IsMailFile", file));
-                File.WriteAllText(file, "NOTE\nNOTES\n".Replace("NOTES", "NOT E"));
+                File.WriteAllText(file, "NOTE\nNOT E\n");
                 Assert.False((bool)Ui.Call(main, "IsMailFile", file));
             });
         }

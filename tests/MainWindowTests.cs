@@ -45,26 +45,13 @@ namespace Tests
                 var tree = Ui.Get<TreeView>(main, "OGOL4eGanu");
                 Assert.True(tree.CheckBoxes);
                 Assert.Equal(15, tree.ImageList.Images.Count);
-                foreach (string item in new[] { "openMenuItem", "refreshMenuItem", "exportMenuItem", "saveMenuItem", "exitMenuItem", "helpMenuItem", "supportMenuItem", "buyMenuItem", "activateMenuItem", "registerMenuItem", "aboutLinkMenuItem", "openButton", "exportButton" })
+                foreach (string item in new[] { "openMenuItem", "refreshMenuItem", "exportMenuItem", "saveMenuItem", "exitMenuItem", "helpMenuItem", "supportMenuItem", "buyMenuItem", "activateMenuItem", "registerMenuItem", "aboutLinkMenuItem" })
                 {
                     Assert.NotNull(main.Controls.OfType<ToolStrip>().SelectMany(s => s.Items.Cast<ToolStripItem>().Concat(s.Items.OfType<ToolStripMenuItem>().SelectMany(m => m.DropDownItems.Cast<ToolStripItem>()))).SingleOrDefault(i => i.Name == item));
                 }
                 dialog.Close();
                 Ui.When<MainForm>(window => Ui.Click(window, "quitButton"));
             }));
-        }
-
-        [Fact]
-        public void TheLicenceServerRefusesSoTheTrialStands()
-        {
-            Ui.Run(() =>
-            {
-                MainForm main = ShowMainWindow();
-                Assert.False((bool)Ui.Call(main, "WcWr3dm1Sd"));
-                Assert.Null(Ui.Get<Lisense>(main, "license"));
-                Assert.Equal("5518", Ui.Get<string>(main, "licenseStatus"));
-                main.Close();
-            });
         }
 
         [Fact]

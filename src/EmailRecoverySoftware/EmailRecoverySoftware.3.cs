@@ -276,7 +276,7 @@ namespace EmailRecoverySoftware
 				saveostpstOptions.FolderList = folderList;
 				if (ostPstOptionsClosedHandler == null)
 				{
-					ostPstOptionsClosedHandler = new FormClosedEventHandler(PKKEeftG2E);
+					ostPstOptionsClosedHandler = new FormClosedEventHandler(OnClosedNoOp4);
 				}
 				saveostpstOptions.FormClosed += ostPstOptionsClosedHandler;
 				saveostpstOptions.ShowDialog();

@@ -140,7 +140,6 @@ namespace EmailRecoverySoftware
             folderList.Clear();
         }
 
-
         /// <summary>
         /// Loads an OST or PST store: the file's name as root, then its folders nested, checked, with
         /// their message counts; each folder is recorded in folderList with its path in the store.
@@ -184,7 +183,6 @@ namespace EmailRecoverySoftware
                 AddSubFolderNodes(folder, builder.tempNode);
             }
         }
-
 
         /// <summary>The image of a store folder, from its name or else its container class.</summary>
         private int GetFolderImageIndex(string name, string containerClass)
@@ -300,10 +298,6 @@ namespace EmailRecoverySoftware
         private static string ToPlainString(byte[] bytes)
         {
             return bytes == null ? string.Empty : Encoding.Default.GetString(bytes).Split('\0')[0];
-        }
-
-        private static void PKKEeftG2E(object sender, FormClosedEventArgs e)
-        {
         }
     }
 }

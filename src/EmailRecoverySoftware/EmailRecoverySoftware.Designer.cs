@@ -66,8 +66,6 @@ namespace EmailRecoverySoftware
             // 
             // toolStrip
             // 
-            toolStrip.Items.Add(new ToolStripButton("Open", null, ShowBrowseLoadDialog) { Name = "openButton" });
-            toolStrip.Items.Add(new ToolStripButton("Export", null, OnExportClick) { Name = "exportButton" });
             toolStrip.Items.Add(new ToolStripButton("Quit", null, OnQuitButtonClick) { Name = "quitButton" });
             // 
             // statusStrip

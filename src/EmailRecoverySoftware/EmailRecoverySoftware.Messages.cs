@@ -160,20 +160,15 @@ namespace EmailRecoverySoftware
                 counter.rowCount = i;
                 currentLink = new MailLinkList
                 {
-                    szFrom = ItemText(doc, "From"),
-                    szTO = ItemText(doc, "SendTo"),
-                    szSubject = ItemText(doc, "Subject"),
-                    szDate = ItemText(doc, "PostedDate"),
+                    szFrom = ExportNSFOptions.removeLastValueSeparator(doc.GetItemValue("From")),
+                    szTO = ExportNSFOptions.removeLastValueSeparator(doc.GetItemValue("SendTo")),
+                    szSubject = ExportNSFOptions.removeLastValueSeparator(doc.GetItemValue("Subject")),
+                    szDate = ExportNSFOptions.removeLastValueSeparator(doc.GetItemValue("PostedDate")),
                     Document = doc
                 };
                 var formatter = new MailRowFormatter { RowCounter = counter, MaxHolder = max, subject = currentLink.szSubject, mail_node = currentLink };
                 Invoke(new MethodInvoker(formatter.AddMailRow));
             }
-        }
-
-        private static string ItemText(Domino.NotesDocument doc, string name)
-        {
-            return string.Join(";", (object[])doc.GetItemValue(name));
         }
 
         private bool IsStore()
@@ -268,7 +263,7 @@ namespace EmailRecoverySoftware
                 link.Document.GetAttachment(name.ToString()).ExtractFile(extracted);
                 attachments.Add(Tuple.Create(name.ToString(), File.ReadAllBytes(extracted)));
             }
-            ShowMessage(link, ItemText(link.Document, "HTML_Body"), null, ItemText(link.Document, "Body"), attachments);
+            ShowMessage(link, ExportNSFOptions.removeLastValueSeparator(link.Document.GetItemValue("HTML_Body")), null, ExportNSFOptions.removeLastValueSeparator(link.Document.GetItemValue("Body")), attachments);
         }
 
         /// <summary>

@@ -145,7 +145,7 @@ namespace EmailRecoverySoftware
         }
 
         /// <summary>An item's values as one text, separated by semicolons, with none after the last.</summary>
-        private static string removeLastValueSeparator(object values)
+        internal static string removeLastValueSeparator(object values)
         {
             return string.Join(";", (object[])values);
         }
