@@ -25,7 +25,7 @@ namespace Tests
             }
         }
 
-        /// <summary>Mailbox 101 "Ann": Inbox (2 messages, one with an encoded subject and an attachment, one to a display name), Projects under it (31), Calendar.</summary>
+        /// <summary>A table of the root prefix; mailbox 101 "Ann": Inbox (2 messages, one with an encoded subject and an attachment, one to a display name), Projects under it (31), Calendar.</summary>
         private static string Database()
         {
             string path = Path.Combine(MailData.NewFolder(), "priv.edb");
@@ -34,6 +34,7 @@ namespace Tests
                 connection.Open();
                 Execute(connection, "CREATE TABLE Globals (Version INTEGER)");
                 Execute(connection, "INSERT INTO Globals VALUES (@p0)", 2010);
+                Execute(connection, "CREATE TABLE \"Root.Folders\" (FolderId INTEGER)");
                 Execute(connection, "CREATE TABLE Mailbox (MailboxNumber INTEGER, DisplayName TEXT)");
                 Execute(connection, "INSERT INTO Mailbox VALUES (@p0, @p1)", 101, "Ann");
                 Execute(connection, "CREATE TABLE Folder_101 (FolderId INTEGER, ParentFolderId INTEGER, DisplayName TEXT, ContainerClass TEXT)");
@@ -62,7 +63,7 @@ namespace Tests
                 FolderSourceTests.Open(main, 0, edb, edb + "-temp");
                 Assert.Equal(2010, Ui.Get<int>(main, "exchangeVersion"));
                 var tables = (List<ExMailBoxTableList>)typeof(MainForm).GetField("allTables", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
-                Assert.Equal(new[] { "Globals", "Mailbox", "Folder_101", "Message_101", "Attachment_101" }, tables.Select(t => t.TableName));
+                Assert.Equal(new[] { "Globals", "ROOT.DATA", "Root.Folders", "Mailbox", "Folder_101", "Message_101", "Attachment_101" }, tables.Select(t => t.TableName));
                 Assert.Equal(new[] { "MessageDocumentId", "FileName", "Content" }, tables.Last().ColumnNameList.Select(c => c.ColumnName));
 
                 TreeNode root = Ui.Get<TreeView>(main, "OGOL4eGanu").Nodes.Cast<TreeNode>().Single();

@@ -191,8 +191,8 @@ namespace EmailRecoverySoftware
                         var HasIndex = l.IndexOf('.');
                         if (HasIndex > 0)
                         {
-                            // The prefix keeps the dot itself (length HasIndex + 1).
-                            AcTableName = l.Substring(0, HasIndex + 1);
+                            // The prefix is the text before the dot.
+                            AcTableName = l.Substring(0, HasIndex);
                         }
 
                         if (!string.IsNullOrEmpty(AcTableName) && AcTableName.ToLower() == "root" && isROOT == false)
@@ -312,7 +312,7 @@ namespace EmailRecoverySoftware
                                                     var HasIndex = ss.IndexOf('.');
                                                     if (HasIndex > 0)
                                                     {
-                                                        AcTableName = ss.Substring(0, HasIndex + 1);
+                                                        AcTableName = ss.Substring(0, HasIndex);
                                                     }
 
                                                     if (!string.IsNullOrEmpty(AcTableName) && AcTableName.ToLower() == "root" && isROOTTableName == false)
