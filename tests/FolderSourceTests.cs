@@ -77,13 +77,16 @@ namespace Tests
             Directory.CreateDirectory(Path.Combine(root, "Archive"));
             File.WriteAllText(Path.Combine(root, "Archive", "box1"), "NOTE 1\n" + MailData.Eml("First", "one <b>") + "NOTE 2\n" + MailData.Eml("Second", "two"));
             File.WriteAllText(Path.Combine(root, "Archive", "notes.txt"), "NOTE\nno marker here\n");
+            File.WriteAllText(Path.Combine(root, "box0"), "NOTE 0\n" + MailData.Eml("Zero", "zero"));
             Ui.Run(() =>
             {
                 MainForm main = MainWindowTests.ShowMainWindow();
                 Open(main, 4, root, root + "-temp");
                 TreeNode rootNode = Ui.Get<TreeView>(main, "OGOL4eGanu").Nodes.Cast<TreeNode>().Single();
                 Assert.Equal(root, rootNode.Text);
-                TreeNode archive = rootNode.Nodes.Cast<TreeNode>().Single();
+                Assert.Equal(new[] { "box0", "Archive" }, rootNode.Nodes.Cast<TreeNode>().Select(n => n.Text));
+                Select(main, rootNode.Nodes[0], 1);
+                TreeNode archive = rootNode.Nodes[1];
                 TreeNode mailFile = archive.Nodes.Cast<TreeNode>().Single();
                 Assert.Equal("box1", mailFile.Text);
                 Assert.Equal(14, mailFile.ImageIndex);

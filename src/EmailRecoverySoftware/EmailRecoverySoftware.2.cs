@@ -78,6 +78,30 @@ namespace EmailRecoverySoftware
                 tmp.TreeNode = node;
                 folderList.Add(tmp);
 
+                // The chosen folder's own mail files hang under the root, as a subfolder's hang
+                // under its node.
+                foreach (System.IO.FileInfo theFile in new System.IO.DirectoryInfo(fpath).GetFiles())
+                {
+                    if (IsMailFile(theFile.FullName))
+                    {
+                        MethodInvoker addFile = delegate
+                        {
+                            clsFolderList temp1 = new clsFolderList();
+                            temp1.TreeNode = node.Nodes.Add(theFile.Name, theFile.Name, 14, 14);
+                            temp1.type = "folder.nsf";
+                            folderList.Add(temp1);
+                        };
+                        if (OGOL4eGanu.InvokeRequired)
+                        {
+                            OGOL4eGanu.Invoke(addFile);
+                        }
+                        else
+                        {
+                            addFile();
+                        }
+                    }
+                }
+
                 //start the population
                 PopulateFolderTreeView(fpath, node);
 
@@ -100,7 +124,7 @@ namespace EmailRecoverySoftware
             }
             catch (Exception ex)
             {
-               
+                MessageBox.Show(ex.Message);
             }
         }// end PopulateRoot
                 
@@ -199,9 +223,15 @@ namespace EmailRecoverySoftware
                         catch (UnauthorizedAccessException e)
                         {
                             // A folder that cannot be read gets an "Access Denied" placeholder
-                            // child instead of its contents. This call is made on the current
-                            // thread without Invoke.
-                            parentNode.Nodes.Add("Access Denied");
+                            // child instead of its contents, added on the UI thread.
+                            if (OGOL4eGanu.InvokeRequired)
+                            {
+                                OGOL4eGanu.Invoke((MethodInvoker)delegate { parentNode.Nodes.Add("Access Denied"); });
+                            }
+                            else
+                            {
+                                parentNode.Nodes.Add("Access Denied");
+                            }
                         }
                                              
 
@@ -210,7 +240,14 @@ namespace EmailRecoverySoftware
             }//end try
             catch (UnauthorizedAccessException e)
             {
-                parentNode.Nodes.Add("Access Denied");
+                if (OGOL4eGanu.InvokeRequired)
+                {
+                    OGOL4eGanu.Invoke((MethodInvoker)delegate { parentNode.Nodes.Add("Access Denied"); });
+                }
+                else
+                {
+                    parentNode.Nodes.Add("Access Denied");
+                }
             }
         }//end PopulateFolderTreeView 
         
@@ -226,7 +263,7 @@ namespace EmailRecoverySoftware
             // false.
             try
             {
-                System.IO.StreamReader file = File.OpenText(fileName);
+                using (System.IO.StreamReader file = File.OpenText(fileName))
                 if (file != null)
                 {
                     while (file.EndOfStream == false)

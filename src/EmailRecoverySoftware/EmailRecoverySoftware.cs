@@ -703,14 +703,28 @@ namespace EmailRecoverySoftware
                         }
                         catch (UnauthorizedAccessException)
                         {
-                            parentNode.Nodes.Add(StringHelpers.StringTable.WBvYS9Ip7h(204556));
+                            if (OGOL4eGanu.InvokeRequired)
+                            {
+                                OGOL4eGanu.Invoke(new MethodInvoker(() => parentNode.Nodes.Add(StringHelpers.StringTable.WBvYS9Ip7h(204556))));
+                            }
+                            else
+                            {
+                                parentNode.Nodes.Add(StringHelpers.StringTable.WBvYS9Ip7h(204556));
+                            }
                         }
                     }
                 }
             }
             catch (UnauthorizedAccessException)
             {
-                parentNode.Nodes.Add(StringHelpers.StringTable.WBvYS9Ip7h(204556));
+                if (OGOL4eGanu.InvokeRequired)
+                {
+                    OGOL4eGanu.Invoke(new MethodInvoker(() => parentNode.Nodes.Add(StringHelpers.StringTable.WBvYS9Ip7h(204556))));
+                }
+                else
+                {
+                    parentNode.Nodes.Add(StringHelpers.StringTable.WBvYS9Ip7h(204556));
+                }
             }
         }
 
