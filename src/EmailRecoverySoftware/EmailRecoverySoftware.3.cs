@@ -37,6 +37,7 @@ namespace EmailRecoverySoftware
 					if (index >= 0 && string.IsNullOrEmpty(firstNumber))
 					{
 						text = text.Substring(index);
+						index = 0;
 						string remaining = text;
 						for (int k = 0; k < remaining.Length; k++)
 						{
@@ -70,8 +71,8 @@ namespace EmailRecoverySoftware
 						{
 							text = text.Substring(index);
 						}
-						index = text.IndexOfAny(new char[] { '(', '0', '1', '2', '3', '4', '5', '6', '7', '8', '9' });
 						LLRT54g963(ref text, specialCharacters, "", StringHelpers.StringTable.WBvYS9Ip7h(218916));
+						index = text.IndexOfAny(new char[] { '(', '0', '1', '2', '3', '4', '5', '6', '7', '8', '9' });
 						// The same scan rule as the first number applies. Nothing is appended when
 						// secondNumber already holds a value.
 						if (index >= 0 && string.IsNullOrEmpty(secondNumber))
