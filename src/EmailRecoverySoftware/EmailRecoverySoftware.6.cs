@@ -417,9 +417,12 @@ namespace EmailRecoverySoftware
             public void ShowMessageStatus()
             {
                 Folder.Owner.progressBar.Value = Counters.countj;
-                // Unlike the other message updaters, there is no null check here; a message whose
-                // MainEntity or Subject is null makes this line throw.
-                Folder.Owner.statusLabel.Text = global::StringHelpers.StringTable.WBvYS9Ip7h(222456) + Counters.countj + global::StringHelpers.StringTable.WBvYS9Ip7h(1700) + Counters.counter + global::StringHelpers.StringTable.WBvYS9Ip7h(1858) + message.MainEntity.Subject.ToString() + global::StringHelpers.StringTable.WBvYS9Ip7h(1816);
+                // As in the other message updaters, a message with no MainEntity or Subject skips
+                // only the status text.
+                if (message.MainEntity != null && message.MainEntity.Subject != null)
+                {
+                    Folder.Owner.statusLabel.Text = global::StringHelpers.StringTable.WBvYS9Ip7h(222456) + Counters.countj + global::StringHelpers.StringTable.WBvYS9Ip7h(1700) + Counters.counter + global::StringHelpers.StringTable.WBvYS9Ip7h(1858) + message.MainEntity.Subject.ToString() + global::StringHelpers.StringTable.WBvYS9Ip7h(1816);
+                }
             }
         }
 
