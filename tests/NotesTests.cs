@@ -24,19 +24,19 @@ namespace Tests
             return document;
         }
 
-        /// <summary>A database: 31 tasks (the first with an attachment), one appointment, one mail and other views.</summary>
+        /// <summary>A database: 31 tasks (the first with an attachment, the second with a body alone), one appointment, one mail and other views.</summary>
         private static string Database()
         {
             var todo = new XElement("view", new XAttribute("name", "($ToDo)"));
             for (int i = 0; i < 31; i++)
             {
-                todo.Add(Document("Subject", "Task " + i, "receiveddate", "2024-01-02", "createddate", "2024-01-09"));
+                todo.Add(i == 1 ? Document("Body", "Call Ann") : Document("Subject", "Task " + i, "receiveddate", "2024-01-02", "createddate", "2024-01-09"));
             }
             todo.Elements("document").First().Add(new XElement("item", new XAttribute("name", "$FILE"), new XElement("value", "plan.txt")),
                 new XElement("attachment", new XAttribute("name", "plan.txt"), Convert.ToBase64String(Encoding.ASCII.GetBytes("the plan"))));
             var inbox = new XElement("view", new XAttribute("name", "($Inbox)"), Document("From", "ann@example.com", "SendTo", "bob@example.com", "Subject", "Hello", "Body", "a <note>", "PostedDate", "2024-03-04"));
             var database = new XElement("database", todo,
-                new XElement("view", new XAttribute("name", "($Calendar)"), Document("Subject", "Meeting", "Location", "Room 1", "BeginDate", "2024-02-03 10:00", "EndDate", "2024-02-03 11:00")),
+                new XElement("view", new XAttribute("name", "($Calendar)"), Document("Subject", "Meeting", "Body", "Agenda", "Location", "Room 1", "BeginDate", "2024-02-03 10:00", "EndDate", "2024-02-03 11:00")),
                 inbox,
                 new XElement("view", new XAttribute("name", "Personal")),
                 new XElement("view", new XAttribute("name", "Projects\\2024")),
@@ -163,12 +163,15 @@ namespace Tests
                 var task = store.ExtractMessage(folders.Single(f => f.DisplayName == "($ToDo)").GetContents()[0]);
                 Assert.Equal("Task 0", task.Subject);
                 Assert.Equal("plan.txt", task.Attachments.Single().LongFileName);
+                var undated = store.ExtractMessage(folders.Single(f => f.DisplayName == "($ToDo)").GetContents()[1]);
+                Assert.Equal(new[] { "", "Call Ann" }, new[] { undated.Subject, undated.Body?.Trim() });
             }
             string[] files = Directory.GetFiles(binOut).Select(Path.GetFileName).ToArray();
             Assert.Equal(31, files.Length);
             Assert.Contains("Task 29_30.bin", files);
             Assert.Contains("Meeting_1.bin", files);
-            Assert.Equal("Meeting", Aspose.Email.Outlook.MapiMessage.FromFile(Path.Combine(binOut, "Meeting_1.bin")).Subject);
+            var meeting = Aspose.Email.Outlook.MapiMessage.FromFile(Path.Combine(binOut, "Meeting_1.bin"));
+            Assert.Equal(new[] { "Meeting", "Agenda" }, new[] { meeting.Subject, meeting.Body?.Trim() });
         }
     }
 }

@@ -75,17 +75,17 @@ namespace EmailRecoverySoftware
                     // suffix.
                     for (int rowCount = 1; rowCount <= expressCount; rowCount++)
                     {
-                        // messagetext is reset here so it gathers only this entry's attachment
-                        // names.
+                        // messagetext and the item values are reset here, so they hold only this
+                        // entry's attachment names and items.
                         messagetext = "";
+                        receivedate = sentdate = msgSubject = msgDisplayTo = msgDisplayCC = msgBody = "";
                         NotesViewEntry ve = collection.GetNthEntry(rowCount);
                         NotesDocument doc = ve.Document;
                         var notesItems = doc.Items;
                         Array items = (Array)notesItems;
-                        // These variables are declared before the loop, so an item that this
-                        // document lacks keeps the value from the previous entry. When the same
-                        // name occurs more than once, the last item seen wins. Whichever of Body
-                        // or HTML_Body comes later in the item order sets msgBody.
+                        // An item that this document lacks leaves its variable empty. When the
+                        // same name occurs more than once, the last item seen wins. Whichever of
+                        // Body or HTML_Body comes later in the item order sets msgBody.
                         foreach (NotesItem subitem in items)
                         {
                             if (subitem.Name == "TO")
@@ -141,6 +141,7 @@ namespace EmailRecoverySoftware
                                 try
                                 {
                                     mapiMessage.Subject = msgSubject;
+                                    mapiMessage.Body = msgBody;
                                     try
                                     {
                                         // An empty string leaves the date unset. DateTime.Parse
@@ -263,6 +264,7 @@ namespace EmailRecoverySoftware
                                 try
                                 {
                                     mapiMessage.Subject = msgSubject;
+                                    mapiMessage.Body = msgBody;
                                     try
                                     {
                                         if (receivedate != "")
@@ -539,9 +541,9 @@ namespace EmailRecoverySoftware
 
                             try
                             {
-                                // In this branch only Subject and Location are set, and no Body.
                                 mapiMessage.Subject = msgSubject;
                                 mapiMessage.Location = msgLocation;
+                                mapiMessage.Body = msgBody;
                                 try
                                 {
                                     if (msgBeging != "")
