@@ -66,7 +66,7 @@ namespace Tests
                 Assert.Equal(new[] { "Globals", "ROOT.DATA", "Root.Folders", "Mailbox", "Folder_101", "Message_101", "Attachment_101" }, tables.Select(t => t.TableName));
                 Assert.Equal(new[] { "MessageDocumentId", "FileName", "Content" }, tables.Last().ColumnNameList.Select(c => c.ColumnName));
 
-                TreeNode root = Ui.Get<TreeView>(main, "OGOL4eGanu").Nodes.Cast<TreeNode>().Single();
+                TreeNode root = Ui.Get<TreeView>(main, "folderTreeView").Nodes.Cast<TreeNode>().Single();
                 Assert.Equal("priv.edb", root.Text);
                 TreeNode mailbox = root.Nodes.Cast<TreeNode>().Single();
                 Assert.Equal("Ann", mailbox.Text);
@@ -91,7 +91,7 @@ namespace Tests
                 Ui.WhenMessage(text => error = text);
                 FolderSourceTests.Open(main, 0, edb, edb + "-temp");
                 Assert.Contains("Not a database", error);
-                Assert.Empty(Ui.Get<TreeView>(main, "OGOL4eGanu").Nodes);
+                Assert.Empty(Ui.Get<TreeView>(main, "folderTreeView").Nodes);
                 main.Close();
             });
         }
@@ -104,7 +104,7 @@ namespace Tests
             {
                 MainForm main = MainWindowTests.ShowMainWindow();
                 FolderSourceTests.Open(main, 0, edb, edb + "-temp");
-                TreeNode inbox = Ui.Get<TreeView>(main, "OGOL4eGanu").Nodes[0].Nodes[0].Nodes[0];
+                TreeNode inbox = Ui.Get<TreeView>(main, "folderTreeView").Nodes[0].Nodes[0].Nodes[0];
                 ListView list = FolderSourceTests.Select(main, inbox, 2);
                 Assert.Equal(new[] { "ann@example.com", "Grüße", "bob@example.com" }, list.Items[0].SubItems.Cast<ListViewItem.ListViewSubItem>().Take(3).Select(s => s.Text));
                 Assert.Equal("Msg Id: <a1@example.com>", list.Items[0].SubItems[4].Text);
@@ -126,7 +126,7 @@ namespace Tests
             {
                 MainForm main = MainWindowTests.ShowMainWindow();
                 FolderSourceTests.Open(main, 0, edb, edb + "-temp");
-                TreeNode mailbox = Ui.Get<TreeView>(main, "OGOL4eGanu").Nodes[0].Nodes[0];
+                TreeNode mailbox = Ui.Get<TreeView>(main, "folderTreeView").Nodes[0].Nodes[0];
                 mailbox.Nodes[1].Checked = false;
                 ExportTests.Export(main, "PST", output);
                 main.Close();

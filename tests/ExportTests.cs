@@ -48,7 +48,7 @@ namespace Tests
             {
                 MainForm main = MainWindowTests.ShowMainWindow();
                 FolderSourceTests.Open(main, 5, root, root + "-temp");
-                Export(main, "PST", output, Ui.Get<TreeView>(main, "OGOL4eGanu").Nodes[0]);
+                Export(main, "PST", output, Ui.Get<TreeView>(main, "folderTreeView").Nodes[0]);
                 main.Close();
             });
             string store = Path.Combine(output, new DirectoryInfo(root).Name + ".pst");
@@ -81,14 +81,14 @@ namespace Tests
             {
                 MainForm main = MainWindowTests.ShowMainWindow();
                 FolderSourceTests.Open(main, 4, mbox, mbox + "-temp");
-                Export(main, "BIN", mboxOut, Ui.Get<TreeView>(main, "OGOL4eGanu").Nodes[0].Nodes[0].Nodes[0]);
+                Export(main, "BIN", mboxOut, Ui.Get<TreeView>(main, "folderTreeView").Nodes[0].Nodes[0].Nodes[0]);
                 main.Close();
             });
             Ui.Run(() =>
             {
                 MainForm main = MainWindowTests.ShowMainWindow();
                 FolderSourceTests.Open(main, 6, msg, msg + "-temp");
-                Export(main, "BIN", msgOut, Ui.Get<TreeView>(main, "OGOL4eGanu").Nodes[0]);
+                Export(main, "BIN", msgOut, Ui.Get<TreeView>(main, "folderTreeView").Nodes[0]);
                 main.Close();
             });
             Assert.Equal(new[] { "Re ab_1.bin", "Two_2.bin" }, Directory.GetFiles(mboxOut).Select(Path.GetFileName).OrderBy(n => n));

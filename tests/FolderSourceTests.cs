@@ -24,7 +24,7 @@ namespace Tests
                 Ui.Find<Button>(dialog, "okButton").PerformClick();
             });
             Ui.Click(main, "openMenuItem");
-            Ui.WaitFor(() => done != null && Ui.Get<TreeView>(main, "OGOL4eGanu").Enabled);
+            Ui.WaitFor(() => done != null && Ui.Get<TreeView>(main, "folderTreeView").Enabled);
             return done;
         }
 
@@ -32,8 +32,8 @@ namespace Tests
         internal static ListView Select(MainForm main, TreeNode node, int count)
         {
             var list = Ui.Get<ListView>(main, "messageList");
-            Ui.Get<TreeView>(main, "OGOL4eGanu").SelectedNode = node;
-            Ui.WaitFor(() => list.Items.Count == count && Ui.Get<TreeView>(main, "OGOL4eGanu").Enabled);
+            Ui.Get<TreeView>(main, "folderTreeView").SelectedNode = node;
+            Ui.WaitFor(() => list.Items.Count == count && Ui.Get<TreeView>(main, "folderTreeView").Enabled);
             return list;
         }
 
@@ -82,7 +82,7 @@ namespace Tests
             {
                 MainForm main = MainWindowTests.ShowMainWindow();
                 Open(main, 4, root, root + "-temp");
-                TreeNode rootNode = Ui.Get<TreeView>(main, "OGOL4eGanu").Nodes.Cast<TreeNode>().Single();
+                TreeNode rootNode = Ui.Get<TreeView>(main, "folderTreeView").Nodes.Cast<TreeNode>().Single();
                 Assert.Equal(root, rootNode.Text);
                 Assert.Equal(new[] { "box0", "Archive" }, rootNode.Nodes.Cast<TreeNode>().Select(n => n.Text));
                 Select(main, rootNode.Nodes[0], 1);
@@ -113,7 +113,7 @@ namespace Tests
             {
                 MainForm main = MainWindowTests.ShowMainWindow();
                 Open(main, 5, root, root + "-temp");
-                TreeNode inbox = Ui.Get<TreeView>(main, "OGOL4eGanu").Nodes[0].Nodes.Cast<TreeNode>().Single();
+                TreeNode inbox = Ui.Get<TreeView>(main, "folderTreeView").Nodes[0].Nodes.Cast<TreeNode>().Single();
                 Assert.Equal("Inbox", inbox.Text);
 
                 ListView list = Select(main, inbox, 1);

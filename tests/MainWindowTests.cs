@@ -39,10 +39,10 @@ namespace Tests
         {
             Ui.RunProgram(() => StartProgram((main, dialog) =>
             {
-                Product product = Ui.Get<Product>(main, "o5ULTI4VO3");
+                Product product = Ui.Get<Product>(main, "product");
                 Assert.Equal(product.pd_title + "236288" + product.pd_version, main.Text);
                 Assert.Contains(product.pd_title, Ui.Find<Label>(dialog, "titleLabel").Text);
-                var tree = Ui.Get<TreeView>(main, "OGOL4eGanu");
+                var tree = Ui.Get<TreeView>(main, "folderTreeView");
                 Assert.True(tree.CheckBoxes);
                 Assert.Equal(15, tree.ImageList.Images.Count);
                 foreach (string item in new[] { "openMenuItem", "refreshMenuItem", "exportMenuItem", "saveMenuItem", "exitMenuItem", "helpMenuItem", "supportMenuItem", "buyMenuItem", "activateMenuItem", "registerMenuItem", "aboutLinkMenuItem" })
@@ -115,7 +115,7 @@ namespace Tests
             Ui.Run(() =>
             {
                 MainForm main = ShowMainWindow();
-                Product product = Ui.Get<Product>(main, "o5ULTI4VO3");
+                Product product = Ui.Get<Product>(main, "product");
                 // Each address is a script that leaves a file named after it when the shell runs it.
                 Func<string, string> address = name =>
                 {

@@ -48,7 +48,7 @@ namespace Tests
 
         private static TreeNode Node(MainForm main, string key)
         {
-            return Ui.Get<TreeView>(main, "OGOL4eGanu").Nodes.Find(key, true).Single();
+            return Ui.Get<TreeView>(main, "folderTreeView").Nodes.Find(key, true).Single();
         }
 
         [Fact]
@@ -64,13 +64,13 @@ namespace Tests
                     var list = Ui.Get<ListOfFolder>(main, field);
                     return Enumerable.Range(0, list.Count).Select(i => list.Retrieve(i).foldername).ToArray();
                 };
-                Assert.Equal(new[] { "($ToDo)", "($Calendar)", "($Inbox)" }, names("TTaamoHn9t"));
+                Assert.Equal(new[] { "($ToDo)", "($Calendar)", "($Inbox)" }, names("defaultFolders"));
                 Assert.Equal(new[] { "Personal" }, names("unknownFolders"));
                 Assert.Equal(new[] { "Projects\\2024", "Trash.Old\\Stuff" }, names("otherFolders"));
                 Assert.Equal("($ToDo)", Node(main, "\\($ToDo)\\").Text);
                 Assert.Equal("Personal", Node(main, "\\Personal\\").Text);
                 Assert.Equal("Stuff", Node(main, "\\Old\\Stuff\\").Text);
-                Assert.Empty(Ui.Get<TreeView>(main, "OGOL4eGanu").Nodes.Find("\\Projects\\", true));
+                Assert.Empty(Ui.Get<TreeView>(main, "folderTreeView").Nodes.Find("\\Projects\\", true));
                 main.Close();
             });
         }
@@ -89,7 +89,7 @@ namespace Tests
             {
                 MainForm main = MainWindowTests.ShowMainWindow();
                 FolderSourceTests.Open(main, 2, pst, folder + "-temp");
-                FolderSourceTests.Select(main, Ui.Get<TreeView>(main, "OGOL4eGanu").Nodes[0].Nodes[0].Nodes[0], 1);
+                FolderSourceTests.Select(main, Ui.Get<TreeView>(main, "folderTreeView").Nodes[0].Nodes[0].Nodes[0], 1);
                 FolderSourceTests.Open(main, 3, nsf, nsf + "-temp");
                 Assert.Equal("($Calendar)", Node(main, "\\($Calendar)\\").Text);
                 main.Close();

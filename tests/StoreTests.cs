@@ -29,7 +29,7 @@ namespace Tests
             {
                 MainForm main = MainWindowTests.ShowMainWindow();
                 FolderSourceTests.Open(main, 2, pst, folder + "-temp");
-                TreeNode root = Ui.Get<TreeView>(main, "OGOL4eGanu").Nodes.Cast<TreeNode>().Single();
+                TreeNode root = Ui.Get<TreeView>(main, "folderTreeView").Nodes.Cast<TreeNode>().Single();
                 Assert.Equal("mail.pst", root.Text);
                 Assert.Equal(new[] { "Inbox [2]", "Tasks" }, root.Nodes.Cast<TreeNode>().Select(n => n.Text));
                 Assert.Equal(4, root.Nodes[1].ImageIndex);
@@ -70,7 +70,7 @@ namespace Tests
                 Ui.WhenMessage(text => error = text);
                 Assert.Equal("204470", FolderSourceTests.Open(main, 1, ost, ost + "-temp"));
                 Assert.Contains("Not a mail store", error);
-                Assert.Empty(Ui.Get<TreeView>(main, "OGOL4eGanu").Nodes);
+                Assert.Empty(Ui.Get<TreeView>(main, "folderTreeView").Nodes);
                 main.Close();
             });
         }

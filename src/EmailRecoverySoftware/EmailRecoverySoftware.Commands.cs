@@ -23,7 +23,7 @@ namespace EmailRecoverySoftware
 				// strip, then restored, so the strip leaves them intact.
 				text = text.Replace(StringHelpers.StringTable.WBvYS9Ip7h(1622), StringHelpers.StringTable.WBvYS9Ip7h(233380));
 				text = text.Replace(StringHelpers.StringTable.WBvYS9Ip7h(1628), StringHelpers.StringTable.WBvYS9Ip7h(233390));
-				LLRT54g963(ref text, specialCharacters, "", StringHelpers.StringTable.WBvYS9Ip7h(218916));
+				ReplaceSequences(ref text, specialCharacters, "", StringHelpers.StringTable.WBvYS9Ip7h(218916));
 				// Text of 6 characters or fewer after the strip cannot hold a number that would
 				// survive the length check below, so both values are left unchanged.
 				if (text.Length > 6)
@@ -71,7 +71,7 @@ namespace EmailRecoverySoftware
 						{
 							text = text.Substring(index);
 						}
-						LLRT54g963(ref text, specialCharacters, "", StringHelpers.StringTable.WBvYS9Ip7h(218916));
+						ReplaceSequences(ref text, specialCharacters, "", StringHelpers.StringTable.WBvYS9Ip7h(218916));
 						index = text.IndexOfAny(new char[] { '(', '0', '1', '2', '3', '4', '5', '6', '7', '8', '9' });
 						// The same scan rule as the first number applies. Nothing is appended when
 						// secondNumber already holds a value.
@@ -150,7 +150,7 @@ namespace EmailRecoverySoftware
 		{
 			AboutForm aboutForm = new AboutForm();
 			aboutForm.StartPosition = FormStartPosition.CenterParent;
-			aboutForm.SetProduct(o5ULTI4VO3);
+			aboutForm.SetProduct(product);
 			aboutForm.SetLicense(license);
 			aboutForm.SetRegisteredTo(licenseStatus);
 			if (registrationClosedHandler == null)
@@ -173,7 +173,7 @@ namespace EmailRecoverySoftware
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void OnExportClick(object sender, EventArgs args)
 		{
-			if (OGOL4eGanu.Nodes.Count == 0)
+			if (folderTreeView.Nodes.Count == 0)
 			{
 				return;
 			}
@@ -182,16 +182,16 @@ namespace EmailRecoverySoftware
 				SaveMailbox saveMailbox = new SaveMailbox();
 				saveMailbox.StartPosition = FormStartPosition.CenterParent;
 				saveMailbox.AllMailBoxDetails = mailboxDetails;
-				saveMailbox.treeView = OGOL4eGanu;
+				saveMailbox.treeView = folderTreeView;
 				saveMailbox.EDBFilePath = edbFilePath;
 				saveMailbox.exchangeVersion = exchangeVersion;
 				saveMailbox.ExVeddbSession = ExVeddbSession;
 				saveMailbox.ExVeddbSessid = ExVeddbSessid;
-				saveMailbox.ExVeddbInstance = wbMabs81wt;
+				saveMailbox.ExVeddbInstance = ExVeddbInstance;
 				saveMailbox.ExVeddbDbid = ExVeddbDbid;
 				saveMailbox.ExVedsAppData = ExVedsAppData;
 				saveMailbox.session = MailSession;
-				saveMailbox.pd = o5ULTI4VO3;
+				saveMailbox.pd = product;
 				// SoftwareAs takes one of two values, chosen by this format's support flag in the
 				// licence. With no licence object, the raw licenseStatus is passed instead.
 				if (license != null)
@@ -210,7 +210,7 @@ namespace EmailRecoverySoftware
 					saveMailbox.SoftwareAs = licenseStatus;
 				}
 				saveMailbox.HashListOfTables = tableHashes;
-				saveMailbox.MailBoxRecovery = cAlackM0X4;
+				saveMailbox.MailBoxRecovery = mailboxRecovery;
 				saveMailbox.LstSpecialCharaters = specialCharacters;
 				saveMailbox.AllTableList = allTables;
 				saveMailbox.AttachmentTableName20032007 = attachmentTableName;
@@ -230,8 +230,8 @@ namespace EmailRecoverySoftware
 				SaveostpstOptions saveostpstOptions = new SaveostpstOptions();
 				saveostpstOptions.StartPosition = FormStartPosition.CenterParent;
 				saveostpstOptions.tempPath = EDBTempPath;
-				saveostpstOptions.treeView = OGOL4eGanu;
-				saveostpstOptions.pd = o5ULTI4VO3;
+				saveostpstOptions.treeView = folderTreeView;
+				saveostpstOptions.pd = product;
 				// The first type reads from exportFilePath, the other from importFilePath. Both
 				// name the destination store after exportFilePath.
 				if (operationType == StringHelpers.StringTable.WBvYS9Ip7h(204450))
@@ -288,8 +288,8 @@ namespace EmailRecoverySoftware
 				exportNSFOptions.Owner = this;
 				exportNSFOptions.database = notesDatabase;
 				exportNSFOptions.tempPath = EDBTempPath;
-				exportNSFOptions.treeView = OGOL4eGanu;
-				exportNSFOptions.defolderlist = TTaamoHn9t;
+				exportNSFOptions.treeView = folderTreeView;
+				exportNSFOptions.defolderlist = defaultFolders;
 				exportNSFOptions.sysdefolderlist = otherFolders;
 				exportNSFOptions.userdefolderlist = unknownFolders;
 				if (license != null)
@@ -307,7 +307,7 @@ namespace EmailRecoverySoftware
 				{
 					exportNSFOptions.SoftwareAs = licenseStatus;
 				}
-				exportNSFOptions.pd = o5ULTI4VO3;
+				exportNSFOptions.pd = product;
 				exportNSFOptions.DestinationStoreName = Path.GetFileNameWithoutExtension(databaseFilePath);
 				exportNSFOptions.StartPosition = FormStartPosition.CenterScreen;
 				if (nsfOptionsClosedHandler == null)
@@ -329,7 +329,7 @@ namespace EmailRecoverySoftware
 				ExportMboxData exportMboxData = new ExportMboxData();
 				exportMboxData.Owner = this;
 				exportMboxData.tempPath = EDBTempPath;
-				exportMboxData.treeView = OGOL4eGanu;
+				exportMboxData.treeView = folderTreeView;
 				exportMboxData.FolderList = folderList;
 				exportMboxData.SourceFolderPath = mboxFolderPath;
 				if (license != null)
@@ -347,14 +347,14 @@ namespace EmailRecoverySoftware
 				{
 					exportMboxData.SoftwareAs = licenseStatus;
 				}
-				exportMboxData.pd = o5ULTI4VO3;
+				exportMboxData.pd = product;
 				exportMboxData.DestinationStoreName = text;
 				exportMboxData.StartPosition = FormStartPosition.CenterScreen;
-				if (g9qCOgefWE == null)
+				if (mboxOptionsClosedHandler == null)
 				{
-					g9qCOgefWE = new FormClosedEventHandler(OnClosedNoOp6);
+					mboxOptionsClosedHandler = new FormClosedEventHandler(OnClosedNoOp6);
 				}
-				exportMboxData.FormClosed += g9qCOgefWE;
+				exportMboxData.FormClosed += mboxOptionsClosedHandler;
 				exportMboxData.ShowDialog();
 			}
 			else if (operationType == StringHelpers.StringTable.WBvYS9Ip7h(202396))
@@ -367,9 +367,9 @@ namespace EmailRecoverySoftware
 				ExportEMLData exportEMLData = new ExportEMLData();
 				exportEMLData.Owner = this;
 				exportEMLData.tempPath = EDBTempPath;
-				exportEMLData.treeView = OGOL4eGanu;
+				exportEMLData.treeView = folderTreeView;
 				exportEMLData.FolderList = folderList;
-				exportEMLData.pd = o5ULTI4VO3;
+				exportEMLData.pd = product;
 				exportEMLData.SourceFolderPath = emlFolderPath;
 				if (license != null)
 				{
@@ -405,9 +405,9 @@ namespace EmailRecoverySoftware
 				ExportMSGOptions exportMSGOptions = new ExportMSGOptions();
 				exportMSGOptions.Owner = this;
 				exportMSGOptions.tempPath = EDBTempPath;
-				exportMSGOptions.treeView = OGOL4eGanu;
+				exportMSGOptions.treeView = folderTreeView;
 				exportMSGOptions.FolderList = folderList;
-				exportMSGOptions.pd = o5ULTI4VO3;
+				exportMSGOptions.pd = product;
 				exportMSGOptions.SourceFolderPath = msgFolderPath;
 				if (license != null)
 				{
@@ -499,7 +499,7 @@ namespace EmailRecoverySoftware
 								inEncodedWord = false;
 								encodedWord.Append(current);
 								encodedWord.Append(afterQuestion);
-								result.Append(CL5bM6FX2o(encodedWord.ToString()));
+								result.Append(DecodeEncodedWord(encodedWord.ToString()));
 								encodedWord = new StringBuilder();
 								// Both the '?' and the '=' have already been appended, so both are
 								// skipped.
@@ -639,25 +639,25 @@ namespace EmailRecoverySoftware
 		private void OnSupportLinkClick(object sender, EventArgs args)
 		{
 			// Opens the product URL through the shell, which uses the default browser.
-			System.Diagnostics.Process.Start(o5ULTI4VO3.pd_support_url);
+			System.Diagnostics.Process.Start(product.pd_support_url);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void OnHelpLinkClick(object sender, EventArgs args)
 		{
-			System.Diagnostics.Process.Start(o5ULTI4VO3.pd_helpurl);
+			System.Diagnostics.Process.Start(product.pd_helpurl);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void OnBuyLinkClick(object sender, EventArgs args)
 		{
-			System.Diagnostics.Process.Start(o5ULTI4VO3.pd_buyurl);
+			System.Diagnostics.Process.Start(product.pd_buyurl);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void OnAboutLinkClick(object sender, EventArgs args)
 		{
-			System.Diagnostics.Process.Start(o5ULTI4VO3.pd_about_url);
+			System.Diagnostics.Process.Start(product.pd_about_url);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -671,7 +671,7 @@ namespace EmailRecoverySoftware
 		{
 			ActivateSoftware activateSoftware = new ActivateSoftware();
 			activateSoftware.StartPosition = FormStartPosition.CenterParent;
-			activateSoftware.pd = o5ULTI4VO3;
+			activateSoftware.pd = product;
 			activateSoftware.lc = license;
 			if (activateClosedHandler == null)
 			{

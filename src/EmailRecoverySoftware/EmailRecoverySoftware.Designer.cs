@@ -14,7 +14,7 @@ namespace EmailRecoverySoftware
         private ToolStripProgressBar progressBar;
         private SplitContainer mainSplit;
         private SplitContainer listSplit;
-        private TreeView OGOL4eGanu;
+        private TreeView folderTreeView;
         private ImageList folderImages;
         private FastObjectListView messageList;
         private TextBox fromText;
@@ -34,7 +34,7 @@ namespace EmailRecoverySoftware
             progressBar = new ToolStripProgressBar();
             mainSplit = new SplitContainer();
             listSplit = new SplitContainer();
-            OGOL4eGanu = new TreeView();
+            folderTreeView = new TreeView();
             folderImages = new ImageList(components);
             messageList = new FastObjectListView();
             fromText = new TextBox();
@@ -74,18 +74,18 @@ namespace EmailRecoverySoftware
             progressBar.Style = ProgressBarStyle.Marquee;
             statusStrip.Items.AddRange(new ToolStripItem[] { statusLabel, progressBar });
             // 
-            // OGOL4eGanu: the folder tree; the code uses image indexes 0 to 14
+            // folderTreeView: the folder tree; the code uses image indexes 0 to 14
             // 
             for (int i = 0; i < 15; i++)
             {
                 folderImages.Images.Add(new Bitmap(16, 16));
             }
-            OGOL4eGanu.CheckBoxes = true;
-            OGOL4eGanu.Dock = DockStyle.Fill;
-            OGOL4eGanu.HideSelection = false;
-            OGOL4eGanu.ImageList = folderImages;
-            OGOL4eGanu.Name = "OGOL4eGanu";
-            OGOL4eGanu.AfterSelect += OnFolderSelected;
+            folderTreeView.CheckBoxes = true;
+            folderTreeView.Dock = DockStyle.Fill;
+            folderTreeView.HideSelection = false;
+            folderTreeView.ImageList = folderImages;
+            folderTreeView.Name = "folderTreeView";
+            folderTreeView.AfterSelect += OnFolderSelected;
             // 
             // messageList
             // 
@@ -128,7 +128,7 @@ namespace EmailRecoverySoftware
             listSplit.Panel1.Controls.Add(messageList);
             listSplit.Panel2.Controls.AddRange(new Control[] { mailBrowser, detailList, infoText, subjectText, toText, fromText });
             mainSplit.Dock = DockStyle.Fill;
-            mainSplit.Panel1.Controls.Add(OGOL4eGanu);
+            mainSplit.Panel1.Controls.Add(folderTreeView);
             mainSplit.Panel2.Controls.Add(listSplit);
             // 
             // EmailRecoverySoftware

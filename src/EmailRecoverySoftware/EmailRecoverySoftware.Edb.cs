@@ -19,18 +19,18 @@ namespace EmailRecoverySoftware
     public partial class EmailRecoverySoftware : Form
     {
         /// <summary>Opens the database read-only, reads its tables and mailboxes and builds the tree.</summary>
-        private void STxrzNUpwg()
+        private void LoadEdbDatabase()
         {
-            POArgka3ln();
+            ResetFolderList();
             folderList2.Clear();
             mailboxDetails.Clear();
             tableHashes.Clear();
             allTables.Clear();
             try
             {
-                Api.JetCreateInstance(out wbMabs81wt, "EmailRecoverySoftware");
-                Api.JetInit(ref wbMabs81wt);
-                Api.JetBeginSession(wbMabs81wt, out ExVeddbSession, string.Empty, string.Empty);
+                Api.JetCreateInstance(out ExVeddbInstance, "EmailRecoverySoftware");
+                Api.JetInit(ref ExVeddbInstance);
+                Api.JetBeginSession(ExVeddbInstance, out ExVeddbSession, string.Empty, string.Empty);
                 Api.JetAttachDatabase(ExVeddbSession, edbFilePath, AttachDatabaseGrbit.ReadOnly);
                 Api.JetOpenDatabase(ExVeddbSession, edbFilePath, null, out ExVeddbDbid, OpenDatabaseGrbit.ReadOnly);
                 ExVeddbSessid = ExVeddbSession;
@@ -49,12 +49,12 @@ namespace EmailRecoverySoftware
             }
             catch (Exception ex)
             {
-                MessageBox.Show(ex.Message, o5ULTI4VO3.pd_title);
+                MessageBox.Show(ex.Message, product.pd_title);
             }
         }
 
         /// <summary>The database's file as root, a node per mailbox, its folders nested under it, checked, with counts.</summary>
-        private void MH6bZwm6GL(TreeView treeView, string path)
+        private void PopulateEdbTree(TreeView treeView, string path)
         {
             TreeNode root = treeView.Nodes.Add(path, Path.GetFileName(path), 0, 0);
             foreach (var mailbox in mailboxDetails)
@@ -85,7 +85,7 @@ namespace EmailRecoverySoftware
         }
 
         /// <summary>Reads a folder's messages into its MessageHeaderList and the message list.</summary>
-        private void vUWM9qZKnG(ExMailBoxFolderTreeClass folder)
+        private void LoadEdbFolderHeaders(ExMailBoxFolderTreeClass folder)
         {
             string table = "Message_" + folder.MailboxNumber;
             messageIdColumn = Api.GetTableColumns(MailSession, ExVeddbDbid, table).First(c => c.Name == "InternetMessageId").Columnid;

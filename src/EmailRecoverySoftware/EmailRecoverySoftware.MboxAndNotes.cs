@@ -26,23 +26,23 @@ namespace EmailRecoverySoftware
             TreeNode theNode = null;
             if (System.IO.Directory.Exists(mboxFolderPath))
             {
-                if (OGOL4eGanu.InvokeRequired)
+                if (folderTreeView.InvokeRequired)
                 {
                     // Invoke blocks until the UI thread has run the delegate, so theNode is
                     // already assigned when PopulateRoot receives it below.
-                    OGOL4eGanu.Invoke((MethodInvoker)delegate {
-                        theNode = OGOL4eGanu.Nodes.Add(mboxFolderPath);
+                    folderTreeView.Invoke((MethodInvoker)delegate {
+                        theNode = folderTreeView.Nodes.Add(mboxFolderPath);
                     });
                 }
                 else
                 {
-                    theNode = OGOL4eGanu.Nodes.Add(mboxFolderPath);
+                    theNode = folderTreeView.Nodes.Add(mboxFolderPath);
                 }
                 // Any exception from the fill is shown to the user, and the progress reset below
                 // still runs.
                 try
                 {
-                    POArgka3ln();
+                    ResetFolderList();
                     PopulateRoot(mboxFolderPath, theNode);
                 }
                 catch (Exception e)
@@ -51,9 +51,9 @@ namespace EmailRecoverySoftware
                 }
             }
 
-            if (OGOL4eGanu.InvokeRequired)
+            if (folderTreeView.InvokeRequired)
             {
-                OGOL4eGanu.Invoke((MethodInvoker)delegate {
+                folderTreeView.Invoke((MethodInvoker)delegate {
                     progressBar.Value = 0;
                     if (theNode != null) theNode.Expand();
                 });
@@ -91,9 +91,9 @@ namespace EmailRecoverySoftware
                             temp1.type = "folder.nsf";
                             folderList.Add(temp1);
                         };
-                        if (OGOL4eGanu.InvokeRequired)
+                        if (folderTreeView.InvokeRequired)
                         {
-                            OGOL4eGanu.Invoke(addFile);
+                            folderTreeView.Invoke(addFile);
                         }
                         else
                         {
@@ -105,20 +105,20 @@ namespace EmailRecoverySoftware
                 //start the population
                 PopulateFolderTreeView(fpath, node);
 
-                if (OGOL4eGanu.InvokeRequired)
+                if (folderTreeView.InvokeRequired)
                 {
-                    OGOL4eGanu.Invoke((MethodInvoker)delegate {
+                    folderTreeView.Invoke((MethodInvoker)delegate {
                         if (node != null)
                         {
                             node.Expand();
-                            OGOL4eGanu.SelectedNode = node;
+                            folderTreeView.SelectedNode = node;
                         }
                     });
                 }
                 else if (node != null)
                 {
                     node.Expand();
-                    OGOL4eGanu.SelectedNode = node;
+                    folderTreeView.SelectedNode = node;
                 }
 
             }
@@ -163,9 +163,9 @@ namespace EmailRecoverySoftware
                             // The node is attached to the tree before its files and subfolders are
                             // read, so children are always added to a node that is already
                             // visible.
-                            if (OGOL4eGanu.InvokeRequired)
+                            if (folderTreeView.InvokeRequired)
                             {
-                                OGOL4eGanu.Invoke((MethodInvoker)delegate {
+                                folderTreeView.Invoke((MethodInvoker)delegate {
                                     parentNode.Nodes.Add(myNode);
                                 });
                             }
@@ -183,9 +183,9 @@ namespace EmailRecoverySoftware
                             {
                                 if (IsMailFile(theFile.FullName))
                                 {
-                                    if (OGOL4eGanu.InvokeRequired)
+                                    if (folderTreeView.InvokeRequired)
                                     {
-                                        OGOL4eGanu.Invoke((MethodInvoker)delegate
+                                        folderTreeView.Invoke((MethodInvoker)delegate
                                         {
                                             // Image index 14 marks a mail file. The file name is
                                             // used as both the key and the text.
@@ -224,9 +224,9 @@ namespace EmailRecoverySoftware
                         {
                             // A folder that cannot be read gets an "Access Denied" placeholder
                             // child instead of its contents, added on the UI thread.
-                            if (OGOL4eGanu.InvokeRequired)
+                            if (folderTreeView.InvokeRequired)
                             {
-                                OGOL4eGanu.Invoke((MethodInvoker)delegate { parentNode.Nodes.Add("Access Denied"); });
+                                folderTreeView.Invoke((MethodInvoker)delegate { parentNode.Nodes.Add("Access Denied"); });
                             }
                             else
                             {
@@ -240,9 +240,9 @@ namespace EmailRecoverySoftware
             }//end try
             catch (UnauthorizedAccessException e)
             {
-                if (OGOL4eGanu.InvokeRequired)
+                if (folderTreeView.InvokeRequired)
                 {
-                    OGOL4eGanu.Invoke((MethodInvoker)delegate { parentNode.Nodes.Add("Access Denied"); });
+                    folderTreeView.Invoke((MethodInvoker)delegate { parentNode.Nodes.Add("Access Denied"); });
                 }
                 else
                 {
@@ -317,7 +317,7 @@ namespace EmailRecoverySoftware
 
                 //create a database object
                 notesDatabase = notesSession.GetDatabase("", e, false);
-                TTaamoHn9t = new ListOfFolder();
+                defaultFolders = new ListOfFolder();
                 unknownFolders = new ListOfFolder();
                 otherFolders = new ListOfFolder();
                 //if database is good then we can open the view
@@ -332,22 +332,22 @@ namespace EmailRecoverySoftware
                         // however many views there are. For example, the 150th view shows 50.
                         if (i > 99) { i = 0; }//reset the counter for the progress bar.
 
-                        if (OGOL4eGanu.InvokeRequired)
+                        if (folderTreeView.InvokeRequired)
                         {
                             // this is worker thread
-                            OGOL4eGanu.Invoke((MethodInvoker)delegate
+                            folderTreeView.Invoke((MethodInvoker)delegate
                             {
                                 // runs on UI thread
                                 progressBar.Value = i;
                                 // The tree is cleared for each view, so it is empty when the
                                 // rebuild loops below start.
-                                OGOL4eGanu.Nodes.Clear();
+                                folderTreeView.Nodes.Clear();
                             });
                         }
                         else
                         {
                             progressBar.Value = i;
-                            OGOL4eGanu.Nodes.Clear();
+                            folderTreeView.Nodes.Clear();
                         }
                         
                         try
@@ -374,7 +374,7 @@ namespace EmailRecoverySoftware
                                 namestr = "\\" + namestr;
                                 currentFolder.folderpath = namestr;
                                 currentFolder.type = "tlitem";
-                                TTaamoHn9t.Add(currentFolder);
+                                defaultFolders.Add(currentFolder);
                             }//end if namestr
                             else if (namestr.IndexOf("\\") == -1)
                             {
@@ -400,7 +400,7 @@ namespace EmailRecoverySoftware
                                 namestr = "\\" + namestr;
                                 currentFolder.folderpath = namestr;
                                 currentFolder.type = "tlitem";
-                                TTaamoHn9t.Add(currentFolder);
+                                defaultFolders.Add(currentFolder);
                             }
                             else
                             {
@@ -424,14 +424,14 @@ namespace EmailRecoverySoftware
                 // The system markers are removed before building the tree. For example,
                 // "\($Inbox)\Sent" becomes "\\Sent", which adds an empty-named level before
                 // "Sent".
-                for (int i1 = 0; i1 < TTaamoHn9t.Count; i1++)
+                for (int i1 = 0; i1 < defaultFolders.Count; i1++)
                 {
-                    FolderList record = TTaamoHn9t.Retrieve(i1);
+                    FolderList record = defaultFolders.Retrieve(i1);
                     string str = record.folderpath;
                     str = str.Replace("($Drafts)", "");
                     str = str.Replace("($Inbox)", "");
                     str = str.Replace("($Sent)", "");
-                    AddPathToTree(this.OGOL4eGanu, str, '\\');
+                    AddPathToTree(this.folderTreeView, str, '\\');
                 }
                 for (int i1 = 0; i1 < unknownFolders.Count; i1++)
                 {
@@ -440,7 +440,7 @@ namespace EmailRecoverySoftware
                     str = str.Replace("($Drafts)", "");
                     str = str.Replace("($Inbox)", "");
                     str = str.Replace("($Sent)", "");
-                    AddPathToTree(this.OGOL4eGanu, str, '\\');
+                    AddPathToTree(this.folderTreeView, str, '\\');
                 }
                 //and populate the top level trash folder folders
                 for (int i1 = 0; i1 < otherFolders.Count; i1++)
@@ -456,7 +456,7 @@ namespace EmailRecoverySoftware
                     if (str.IndexOf("Trash.") != -1)
                     {
                         str = str.Replace("Trash.", "");
-                        AddPathToTree(this.OGOL4eGanu, str, '\\');
+                        AddPathToTree(this.folderTreeView, str, '\\');
                     }
                 }
 
@@ -467,14 +467,14 @@ namespace EmailRecoverySoftware
             }
             // On a worker thread the expansion is marshalled to the UI thread through
             // ExpandFolderTree. Otherwise the tree is expanded directly.
-            if (OGOL4eGanu.InvokeRequired)
+            if (folderTreeView.InvokeRequired)
             {
                 // this is worker thread
-                OGOL4eGanu.Invoke(new MethodInvoker(ExpandFolderTree));
+                folderTreeView.Invoke(new MethodInvoker(ExpandFolderTree));
             }
             else
             {
-                OGOL4eGanu.ExpandAll();
+                folderTreeView.ExpandAll();
             }
 
         }//end of LoadNotesDatabase
@@ -568,12 +568,12 @@ namespace EmailRecoverySoftware
                             break;
                     }//end switch
 
-                    if (OGOL4eGanu.InvokeRequired)
+                    if (folderTreeView.InvokeRequired)
                     {
                         // Invoke runs synchronously, so lastNode is updated before the next
                         // segment is processed. This keeps each new node attached under the
                         // previous one.
-                        OGOL4eGanu.Invoke((MethodInvoker)delegate {
+                        folderTreeView.Invoke((MethodInvoker)delegate {
                             if (lastNode == null)
                             {
                                 lastNode = treeView.Nodes.Add(subPathAgg, subPath, imageIndex, imageIndex);

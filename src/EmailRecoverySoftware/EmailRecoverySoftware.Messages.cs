@@ -45,7 +45,7 @@ namespace EmailRecoverySoftware
                 HideProgressEnableTree();
                 if (args.Error != null)
                 {
-                    MessageBox.Show(args.Error.Message, o5ULTI4VO3.pd_title);
+                    MessageBox.Show(args.Error.Message, product.pd_title);
                 }
             };
             ShowProgressDisableTree();
@@ -132,7 +132,7 @@ namespace EmailRecoverySoftware
             {
                 return null;
             }
-            foreach (var list in new[] { TTaamoHn9t, unknownFolders, otherFolders })
+            foreach (var list in new[] { defaultFolders, unknownFolders, otherFolders })
             {
                 for (int i = 0; i < list.Count; i++)
                 {

@@ -51,7 +51,7 @@ namespace EmailRecoverySoftware
 
                 // The EML folder path is both the key and the text of the root node, so the full
                 // path is shown as its label.
-                this.Expander.Node = this.Expander.Owner.OGOL4eGanu.Nodes.Add(this.Expander.Owner.emlFolderPath, this.Expander.Owner.emlFolderPath, this.imageIndex, this.imageIndex);
+                this.Expander.Node = this.Expander.Owner.folderTreeView.Nodes.Add(this.Expander.Owner.emlFolderPath, this.Expander.Owner.emlFolderPath, this.imageIndex, this.imageIndex);
             }
         }
         private sealed class FolderNodeAdder
@@ -65,7 +65,7 @@ namespace EmailRecoverySoftware
 
                 // The MSG folder path is both the key and the text of the root node, so the full
                 // path is shown as its label.
-                this.Expander.Node = this.Expander.Owner.OGOL4eGanu.Nodes.Add(this.Expander.Owner.msgFolderPath, this.Expander.Owner.msgFolderPath, this.imageIndex, this.imageIndex);
+                this.Expander.Node = this.Expander.Owner.folderTreeView.Nodes.Add(this.Expander.Owner.msgFolderPath, this.Expander.Owner.msgFolderPath, this.imageIndex, this.imageIndex);
             }
         }
         private sealed class FolderPopulateContext
@@ -82,7 +82,7 @@ namespace EmailRecoverySoftware
                 if (this.Node1 != null)
                 {
                     this.Node1.Expand();
-                    this.Owner.OGOL4eGanu.SelectedNode = this.Node1;
+                    this.Owner.folderTreeView.SelectedNode = this.Node1;
                 }
             }
         }
@@ -130,7 +130,7 @@ namespace EmailRecoverySoftware
                
                 // The MBOX folder path is both the key and the text of the root node, so the full
                 // path is shown as its label.
-                this.Expander.Node = this.Expander.Owner.OGOL4eGanu.Nodes.Add(this.Expander.Owner.mboxFolderPath, this.Expander.Owner.mboxFolderPath, this.imageIndex, this.imageIndex);
+                this.Expander.Node = this.Expander.Owner.folderTreeView.Nodes.Add(this.Expander.Owner.mboxFolderPath, this.Expander.Owner.mboxFolderPath, this.imageIndex, this.imageIndex);
             }
         }
         private sealed class PopulateRootState
@@ -145,7 +145,7 @@ namespace EmailRecoverySoftware
                 if (this.Node1 != null)
                 {
                     this.Node1.Expand();
-                    this.Owner.OGOL4eGanu.SelectedNode = this.Node1;
+                    this.Owner.folderTreeView.SelectedNode = this.Node1;
                 }
             }
         }
@@ -209,7 +209,7 @@ namespace EmailRecoverySoftware
                 // The progress bar is set before the tree is cleared; ProgressValue must lie
                 // within the bar's Minimum and Maximum or the assignment throws.
                 this.Owner.progressBar.Value = this.ProgressValue;
-                this.Owner.OGOL4eGanu.Nodes.Clear();
+                this.Owner.folderTreeView.Nodes.Clear();
             }
         }
         private sealed class PathTreeBuilder
@@ -263,7 +263,7 @@ namespace EmailRecoverySoftware
             {
                 // The file name is both the key and the text of the root node; the folder nodes
                 // added by FolderNodeBuilder hang beneath it.
-                this.FileContext.Node = this.FileContext.Owner.OGOL4eGanu.Nodes.Add(this.FileContext.filename, this.FileContext.filename, this.imageIndex, this.imageIndex);
+                this.FileContext.Node = this.FileContext.Owner.folderTreeView.Nodes.Add(this.FileContext.filename, this.FileContext.filename, this.imageIndex, this.imageIndex);
             }
         }
         private sealed class FolderInfoHolder

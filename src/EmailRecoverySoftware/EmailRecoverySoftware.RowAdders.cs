@@ -279,7 +279,7 @@ namespace EmailRecoverySoftware
 			{
 				// Every formatter result goes through CleanText before it is returned, so callers
 				// get the cleaned string rather than the raw column text.
-				return EmailRecoverySoftware.UCJbj9G0WW(formatter.Invoke(SessionHolder.session, this.table));
+				return EmailRecoverySoftware.CleanText(formatter.Invoke(SessionHolder.session, this.table));
 			}
 		}
 
@@ -299,7 +299,7 @@ namespace EmailRecoverySoftware
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			public string FormatQueryResult(Func<JET_SESID, JET_TABLEID, string> formatter)
 			{
-				return EmailRecoverySoftware.UCJbj9G0WW(formatter.Invoke(EsentSessionContext.session, this.table));
+				return EmailRecoverySoftware.CleanText(formatter.Invoke(EsentSessionContext.session, this.table));
 			}
 		}
 
@@ -331,7 +331,7 @@ namespace EmailRecoverySoftware
 			{
 				// Reads with the form's MailSession rather than a captured session, so it uses
 				// whichever session the form holds when it is invoked.
-				return EmailRecoverySoftware.UCJbj9G0WW(formatter.Invoke(MainForm.MailSession, this.table));
+				return EmailRecoverySoftware.CleanText(formatter.Invoke(MainForm.MailSession, this.table));
 			}
 		}
 	}

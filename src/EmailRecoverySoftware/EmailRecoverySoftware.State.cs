@@ -31,14 +31,14 @@ namespace EmailRecoverySoftware
         private static Hashtable cache;
         private static FormClosedEventHandler evaluationClosedHandler;
 
-        private Product o5ULTI4VO3;
+        private Product product;
         private Lisense license;
         private string licenseStatus;
         private string operationType;
 
         // The source chosen in BrowseLoadDialog, one path per kind.
         private string edbFilePath;
-        private string wC0LCXdGcp;
+        private string edbStmPath;
         private string exportFilePath;
         private string importFilePath;
         private string databaseFilePath;
@@ -47,8 +47,8 @@ namespace EmailRecoverySoftware
         private string msgFolderPath;
         private string EDBTempPath;
         private bool t0maqPsIyS;
-        private bool gUwapmviGK;
-        private BackgroundWorker jXka2diKnA;
+        private bool advanceRecovery;
+        private BackgroundWorker scanWorker;
 
         private List<clsFolderList> folderList = new List<clsFolderList>();
         private List<ExMailBoxFolderTreeClass> folderList2 = new List<ExMailBoxFolderTreeClass>();
@@ -58,7 +58,7 @@ namespace EmailRecoverySoftware
 
         // Notes views: the current one while loading, and the three lists they are sorted into.
         private FolderList currentFolder;
-        private ListOfFolder TTaamoHn9t;
+        private ListOfFolder defaultFolders;
         private ListOfFolder unknownFolders;
         private ListOfFolder otherFolders;
         private Domino.NotesSessionClass notesSession;
@@ -72,22 +72,22 @@ namespace EmailRecoverySoftware
         private string attachmentTableName;
         private Dictionary<string, string> mailboxDetails = new Dictionary<string, string>();
         private Hashtable tableHashes = new Hashtable();
-        private bool cAlackM0X4;
+        private bool mailboxRecovery;
         private List<string> specialCharacters = new List<string>();
         private JET_SESID ExVeddbSession;
         private JET_SESID ExVeddbSessid;
-        private JET_INSTANCE wbMabs81wt;
+        private JET_INSTANCE ExVeddbInstance;
         private JET_DBID ExVeddbDbid;
         private string ExVedsAppData;
         private JET_SESID MailSession;
         private JET_COLUMNID messageIdColumn;
-        private JET_COLUMNID XXYLfde0x6;
+        private JET_COLUMNID formatColumnId;
 
         private FormClosedEventHandler registrationClosedHandler;
         private FormClosedEventHandler mailboxSaveClosedHandler;
         private FormClosedEventHandler ostPstOptionsClosedHandler;
         private FormClosedEventHandler nsfOptionsClosedHandler;
-        private FormClosedEventHandler g9qCOgefWE;
+        private FormClosedEventHandler mboxOptionsClosedHandler;
         private FormClosedEventHandler emlOptionsClosedHandler;
         private FormClosedEventHandler msgOptionsClosedHandler;
         private FormClosedEventHandler activateClosedHandler;
@@ -96,7 +96,7 @@ namespace EmailRecoverySoftware
         {
             InitializeComponent();
             var settings = Properties.Settings.Default;
-            o5ULTI4VO3 = new Product
+            product = new Product
             {
                 pd_title = settings.pd_title,
                 pd_version = settings.pd_version,
@@ -115,7 +115,7 @@ namespace EmailRecoverySoftware
         /// </summary>
         private bool WcWr3dm1Sd()
         {
-            string[] limits = LicenseServer.ConfirmActivation(o5ULTI4VO3.pd_title, Environment.MachineName);
+            string[] limits = LicenseServer.ConfirmActivation(product.pd_title, Environment.MachineName);
             if (limits == null)
             {
                 license = null;
@@ -135,7 +135,7 @@ namespace EmailRecoverySoftware
         }
 
         /// <summary>Prepares folderList for a new load: the nodes of an earlier load are gone.</summary>
-        private void POArgka3ln()
+        private void ResetFolderList()
         {
             folderList.Clear();
         }
@@ -144,9 +144,9 @@ namespace EmailRecoverySoftware
         /// Loads an OST or PST store: the file's name as root, then its folders nested, checked, with
         /// their message counts; each folder is recorded in folderList with its path in the store.
         /// </summary>
-        private void CfKr2Y3kqI(string path)
+        private void LoadStoreFile(string path)
         {
-            POArgka3ln();
+            ResetFolderList();
             PersonalStorage store;
             try
             {
@@ -154,7 +154,7 @@ namespace EmailRecoverySoftware
             }
             catch (Exception ex)
             {
-                MessageBox.Show(ex.Message, o5ULTI4VO3.pd_title);
+                MessageBox.Show(ex.Message, product.pd_title);
                 return;
             }
             using (store)
@@ -219,7 +219,7 @@ namespace EmailRecoverySoftware
         }
 
         /// <summary>Replaces, in text, every sequence of the list and then what, with the given text.</summary>
-        private static void LLRT54g963(ref string text, List<string> list, string with, string what)
+        private static void ReplaceSequences(ref string text, List<string> list, string with, string what)
         {
             foreach (string sequence in list.Where(s => !string.IsNullOrEmpty(s)))
             {
@@ -235,7 +235,7 @@ namespace EmailRecoverySoftware
         /// Decodes one RFC 2047 encoded word, "=?charset?B|Q?text?=", where DecodeMimeHeader has
         /// already turned Q's underscores into spaces. A word that does not parse is kept as it is.
         /// </summary>
-        private static string CL5bM6FX2o(string encodedWord)
+        private static string DecodeEncodedWord(string encodedWord)
         {
             string[] parts = encodedWord.Split('?');
             if (parts.Length < 5)
@@ -259,7 +259,7 @@ namespace EmailRecoverySoftware
         }
 
         /// <summary>Column text for display: no control characters (line breaks and tabs stay), trimmed.</summary>
-        private static string UCJbj9G0WW(string text)
+        private static string CleanText(string text)
         {
             if (text == null)
             {

@@ -53,7 +53,7 @@ namespace EmailRecoverySoftware
             /// </summary>
             public string ReadFormattedColumn(Func<JET_SESID, JET_TABLEID, string> formatter)
             {
-                return UCJbj9G0WW(formatter(Context.session, table));
+                return CleanText(formatter(Context.session, table));
             }
         }
 
@@ -90,7 +90,7 @@ namespace EmailRecoverySoftware
 
             public string ReadFormattedColumn(Func<JET_SESID, JET_TABLEID, string> formatter)
             {
-                return UCJbj9G0WW(formatter(Context.session, table));
+                return CleanText(formatter(Context.session, table));
             }
         }
 
@@ -106,7 +106,7 @@ namespace EmailRecoverySoftware
 
             public string ReadFormattedColumn(Func<JET_SESID, JET_TABLEID, string> formatter)
             {
-                return UCJbj9G0WW(formatter(Context.session, table));
+                return CleanText(formatter(Context.session, table));
             }
         }
 
@@ -153,7 +153,7 @@ namespace EmailRecoverySoftware
 
             public string ReadFormattedColumn(Func<JET_SESID, JET_TABLEID, string> formatter)
             {
-                return UCJbj9G0WW(formatter(Context.session, table));
+                return CleanText(formatter(Context.session, table));
             }
         }
 
@@ -169,7 +169,7 @@ namespace EmailRecoverySoftware
 
             public string ReadFormattedColumn(Func<JET_SESID, JET_TABLEID, string> formatter)
             {
-                return UCJbj9G0WW(formatter(Context.session, table));
+                return CleanText(formatter(Context.session, table));
             }
         }
 
@@ -186,7 +186,7 @@ namespace EmailRecoverySoftware
 
             public string ReadFormattedColumn(Func<JET_SESID, JET_TABLEID, string> formatter)
             {
-                return UCJbj9G0WW(formatter(Context.session, table));
+                return CleanText(formatter(Context.session, table));
             }
         }
 
@@ -217,7 +217,7 @@ namespace EmailRecoverySoftware
 
             public string ReadFormattedColumn(Func<JET_SESID, JET_TABLEID, string> formatter)
             {
-                return UCJbj9G0WW(formatter(Context.session, table));
+                return CleanText(formatter(Context.session, table));
             }
         }
 
@@ -260,7 +260,7 @@ namespace EmailRecoverySoftware
 
             public string ReadFormattedColumn(Func<JET_SESID, JET_TABLEID, string> formatter)
             {
-                return UCJbj9G0WW(formatter(Context.session, table));
+                return CleanText(formatter(Context.session, table));
             }
         }
 

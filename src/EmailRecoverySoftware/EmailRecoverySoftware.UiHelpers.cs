@@ -70,15 +70,15 @@ namespace EmailRecoverySoftware
 			{
 				try
 				{
-					EmailRecoverySoftware.PdName = this.o5ULTI4VO3.pd_title;
+					EmailRecoverySoftware.PdName = this.product.pd_title;
 					this.licenseStatus = StringTable.WBvYS9Ip7h(1290);
-					this.Text = EmailRecoverySoftware.PdName + StringTable.WBvYS9Ip7h(202650) + this.o5ULTI4VO3.pd_version;
+					this.Text = EmailRecoverySoftware.PdName + StringTable.WBvYS9Ip7h(202650) + this.product.pd_version;
 				}
 				catch (System.Exception e)
 				{
 					// Failures while building the title are reported in a message box instead of
 					// being thrown, so the form still opens with its previous title.
-					System.Windows.Forms.MessageBox.Show(e.Message, this.o5ULTI4VO3.pd_title);
+					System.Windows.Forms.MessageBox.Show(e.Message, this.product.pd_title);
 				}
 			}
 			else
@@ -86,12 +86,12 @@ namespace EmailRecoverySoftware
 				try
 				{
 					this.licenseStatus = StringTable.WBvYS9Ip7h(5518);
-					EmailRecoverySoftware.PdName = this.o5ULTI4VO3.pd_title;
-					this.Text = EmailRecoverySoftware.PdName + StringTable.WBvYS9Ip7h(236288) + this.o5ULTI4VO3.pd_version;
+					EmailRecoverySoftware.PdName = this.product.pd_title;
+					this.Text = EmailRecoverySoftware.PdName + StringTable.WBvYS9Ip7h(236288) + this.product.pd_version;
 				}
 				catch (System.Exception i)
 				{
-					System.Windows.Forms.MessageBox.Show(i.Message, this.o5ULTI4VO3.pd_title);
+					System.Windows.Forms.MessageBox.Show(i.Message, this.product.pd_title);
 				}
 			}
 		}
@@ -104,7 +104,7 @@ namespace EmailRecoverySoftware
 			{
 				EvaluationsDlg evaluationsDlg = new EvaluationsDlg();
 				evaluationsDlg.Owner = this;
-				evaluationsDlg.CurrentProduct = this.o5ULTI4VO3;
+				evaluationsDlg.CurrentProduct = this.product;
 				evaluationsDlg.StartPosition = FormStartPosition.CenterParent;
 				EvaluationsDlg closingDialog = evaluationsDlg;
 				// The closed handler is created once and cached in a static field, so every dialog
@@ -130,7 +130,7 @@ namespace EmailRecoverySoftware
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void ClearTreeAndShowProgress()
 		{
-			this.OGOL4eGanu.Nodes.Clear();
+			this.folderTreeView.Nodes.Clear();
 			this.progressBar.Visible = true;
 			this.progressBar.Maximum = 100;
 		}
@@ -142,19 +142,19 @@ namespace EmailRecoverySoftware
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void ClearTreeAndEnable()
 		{
-			this.OGOL4eGanu.Nodes.Clear();
-			this.OGOL4eGanu.Enabled = true;
+			this.folderTreeView.Nodes.Clear();
+			this.folderTreeView.Enabled = true;
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void ResetTreeState()
 		{
-			this.OGOL4eGanu.Nodes.Clear();
-			this.OGOL4eGanu.Enabled = true;
+			this.folderTreeView.Nodes.Clear();
+			this.folderTreeView.Enabled = true;
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void ExpandFolderTree()
 		{
-			this.OGOL4eGanu.ExpandAll();
+			this.folderTreeView.ExpandAll();
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void ResetProgressAndExpand()
@@ -162,13 +162,13 @@ namespace EmailRecoverySoftware
 			// The bar is reset to zero before the tree is expanded, so the next operation starts
 			// from an empty bar.
 			this.progressBar.Value = 0;
-			this.OGOL4eGanu.ExpandAll();
+			this.folderTreeView.ExpandAll();
 			this.statusStrip.Text = string.Empty;
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void PopulateTreeFromEdb()
 		{
-			this.MH6bZwm6GL(this.OGOL4eGanu, this.edbFilePath);
+			this.PopulateEdbTree(this.folderTreeView, this.edbFilePath);
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void ClearStatusLabel()
@@ -183,37 +183,37 @@ namespace EmailRecoverySoftware
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void DisableFolderTree()
 		{
-			this.OGOL4eGanu.Enabled = false;
+			this.folderTreeView.Enabled = false;
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void EnableFolderTree()
 		{
-			this.OGOL4eGanu.Enabled = true;
+			this.folderTreeView.Enabled = true;
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void DisableTreeInput()
 		{
-			this.OGOL4eGanu.Enabled = false;
+			this.folderTreeView.Enabled = false;
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void EnableTreeInput()
 		{
-			this.OGOL4eGanu.Enabled = true;
+			this.folderTreeView.Enabled = true;
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void DisableTreeControl()
 		{
-			this.OGOL4eGanu.Enabled = false;
+			this.folderTreeView.Enabled = false;
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void EnableTreeControl()
 		{
-			this.OGOL4eGanu.Enabled = true;
+			this.folderTreeView.Enabled = true;
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void BeginSearchState()
 		{
-			this.OGOL4eGanu.Enabled = false;
+			this.folderTreeView.Enabled = false;
 			this.progressBar.Style = ProgressBarStyle.Blocks;
 			this.progressBar.Visible = true;
 			// Earlier results are removed before the search starts, so the list shows only new
@@ -224,7 +224,7 @@ namespace EmailRecoverySoftware
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void EndSearchState()
 		{
-			this.OGOL4eGanu.Enabled = true;
+			this.folderTreeView.Enabled = true;
 			this.progressBar.Visible = false;
 			this.progressBar.Style = ProgressBarStyle.Marquee;
 			this.statusLabel.Text = string.Empty;
@@ -237,14 +237,14 @@ namespace EmailRecoverySoftware
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void ShowProgressDisableTree()
 		{
-			this.OGOL4eGanu.Enabled = false;
+			this.folderTreeView.Enabled = false;
 			this.progressBar.Style = ProgressBarStyle.Blocks;
 			this.progressBar.Visible = true;
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void HideProgressEnableTree()
 		{
-			this.OGOL4eGanu.Enabled = true;
+			this.folderTreeView.Enabled = true;
 			this.progressBar.Visible = false;
 			this.progressBar.Style = ProgressBarStyle.Marquee;
 		}
@@ -258,7 +258,7 @@ namespace EmailRecoverySoftware
 		private void ShowProgressDisableAll()
 		{
 			this.progressBar.Visible = true;
-			this.OGOL4eGanu.Enabled = false;
+			this.folderTreeView.Enabled = false;
 			this.messageList.Enabled = false;
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -273,7 +273,7 @@ namespace EmailRecoverySoftware
 				foreach (ExMailBoxFolderTreeClass current in this.folderList2)
 				{
 					TreeNode folderTreeNode = current.FolderTreeNode;
-					if (this.OGOL4eGanu.SelectedNode == folderTreeNode)
+					if (this.folderTreeView.SelectedNode == folderTreeNode)
 					{
 						current.CLSTYPE.ToString();
 						current.FOLDER_NAME.ToString().ToLower();
@@ -286,7 +286,7 @@ namespace EmailRecoverySoftware
 				// a folder already loaded is shown from its cached list without another read.
 				if (this.selectedFolder.MessageHeaderList == null)
 				{
-					this.vUWM9qZKnG(this.selectedFolder);
+					this.LoadEdbFolderHeaders(this.selectedFolder);
 				}
 				else
 				{
@@ -311,7 +311,7 @@ namespace EmailRecoverySoftware
 		private void RestoreControlsState()
 		{
 			this.progressBar.Visible = false;
-			this.OGOL4eGanu.Enabled = true;
+			this.folderTreeView.Enabled = true;
 			this.messageList.Enabled = true;
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -322,46 +322,46 @@ namespace EmailRecoverySoftware
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private string FormatBooleanColumn(JET_SESID e, JET_TABLEID i)
 		{
-			// Each Format* helper reads the column in XXYLfde0x6 from the current record of the
+			// Each Format* helper reads the column in formatColumnId from the current record of the
 			// given table, so that field must be set to a column of that table before the call.
-			return string.Format(StringTable.WBvYS9Ip7h(236324), Api.RetrieveColumnAsBoolean(e, i, this.XXYLfde0x6));
+			return string.Format(StringTable.WBvYS9Ip7h(236324), Api.RetrieveColumnAsBoolean(e, i, this.formatColumnId));
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private string FormatByteColumn(JET_SESID e, JET_TABLEID i)
 		{
-			return string.Format(StringTable.WBvYS9Ip7h(236324), Api.RetrieveColumnAsByte(e, i, this.XXYLfde0x6));
+			return string.Format(StringTable.WBvYS9Ip7h(236324), Api.RetrieveColumnAsByte(e, i, this.formatColumnId));
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private string FormatInt16Column(JET_SESID e, JET_TABLEID i)
 		{
-			return string.Format(StringTable.WBvYS9Ip7h(236324), Api.RetrieveColumnAsInt16(e, i, this.XXYLfde0x6));
+			return string.Format(StringTable.WBvYS9Ip7h(236324), Api.RetrieveColumnAsInt16(e, i, this.formatColumnId));
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private string FormatInt32Column(JET_SESID e, JET_TABLEID i)
 		{
-			return string.Format(StringTable.WBvYS9Ip7h(236324), Api.RetrieveColumnAsInt32(e, i, this.XXYLfde0x6));
+			return string.Format(StringTable.WBvYS9Ip7h(236324), Api.RetrieveColumnAsInt32(e, i, this.formatColumnId));
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private string FormatInt64Column(JET_SESID e, JET_TABLEID i)
 		{
-			return string.Format(StringTable.WBvYS9Ip7h(236324), Api.RetrieveColumnAsInt64(e, i, this.XXYLfde0x6));
+			return string.Format(StringTable.WBvYS9Ip7h(236324), Api.RetrieveColumnAsInt64(e, i, this.formatColumnId));
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private string FormatFloatColumn(JET_SESID e, JET_TABLEID i)
 		{
-			return string.Format(StringTable.WBvYS9Ip7h(236324), Api.RetrieveColumnAsFloat(e, i, this.XXYLfde0x6));
+			return string.Format(StringTable.WBvYS9Ip7h(236324), Api.RetrieveColumnAsFloat(e, i, this.formatColumnId));
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private string FormatDoubleColumn(JET_SESID e, JET_TABLEID i)
 		{
-			return string.Format(StringTable.WBvYS9Ip7h(236324), Api.RetrieveColumnAsDouble(e, i, this.XXYLfde0x6));
+			return string.Format(StringTable.WBvYS9Ip7h(236324), Api.RetrieveColumnAsDouble(e, i, this.formatColumnId));
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private string FormatRawColumn(JET_SESID e, JET_TABLEID i)
 		{
-			// Raw bytes are passed to sgMTM4TK05 for formatting, unlike the typed helpers, which
+			// Raw bytes are passed to ToHexString for formatting, unlike the typed helpers, which
 			// use the shared format string.
-			return EmailRecoverySoftware.ToHexString(Api.RetrieveColumn(e, i, this.XXYLfde0x6));
+			return EmailRecoverySoftware.ToHexString(Api.RetrieveColumn(e, i, this.formatColumnId));
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private static void OnClosedNoOp2(object e, FormClosedEventArgs i)
@@ -426,7 +426,7 @@ namespace EmailRecoverySoftware
 		}
 		/// <summary>
 		/// Runs a column formatter against the stored table and session and passes the result
-		/// through UCJbj9G0WW.
+		/// through CleanText.
 		/// </summary>
 		private sealed class TableFormatter
 		{
@@ -437,7 +437,7 @@ namespace EmailRecoverySoftware
 			{
 				// A Table converts implicitly to JET_TABLEID, so the formatter receives the cursor
 				// of this table.
-				return EmailRecoverySoftware.UCJbj9G0WW(formatter(this.SessionContext.session, this.table));
+				return EmailRecoverySoftware.CleanText(formatter(this.SessionContext.session, this.table));
 			}
 		}
 		private sealed class ColumnLoadContext
@@ -477,7 +477,7 @@ namespace EmailRecoverySoftware
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			public string ReadFormatted(Func<JET_SESID, JET_TABLEID, string> formatter)
 			{
-				return EmailRecoverySoftware.UCJbj9G0WW(formatter(this.SessionHolder.session, this.table));
+				return EmailRecoverySoftware.CleanText(formatter(this.SessionHolder.session, this.table));
 			}
 		}
 		private sealed class BrowseDialogContext
@@ -493,7 +493,7 @@ namespace EmailRecoverySoftware
 				if (this.Dialog != null && !this.Dialog.CancelProcess)
 				{
 					this.Owner.edbFilePath = this.Dialog.EDBFilePath;
-					this.Owner.wC0LCXdGcp = this.Dialog.EDBSTMPath;
+					this.Owner.edbStmPath = this.Dialog.EDBSTMPath;
 					this.Owner.EDBTempPath = this.Dialog.EDBTempPath;
 					this.Owner.operationType = this.Dialog.FileRecoveryType;
 					this.Owner.exportFilePath = this.Dialog.OSTFilePath;
@@ -505,12 +505,12 @@ namespace EmailRecoverySoftware
 					// The paths and the recovery type are copied onto the form before the worker
 					// starts, so RunScanInBackground reads the values chosen in this dialog.
 					this.Owner.t0maqPsIyS = false;
-					this.Owner.gUwapmviGK = this.Dialog.advanceRecovery;
+					this.Owner.advanceRecovery = this.Dialog.advanceRecovery;
 					// A new worker is created for each accepted browse, and RunScanInBackground
 					// runs off the UI thread.
-					this.Owner.jXka2diKnA = new BackgroundWorker();
-					this.Owner.jXka2diKnA.DoWork += new DoWorkEventHandler(this.Owner.RunScanInBackground);
-					this.Owner.jXka2diKnA.RunWorkerAsync();
+					this.Owner.scanWorker = new BackgroundWorker();
+					this.Owner.scanWorker.DoWork += new DoWorkEventHandler(this.Owner.RunScanInBackground);
+					this.Owner.scanWorker.RunWorkerAsync();
 					// Clearing the dialog reference makes a repeated close event fail the null
 					// check above, so at most one scan is started per dialog.
 					this.Dialog = null;

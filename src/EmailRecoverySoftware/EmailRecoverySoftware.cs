@@ -211,7 +211,7 @@ namespace EmailRecoverySoftware
             }
             catch (Exception ex)
             {
-                MessageBox.Show(ex.ToString(), o5ULTI4VO3.pd_title);
+                MessageBox.Show(ex.ToString(), product.pd_title);
             }
 
         }
@@ -425,7 +425,7 @@ namespace EmailRecoverySoftware
 
             var frm = new BrowseLoadDialog();
             frm.Owner = this;
-            frm.pd = o5ULTI4VO3;
+            frm.pd = product;
             frm.StartPosition = FormStartPosition.CenterScreen;
             frm.FormClosed += new BrowseDialogContext { Dialog = frm, Owner = this }.OnDialogClosed;
 
@@ -439,13 +439,13 @@ namespace EmailRecoverySoftware
         /// </summary>
         private void RunScanInBackground(object sender, DoWorkEventArgs e)
         {
-            if (OGOL4eGanu.InvokeRequired)
+            if (folderTreeView.InvokeRequired)
             {
-                OGOL4eGanu.Invoke(new MethodInvoker(ClearTreeAndShowProgress));
+                folderTreeView.Invoke(new MethodInvoker(ClearTreeAndShowProgress));
             }
             else
             {
-                OGOL4eGanu.Nodes.Clear();
+                folderTreeView.Nodes.Clear();
                 progressBar.Visible = true;
                 progressBar.Maximum = 100;
             }
@@ -454,15 +454,15 @@ namespace EmailRecoverySoftware
             // and the completion message is still shown.
             if (operationType == StringHelpers.StringTable.WBvYS9Ip7h(5330))
             {
-                STxrzNUpwg();
+                LoadEdbDatabase();
             }
             else if (operationType == StringHelpers.StringTable.WBvYS9Ip7h(204450))
             {
-                CfKr2Y3kqI(exportFilePath);
+                LoadStoreFile(exportFilePath);
             }
             else if (operationType == StringHelpers.StringTable.WBvYS9Ip7h(204460))
             {
-                CfKr2Y3kqI(importFilePath);
+                LoadStoreFile(importFilePath);
             }
             else if (operationType == StringHelpers.StringTable.WBvYS9Ip7h(202360))
             {
@@ -477,9 +477,9 @@ namespace EmailRecoverySoftware
                 RefreshFolderTree(emlFolderPath);
             }
 
-            if (OGOL4eGanu.InvokeRequired)
+            if (folderTreeView.InvokeRequired)
             {
-                OGOL4eGanu.Invoke(new MethodInvoker(HideProgress));
+                folderTreeView.Invoke(new MethodInvoker(HideProgress));
             }
             else
             {
@@ -487,7 +487,7 @@ namespace EmailRecoverySoftware
             }
 
             // This is shown after every run, including runs where a branch caught an error.
-            MessageBox.Show(StringHelpers.StringTable.WBvYS9Ip7h(204470), o5ULTI4VO3.pd_title);
+            MessageBox.Show(StringHelpers.StringTable.WBvYS9Ip7h(204470), product.pd_title);
         }
 
         /// <summary>
@@ -497,14 +497,14 @@ namespace EmailRecoverySoftware
         {
             try
             {
-                if (OGOL4eGanu.InvokeRequired)
+                if (folderTreeView.InvokeRequired)
                 {
-                    OGOL4eGanu.Invoke(new MethodInvoker(ClearTreeAndEnable));
+                    folderTreeView.Invoke(new MethodInvoker(ClearTreeAndEnable));
                 }
                 else
                 {
-                    OGOL4eGanu.Nodes.Clear();
-                    OGOL4eGanu.Enabled = true;
+                    folderTreeView.Nodes.Clear();
+                    folderTreeView.Enabled = true;
                 }
                 PopulateFolderTree();
             }
@@ -526,20 +526,20 @@ namespace EmailRecoverySoftware
             {
                 if (Directory.Exists(emlFolderPath))
                 {
-                    if (OGOL4eGanu.InvokeRequired)
+                    if (folderTreeView.InvokeRequired)
                     {
                         // Invoke is synchronous, so rootNode has been set before
                         // PopulateFolderNode uses it.
-                        OGOL4eGanu.Invoke(new MethodInvoker(() => rootNode = OGOL4eGanu.Nodes.Add(emlFolderPath)));
+                        folderTreeView.Invoke(new MethodInvoker(() => rootNode = folderTreeView.Nodes.Add(emlFolderPath)));
                     }
                     else
                     {
-                        rootNode = OGOL4eGanu.Nodes.Add(emlFolderPath);
+                        rootNode = folderTreeView.Nodes.Add(emlFolderPath);
                     }
 
                     try
                     {
-                        POArgka3ln();
+                        ResetFolderList();
                         PopulateFolderNode(emlFolderPath, rootNode);
                     }
                     catch (Exception ex)
@@ -550,9 +550,9 @@ namespace EmailRecoverySoftware
 
                 // The progress bar is reset and the root is expanded on the UI thread. The return
                 // skips the duplicate direct path below.
-                if (OGOL4eGanu.InvokeRequired)
+                if (folderTreeView.InvokeRequired)
                 {
-                    OGOL4eGanu.Invoke(new MethodInvoker(() =>
+                    folderTreeView.Invoke(new MethodInvoker(() =>
                     {
                         progressBar.Value = 0;
                         if (rootNode != null)
@@ -573,18 +573,18 @@ namespace EmailRecoverySoftware
             {
                 if (Directory.Exists(msgFolderPath))
                 {
-                    if (OGOL4eGanu.InvokeRequired)
+                    if (folderTreeView.InvokeRequired)
                     {
-                        OGOL4eGanu.Invoke(new MethodInvoker(() => rootNode = OGOL4eGanu.Nodes.Add(msgFolderPath)));
+                        folderTreeView.Invoke(new MethodInvoker(() => rootNode = folderTreeView.Nodes.Add(msgFolderPath)));
                     }
                     else
                     {
-                        rootNode = OGOL4eGanu.Nodes.Add(msgFolderPath);
+                        rootNode = folderTreeView.Nodes.Add(msgFolderPath);
                     }
 
                     try
                     {
-                        POArgka3ln();
+                        ResetFolderList();
                         PopulateFolderNode(msgFolderPath, rootNode);
                     }
                     catch (Exception ex)
@@ -593,9 +593,9 @@ namespace EmailRecoverySoftware
                     }
                 }
 
-                if (OGOL4eGanu.InvokeRequired)
+                if (folderTreeView.InvokeRequired)
                 {
-                    OGOL4eGanu.Invoke(new MethodInvoker(() =>
+                    folderTreeView.Invoke(new MethodInvoker(() =>
                     {
                         progressBar.Value = 0;
                         if (rootNode != null)
@@ -628,21 +628,21 @@ namespace EmailRecoverySoftware
 
                 EMLPopulateFolderTreeView(folderPath, node);
 
-                if (OGOL4eGanu.InvokeRequired)
+                if (folderTreeView.InvokeRequired)
                 {
-                    OGOL4eGanu.Invoke(new MethodInvoker(() =>
+                    folderTreeView.Invoke(new MethodInvoker(() =>
                     {
                         if (node != null)
                         {
                             node.Expand();
-                            OGOL4eGanu.SelectedNode = node;
+                            folderTreeView.SelectedNode = node;
                         }
                     }));
                 }
                 else if (node != null)
                 {
                     node.Expand();
-                    OGOL4eGanu.SelectedNode = node;
+                    folderTreeView.SelectedNode = node;
                 }
             }
             catch (Exception)
@@ -682,9 +682,9 @@ namespace EmailRecoverySoftware
 
                             // The node is attached on the UI thread before recursion, so children
                             // are added under a node that is already in the tree.
-                            if (OGOL4eGanu.InvokeRequired)
+                            if (folderTreeView.InvokeRequired)
                             {
-                                OGOL4eGanu.Invoke(new MethodInvoker(() => parentNode.Nodes.Add(myNode)));
+                                folderTreeView.Invoke(new MethodInvoker(() => parentNode.Nodes.Add(myNode)));
                             }
                             else
                             {
@@ -703,9 +703,9 @@ namespace EmailRecoverySoftware
                         }
                         catch (UnauthorizedAccessException)
                         {
-                            if (OGOL4eGanu.InvokeRequired)
+                            if (folderTreeView.InvokeRequired)
                             {
-                                OGOL4eGanu.Invoke(new MethodInvoker(() => parentNode.Nodes.Add(StringHelpers.StringTable.WBvYS9Ip7h(204556))));
+                                folderTreeView.Invoke(new MethodInvoker(() => parentNode.Nodes.Add(StringHelpers.StringTable.WBvYS9Ip7h(204556))));
                             }
                             else
                             {
@@ -717,9 +717,9 @@ namespace EmailRecoverySoftware
             }
             catch (UnauthorizedAccessException)
             {
-                if (OGOL4eGanu.InvokeRequired)
+                if (folderTreeView.InvokeRequired)
                 {
-                    OGOL4eGanu.Invoke(new MethodInvoker(() => parentNode.Nodes.Add(StringHelpers.StringTable.WBvYS9Ip7h(204556))));
+                    folderTreeView.Invoke(new MethodInvoker(() => parentNode.Nodes.Add(StringHelpers.StringTable.WBvYS9Ip7h(204556))));
                 }
                 else
                 {
@@ -735,14 +735,14 @@ namespace EmailRecoverySoftware
         {
             try
             {
-                if (OGOL4eGanu.InvokeRequired)
+                if (folderTreeView.InvokeRequired)
                 {
-                    OGOL4eGanu.Invoke(new MethodInvoker(ResetTreeState));
+                    folderTreeView.Invoke(new MethodInvoker(ResetTreeState));
                 }
                 else
                 {
-                    OGOL4eGanu.Nodes.Clear();
-                    OGOL4eGanu.Enabled = true;
+                    folderTreeView.Nodes.Clear();
+                    folderTreeView.Enabled = true;
                 }
                 LoadRootFolder();
             }
