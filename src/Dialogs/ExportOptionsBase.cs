@@ -10,10 +10,11 @@ using Aspose.Email.Outlook.Pst;
 namespace EmailRecoverySoftware
 {
     /// <summary>
-    /// What the export dialogs share: the output choice (xM6DybCiPu: "PST", one store named
+    /// What the export dialogs share: the output choice (saveFormat: "PST", one store named
     /// DestinationStoreName.pst in the destination folder with one store folder per checked node;
-    /// or "BIN", one Msg-format .bin file per message), the destination folder (mxRfbkFWAs), and
-    /// the export of the checked nodes off the UI thread. Each dialog reads its own source.
+    /// or "BIN", one Msg-format .bin file per message), the destination folder
+    /// (destinationFolder), and the export of the checked nodes off the UI thread. Each dialog
+    /// reads its own source.
     /// </summary>
     public abstract class ExportOptionsBase : Form
     {
@@ -24,8 +25,8 @@ namespace EmailRecoverySoftware
         public string SoftwareAs;
         public string DestinationStoreName;
         public string SourceFolderPath;
-        public string xM6DybCiPu;
-        public string mxRfbkFWAs;
+        public string saveFormat;
+        public string destinationFolder;
 
         private ComboBox formatBox;
         private TextBox destinationBox;
@@ -68,8 +69,8 @@ namespace EmailRecoverySoftware
 
         private void OnStartClick(object sender, EventArgs e)
         {
-            xM6DybCiPu = formatBox.Text;
-            mxRfbkFWAs = destinationBox.Text;
+            saveFormat = formatBox.Text;
+            destinationFolder = destinationBox.Text;
             startButton.Enabled = false;
             var worker = new BackgroundWorker();
             worker.DoWork += (s, args) => Export();
@@ -84,8 +85,8 @@ namespace EmailRecoverySoftware
         /// <summary>Exports the checked nodes; runs off the UI thread.</summary>
         private void Export()
         {
-            Directory.CreateDirectory(mxRfbkFWAs);
-            PersonalStorage store = xM6DybCiPu == "PST" ? PersonalStorage.Create(Path.Combine(mxRfbkFWAs, DestinationStoreName + ".pst")) : null;
+            Directory.CreateDirectory(destinationFolder);
+            PersonalStorage store = saveFormat == "PST" ? PersonalStorage.Create(Path.Combine(destinationFolder, DestinationStoreName + ".pst")) : null;
             try
             {
                 foreach (var folder in FolderList.Where(f => f.TreeNode != null && f.TreeNode.Checked))
@@ -127,10 +128,10 @@ namespace EmailRecoverySoftware
         private string BinPath(string subject, int rowCount)
         {
             string msgFileName = ExportNSFOptions.RemoveSpecialCharacters(subject ?? string.Empty);
-            string msgpath = Path.Combine(mxRfbkFWAs, msgFileName + "_" + rowCount.ToString() + ".bin");
+            string msgpath = Path.Combine(destinationFolder, msgFileName + "_" + rowCount.ToString() + ".bin");
             if (msgpath.Length > 250)
             {
-                msgpath = Path.Combine(mxRfbkFWAs, msgFileName.Substring(0, Math.Min(50, msgFileName.Length)) + "_" + rowCount.ToString() + ".bin");
+                msgpath = Path.Combine(destinationFolder, msgFileName.Substring(0, Math.Min(50, msgFileName.Length)) + "_" + rowCount.ToString() + ".bin");
             }
             return msgpath;
         }

@@ -7,9 +7,9 @@ namespace EmailRecoverySoftware
     {
         private ComboBox formatBox;
         private TextBox destinationBox;
-        private ProgressBar LHqDWHNEGE;
-        private Label h9JDRQvtlW;
-        private FastObjectListView XLZDjSuhQk;
+        private ProgressBar progressBar;
+        private Label statusLabel;
+        private FastObjectListView viewList;
         private Button startButton;
 
         private void InitializeComponent()
@@ -20,21 +20,21 @@ namespace EmailRecoverySoftware
             destinationBox = new TextBox { Name = "destinationBox", Left = 120, Top = 44, Width = 260 };
             var browseButton = new Button { Name = "browseButton", Text = "Browse...", Left = 390, Top = 43 };
             browseButton.Click += OnBrowseClick;
-            XLZDjSuhQk = new FastObjectListView { Name = "XLZDjSuhQk", Left = 12, Top = 76, Width = 453, Height = 120 };
-            XLZDjSuhQk.Columns.AddRange(new ColumnHeader[]
+            viewList = new FastObjectListView { Name = "viewList", Left = 12, Top = 76, Width = 453, Height = 120 };
+            viewList.Columns.AddRange(new ColumnHeader[]
             {
                 new OLVColumn { Text = "View", AspectName = "foldername", Width = 330 },
                 new OLVColumn { Text = "Entries", AspectName = "record", Width = 100 }
             });
-            LHqDWHNEGE = new ProgressBar { Name = "LHqDWHNEGE", Left = 12, Top = 204, Width = 453 };
-            h9JDRQvtlW = new Label { Name = "h9JDRQvtlW", Left = 12, Top = 234, Width = 453 };
+            progressBar = new ProgressBar { Name = "progressBar", Left = 12, Top = 204, Width = 453 };
+            statusLabel = new Label { Name = "statusLabel", Left = 12, Top = 234, Width = 453 };
             startButton = new Button { Name = "startButton", Text = "Export", Left = 390, Top = 259 };
             startButton.Click += OnStartClick;
             Controls.AddRange(new Control[]
             {
                 new Label { Text = "Save as", Left = 12, Top = 15, Width = 100 }, formatBox,
                 new Label { Text = "Destination", Left = 12, Top = 47, Width = 100 }, destinationBox, browseButton,
-                XLZDjSuhQk, LHqDWHNEGE, h9JDRQvtlW, startButton
+                viewList, progressBar, statusLabel, startButton
             });
             ClientSize = new System.Drawing.Size(480, 295);
             FormBorderStyle = FormBorderStyle.FixedDialog;

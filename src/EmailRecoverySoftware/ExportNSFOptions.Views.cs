@@ -26,10 +26,10 @@ namespace EmailRecoverySoftware
         public Product pd;
         public string DestinationStoreName;
 
-        private string xM6DybCiPu;
-        private string mxRfbkFWAs;
-        private FolderList JNnfLQTQZt;
-        private FolderInfo q6sDq5S97Z;
+        private string saveFormat;
+        private string destinationFolder;
+        private FolderList exportingView;
+        private FolderInfo storeFolder;
 
         public ExportNSFOptions()
         {
@@ -43,8 +43,8 @@ namespace EmailRecoverySoftware
 
         private void OnStartClick(object sender, EventArgs e)
         {
-            xM6DybCiPu = formatBox.Text;
-            mxRfbkFWAs = destinationBox.Text;
+            saveFormat = formatBox.Text;
+            destinationFolder = destinationBox.Text;
             var views = CheckedViews();
             startButton.Enabled = false;
             var worker = new BackgroundWorker();
@@ -104,12 +104,12 @@ namespace EmailRecoverySoftware
             return name.IndexOf("Calendar", StringComparison.OrdinalIgnoreCase) >= 0;
         }
 
-        /// <summary>Runs off the UI thread: expressView for a task view, expressView1 for a calendar view.</summary>
+        /// <summary>Runs off the UI thread: exportTaskView for a task view, exportCalendarView for a calendar view.</summary>
         private void ExportViews(List<FolderList> views)
         {
-            Directory.CreateDirectory(mxRfbkFWAs);
+            Directory.CreateDirectory(destinationFolder);
             Directory.CreateDirectory(tempPath);
-            PersonalStorage store = xM6DybCiPu == "PST" ? PersonalStorage.Create(Path.Combine(mxRfbkFWAs, DestinationStoreName + ".pst")) : null;
+            PersonalStorage store = saveFormat == "PST" ? PersonalStorage.Create(Path.Combine(destinationFolder, DestinationStoreName + ".pst")) : null;
             try
             {
                 foreach (FolderList view in views)
@@ -119,19 +119,19 @@ namespace EmailRecoverySoftware
                     {
                         continue;
                     }
-                    JNnfLQTQZt = view;
-                    XLZDjSuhQk.Invoke((MethodInvoker)delegate { XLZDjSuhQk.AddObject(JNnfLQTQZt); });
+                    exportingView = view;
+                    viewList.Invoke((MethodInvoker)delegate { viewList.AddObject(exportingView); });
                     if (store != null)
                     {
-                        q6sDq5S97Z = store.RootFolder.AddSubFolder(view.foldername, task ? "IPF.Task" : "IPF.Appointment");
+                        storeFolder = store.RootFolder.AddSubFolder(view.foldername, task ? "IPF.Task" : "IPF.Appointment");
                     }
                     if (task)
                     {
-                        expressView(view.foldername);
+                        exportTaskView(view.foldername);
                     }
                     else
                     {
-                        expressView1(view.foldername);
+                        exportCalendarView(view.foldername);
                     }
                 }
             }

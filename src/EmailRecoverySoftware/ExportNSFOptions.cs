@@ -11,12 +11,12 @@ namespace EmailRecoverySoftware
     public partial class ExportNSFOptions : Form
     {
         /// <summary>
-        /// Exports entries of the named view as MapiTask items. When xM6DybCiPu is "PST" they are
-        /// added through q6sDq5S97Z, and when it is "BIN" each is saved as its own file under
-        /// mxRfbkFWAs. Any other value only advances progress. An exception not caught inside an
-        /// entry ends the whole run with a message box.
+        /// Exports entries of the named view as MapiTask items. When saveFormat is "PST" they are
+        /// added through storeFolder, and when it is "BIN" each is saved as its own file under
+        /// destinationFolder. Any other value only advances progress. An exception not caught
+        /// inside an entry ends the whole run with a message box.
         /// </summary>
-        void expressView(string viewName)
+        void exportTaskView(string viewName)
         {
             int expressCount;
             try
@@ -53,22 +53,22 @@ namespace EmailRecoverySoftware
                         expressCount = collection.Count;
                     }
                     // Off the UI thread only Maximum is set, through Invoke. On the UI thread
-                    // Maximum is not set here, and JNnfLQTQZt is added to XLZDjSuhQk and scrolled
+                    // Maximum is not set here, and exportingView is added to viewList and scrolled
                     // into view instead.
-                    if (this.LHqDWHNEGE.InvokeRequired)
+                    if (this.progressBar.InvokeRequired)
                     {
-                        this.LHqDWHNEGE.Invoke((MethodInvoker)delegate
+                        this.progressBar.Invoke((MethodInvoker)delegate
                         {
-                            if (LHqDWHNEGE != null)
-                                LHqDWHNEGE.Maximum = expressCount;
+                            if (progressBar != null)
+                                progressBar.Maximum = expressCount;
 
                         });
                     }
-                    else if (JNnfLQTQZt != null)
+                    else if (exportingView != null)
                     {
-                        XLZDjSuhQk.AddObject(JNnfLQTQZt);
-                        XLZDjSuhQk.RefreshObject(JNnfLQTQZt);
-                        XLZDjSuhQk.EnsureVisible(XLZDjSuhQk.GetItemCount() - 1);
+                        viewList.AddObject(exportingView);
+                        viewList.RefreshObject(exportingView);
+                        viewList.EnsureVisible(viewList.GetItemCount() - 1);
                     }
                     // GetNthEntry is 1-based, so rowCount runs from 1 to expressCount. The same
                     // number is the progress value, the temp folder suffix and the file name
@@ -133,7 +133,7 @@ namespace EmailRecoverySoftware
                                 msgBody = subitem.Text;
                             }
                         }
-                        if (xM6DybCiPu == "PST")
+                        if (saveFormat == "PST")
                         {
                             Aspose.Email.Outlook.MapiTask mapiMessage = new Aspose.Email.Outlook.MapiTask();
                             if (mapiMessage != null)
@@ -219,7 +219,7 @@ namespace EmailRecoverySoftware
                                     }
                                     // A failure anywhere while building or adding this task is
                                     // swallowed. The entry is lost and the loop moves on.
-                                    q6sDq5S97Z.AddMapiMessageItem(mapiMessage);
+                                    storeFolder.AddMapiMessageItem(mapiMessage);
                                 }
                                 catch
                                 {
@@ -227,15 +227,15 @@ namespace EmailRecoverySoftware
                             }
                             // Invoke is called whichever thread is running. If it throws, the
                             // outer catch ends the whole export.
-                            h9JDRQvtlW.Invoke((MethodInvoker)delegate
+                            statusLabel.Invoke((MethodInvoker)delegate
                           {
                               // For example, "3 of 30 is exporting".
-                              h9JDRQvtlW.Text = rowCount.ToString() + " of " + expressCount.ToString() + " is exporting";
+                              statusLabel.Text = rowCount.ToString() + " of " + expressCount.ToString() + " is exporting";
                           });
 
                         }
 
-                        else if (xM6DybCiPu == "BIN")
+                        else if (saveFormat == "BIN")
                         {
                             // The file name is built from the subject. The rowCount suffix keeps
                             // entries with the same subject, or an empty subject, from overwriting
@@ -246,14 +246,14 @@ namespace EmailRecoverySoftware
                                 msgFileName = msgSubject;
                             }
                             msgFileName = RemoveSpecialCharacters(msgFileName);
-                            // For row 7 this gives "<mxRfbkFWAs>\<cleaned subject>_7.bin".
-                            string msgpath = mxRfbkFWAs + "\\" + msgFileName + "_" + rowCount.ToString() + ".bin";
+                            // For row 7 this gives "<destinationFolder>\<cleaned subject>_7.bin".
+                            string msgpath = destinationFolder + "\\" + msgFileName + "_" + rowCount.ToString() + ".bin";
                             // Above 250 characters only the subject part is shortened, to its
                             // first 50 characters. The folder part is never cut, so a very deep
                             // folder can still give a long path.
                             if (msgpath.Length > 250)
                             {
-                                msgpath = mxRfbkFWAs + "\\" + msgFileName.Substring(0, Math.Min(50, msgFileName.Length)) + "_" + rowCount.ToString() + ".bin";
+                                msgpath = destinationFolder + "\\" + msgFileName.Substring(0, Math.Min(50, msgFileName.Length)) + "_" + rowCount.ToString() + ".bin";
                             }
 
                             //file export task item
@@ -332,30 +332,30 @@ namespace EmailRecoverySoftware
 
                             }
 
-                            h9JDRQvtlW.Invoke((MethodInvoker)delegate
+                            statusLabel.Invoke((MethodInvoker)delegate
                           {
-                              h9JDRQvtlW.Text = rowCount.ToString() + " of " + expressCount.ToString() + " is exporting";
+                              statusLabel.Text = rowCount.ToString() + " of " + expressCount.ToString() + " is exporting";
                           });
                         }
                         // rowCount never exceeds expressCount, which is the Maximum set before the
                         // loop on the Invoke path.
-                        if (this.LHqDWHNEGE.InvokeRequired)
+                        if (this.progressBar.InvokeRequired)
                         {
-                            this.LHqDWHNEGE.Invoke((MethodInvoker)delegate
+                            this.progressBar.Invoke((MethodInvoker)delegate
                             {
-                                if (LHqDWHNEGE != null)
-                                    LHqDWHNEGE.Value = rowCount;
+                                if (progressBar != null)
+                                    progressBar.Value = rowCount;
 
                             });
                         }
                         else
                         {
                             // On this path Value is set directly, so it must fit whatever Maximum
-                            // LHqDWHNEGE already has.
-                            LHqDWHNEGE.Value = rowCount;
-                            if (JNnfLQTQZt != null)
+                            // progressBar already has.
+                            progressBar.Value = rowCount;
+                            if (exportingView != null)
                             {
-                                XLZDjSuhQk.RefreshObject(JNnfLQTQZt);
+                                viewList.RefreshObject(exportingView);
                             }
                         }
 
@@ -371,9 +371,9 @@ namespace EmailRecoverySoftware
         } 
         /// <summary>
         /// Exports calendar entries of the named view as MapiCalendar items. Selection, the
-        /// 30-entry cap, the PST or BIN choice and the progress handling follow expressView.
+        /// 30-entry cap, the PST or BIN choice and the progress handling follow exportTaskView.
         /// </summary>
-        void expressView1(string viewName)
+        void exportCalendarView(string viewName)
         {
             int expressCount;
             try
@@ -408,20 +408,20 @@ namespace EmailRecoverySoftware
                     {
                         expressCount = collection.Count;
                     }
-                    if (this.LHqDWHNEGE.InvokeRequired)
+                    if (this.progressBar.InvokeRequired)
                     {
-                        this.LHqDWHNEGE.Invoke((MethodInvoker)delegate
+                        this.progressBar.Invoke((MethodInvoker)delegate
                         {
-                            if (LHqDWHNEGE != null)
-                                LHqDWHNEGE.Maximum = expressCount;
+                            if (progressBar != null)
+                                progressBar.Maximum = expressCount;
 
                         });
                     }
-                    else if (JNnfLQTQZt != null)
+                    else if (exportingView != null)
                     {
-                        XLZDjSuhQk.AddObject(JNnfLQTQZt);
-                        XLZDjSuhQk.RefreshObject(JNnfLQTQZt);
-                        XLZDjSuhQk.EnsureVisible(XLZDjSuhQk.GetItemCount() - 1);
+                        viewList.AddObject(exportingView);
+                        viewList.RefreshObject(exportingView);
+                        viewList.EnsureVisible(viewList.GetItemCount() - 1);
                     }
                     for (int rowCount = 1; rowCount <= expressCount; rowCount++)
                     {
@@ -442,7 +442,7 @@ namespace EmailRecoverySoftware
                         msgEnding = removeLastValueSeparator(doc.GetItemValue("EndDate"));
                         Organizer = removeLastValueSeparator(doc.GetItemValue("Organizer"));
                         msgMessageId = removeLastValueSeparator(doc.GetItemValue("MessageID"));
-                        if (xM6DybCiPu == "PST")
+                        if (saveFormat == "PST")
                         {
                             Aspose.Email.Outlook.MapiCalendar mapiMessage = new Aspose.Email.Outlook.MapiCalendar();
                             try
@@ -484,7 +484,7 @@ namespace EmailRecoverySoftware
                                             messagetext = messagetext + val[0].ToString() + "</br>";
                                             string fff1 = val[0].ToString();
                                             // Attachments use the same per-row temp folder and
-                                            // safety check as in expressView.
+                                            // safety check as in exportTaskView.
                                             string tmppath = tempPath + rowCount.ToString();
                                             System.IO.Directory.CreateDirectory(tmppath);
                                             string fpath = AttachmentPath(tmppath, val[0].ToString());
@@ -509,19 +509,19 @@ namespace EmailRecoverySoftware
                                 }
                                 // A failure while building or adding this entry drops only this
                                 // entry.
-                                q6sDq5S97Z.AddMapiMessageItem(mapiMessage);
+                                storeFolder.AddMapiMessageItem(mapiMessage);
                             }
                             catch
                             {
                             }
-                            h9JDRQvtlW.Invoke((MethodInvoker)delegate
+                            statusLabel.Invoke((MethodInvoker)delegate
                           {
-                              h9JDRQvtlW.Text = rowCount.ToString() + " of " + expressCount.ToString() + " is exporting";
+                              statusLabel.Text = rowCount.ToString() + " of " + expressCount.ToString() + " is exporting";
                           });
 
                         }
 
-                        else if (xM6DybCiPu == "BIN")
+                        else if (saveFormat == "BIN")
                         {
                             string msgFileName = msgSubject;
                             if (msgFileName == "")
@@ -529,12 +529,12 @@ namespace EmailRecoverySoftware
                                 msgFileName = msgSubject;
                             }
                             msgFileName = RemoveSpecialCharacters(msgFileName);
-                            string msgpath = mxRfbkFWAs + "\\" + msgFileName + "_" + rowCount.ToString() + ".bin";
+                            string msgpath = destinationFolder + "\\" + msgFileName + "_" + rowCount.ToString() + ".bin";
                             // Long paths are shortened the same way as for tasks: the subject is
                             // cut to its first 50 characters.
                             if (msgpath.Length > 250)
                             {
-                                msgpath = mxRfbkFWAs + "\\" + msgFileName.Substring(0, Math.Min(50, msgFileName.Length)) + "_" + rowCount.ToString() + ".bin";
+                                msgpath = destinationFolder + "\\" + msgFileName.Substring(0, Math.Min(50, msgFileName.Length)) + "_" + rowCount.ToString() + ".bin";
                             }
 
                             Aspose.Email.Outlook.MapiCalendar mapiMessage = new Aspose.Email.Outlook.MapiCalendar();
@@ -611,26 +611,26 @@ namespace EmailRecoverySoftware
                             {
                             }
 
-                            h9JDRQvtlW.Invoke((MethodInvoker)delegate
+                            statusLabel.Invoke((MethodInvoker)delegate
                           {
-                              h9JDRQvtlW.Text = rowCount.ToString() + " of " + expressCount.ToString() + " is exporting";
+                              statusLabel.Text = rowCount.ToString() + " of " + expressCount.ToString() + " is exporting";
                           });
                         }
-                        if (this.LHqDWHNEGE.InvokeRequired)
+                        if (this.progressBar.InvokeRequired)
                         {
-                            this.LHqDWHNEGE.Invoke((MethodInvoker)delegate
+                            this.progressBar.Invoke((MethodInvoker)delegate
                             {
-                                if (LHqDWHNEGE != null)
-                                    LHqDWHNEGE.Value = rowCount;
+                                if (progressBar != null)
+                                    progressBar.Value = rowCount;
 
                             });
                         }
                         else
                         {
-                            LHqDWHNEGE.Value = rowCount;
-                            if (JNnfLQTQZt != null)
+                            progressBar.Value = rowCount;
+                            if (exportingView != null)
                             {
-                                XLZDjSuhQk.RefreshObject(JNnfLQTQZt);
+                                viewList.RefreshObject(exportingView);
                             }
                         }
 
