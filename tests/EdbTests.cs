@@ -74,7 +74,7 @@ namespace Tests
                 Assert.Equal(3, mailbox.Nodes[1].ImageIndex);
                 Assert.Equal("Projects [31]", mailbox.Nodes[0].Nodes.Cast<TreeNode>().Single().Text);
                 Assert.True(mailbox.Nodes[0].Nodes[0].Checked);
-                Assert.Equal(3, Ui.Get<List<ExMailBoxFolderTreeClass>>(main, "folderList2").Count);
+                Assert.Equal(3, Ui.Get<List<ExMailBoxFolderTreeClass>>(main, "mailboxFolderList").Count);
                 main.Close();
             });
         }

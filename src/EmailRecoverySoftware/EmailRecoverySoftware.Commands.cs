@@ -215,7 +215,7 @@ namespace EmailRecoverySoftware
 				saveMailbox.AllTableList = allTables;
 				saveMailbox.AttachmentTableName20032007 = attachmentTableName;
 				saveMailbox.ispubdb = isPublicDatabase;
-				saveMailbox.AllMailboxFolderTreeList = folderList2;
+				saveMailbox.AllMailboxFolderTreeList = mailboxFolderList;
 				// The FormClosed handler is created once and cached in a field, so every dialog
 				// shares the same delegate instance.
 				if (mailboxSaveClosedHandler == null)
@@ -232,12 +232,12 @@ namespace EmailRecoverySoftware
 				saveostpstOptions.tempPath = EDBTempPath;
 				saveostpstOptions.treeView = folderTreeView;
 				saveostpstOptions.pd = product;
-				// The first type reads from exportFilePath, the other from importFilePath. Both
-				// name the destination store after exportFilePath.
+				// The first type reads from ostFilePath, the other from pstFilePath. Both
+				// name the destination store after ostFilePath.
 				if (operationType == StringHelpers.StringTable.WBvYS9Ip7h(204450))
 				{
-					saveostpstOptions.SourceOSTPath = exportFilePath;
-					saveostpstOptions.DestinationStoreName = Path.GetFileNameWithoutExtension(exportFilePath);
+					saveostpstOptions.SourceOSTPath = ostFilePath;
+					saveostpstOptions.DestinationStoreName = Path.GetFileNameWithoutExtension(ostFilePath);
 					if (license != null)
 					{
 						if (license.fileSupportOST == StringHelpers.StringTable.WBvYS9Ip7h(5266))
@@ -256,8 +256,8 @@ namespace EmailRecoverySoftware
 				}
 				else
 				{
-					saveostpstOptions.SourceOSTPath = importFilePath;
-					saveostpstOptions.DestinationStoreName = Path.GetFileNameWithoutExtension(exportFilePath);
+					saveostpstOptions.SourceOSTPath = pstFilePath;
+					saveostpstOptions.DestinationStoreName = Path.GetFileNameWithoutExtension(ostFilePath);
 					if (license != null)
 					{
 						if (license.fileSupportPST == StringHelpers.StringTable.WBvYS9Ip7h(5266))
@@ -321,10 +321,10 @@ namespace EmailRecoverySoftware
 			{
 				// The destination store is named after the source folder. A fixed name is used
 				// when that name is empty.
-				string text = new DirectoryInfo(mboxFolderPath).Name;
-				if (text == "" || text == null)
+				string storeName = new DirectoryInfo(mboxFolderPath).Name;
+				if (storeName == "" || storeName == null)
 				{
-					text = StringHelpers.StringTable.WBvYS9Ip7h(233518);
+					storeName = StringHelpers.StringTable.WBvYS9Ip7h(233518);
 				}
 				ExportMboxData exportMboxData = new ExportMboxData();
 				exportMboxData.Owner = this;
@@ -348,7 +348,7 @@ namespace EmailRecoverySoftware
 					exportMboxData.SoftwareAs = licenseStatus;
 				}
 				exportMboxData.pd = product;
-				exportMboxData.DestinationStoreName = text;
+				exportMboxData.DestinationStoreName = storeName;
 				exportMboxData.StartPosition = FormStartPosition.CenterScreen;
 				if (mboxOptionsClosedHandler == null)
 				{
@@ -359,10 +359,10 @@ namespace EmailRecoverySoftware
 			}
 			else if (operationType == StringHelpers.StringTable.WBvYS9Ip7h(202396))
 			{
-				string text2 = new DirectoryInfo(emlFolderPath).Name;
-				if (text2 == "" || text2 == null)
+				string storeName = new DirectoryInfo(emlFolderPath).Name;
+				if (storeName == "" || storeName == null)
 				{
-					text2 = StringHelpers.StringTable.WBvYS9Ip7h(233548);
+					storeName = StringHelpers.StringTable.WBvYS9Ip7h(233548);
 				}
 				ExportEMLData exportEMLData = new ExportEMLData();
 				exportEMLData.Owner = this;
@@ -386,7 +386,7 @@ namespace EmailRecoverySoftware
 				{
 					exportEMLData.SoftwareAs = licenseStatus;
 				}
-				exportEMLData.DestinationStoreName = text2;
+				exportEMLData.DestinationStoreName = storeName;
 				exportEMLData.StartPosition = FormStartPosition.CenterScreen;
 				if (emlOptionsClosedHandler == null)
 				{
@@ -397,10 +397,10 @@ namespace EmailRecoverySoftware
 			}
 			else if (operationType == StringHelpers.StringTable.WBvYS9Ip7h(202406))
 			{
-				string text3 = new DirectoryInfo(msgFolderPath).Name;
-				if (text3 == "" || text3 == null)
+				string storeName = new DirectoryInfo(msgFolderPath).Name;
+				if (storeName == "" || storeName == null)
 				{
-					text3 = StringHelpers.StringTable.WBvYS9Ip7h(233576);
+					storeName = StringHelpers.StringTable.WBvYS9Ip7h(233576);
 				}
 				ExportMSGOptions exportMSGOptions = new ExportMSGOptions();
 				exportMSGOptions.Owner = this;
@@ -424,7 +424,7 @@ namespace EmailRecoverySoftware
 				{
 					exportMSGOptions.SoftwareAs = licenseStatus;
 				}
-				exportMSGOptions.DestinationStoreName = text3;
+				exportMSGOptions.DestinationStoreName = storeName;
 				exportMSGOptions.StartPosition = FormStartPosition.CenterScreen;
 				if (msgOptionsClosedHandler == null)
 				{

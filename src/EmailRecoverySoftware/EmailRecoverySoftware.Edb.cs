@@ -22,7 +22,7 @@ namespace EmailRecoverySoftware
         private void LoadEdbDatabase()
         {
             ResetFolderList();
-            folderList2.Clear();
+            mailboxFolderList.Clear();
             mailboxDetails.Clear();
             tableHashes.Clear();
             allTables.Clear();
@@ -79,7 +79,7 @@ namespace EmailRecoverySoftware
                 int imageIndex = GetFolderImageIndex(name, (string)folder["ContainerClass"]);
                 TreeNode node = parentNode.Nodes.Add(name, count == 0 ? name : name + " [" + count + "]", imageIndex, imageIndex);
                 node.Checked = true;
-                folderList2.Add(new ExMailBoxFolderTreeClass { FolderTreeNode = node, CLSTYPE = (string)folder["ContainerClass"], FOLDER_NAME = name, MailboxNumber = mailbox, FolderId = id });
+                mailboxFolderList.Add(new ExMailBoxFolderTreeClass { FolderTreeNode = node, CLSTYPE = (string)folder["ContainerClass"], FOLDER_NAME = name, MailboxNumber = mailbox, FolderId = id });
                 AddEdbFolders(mailbox, id, node, folders, counts);
             }
         }
@@ -145,7 +145,7 @@ namespace EmailRecoverySoftware
         private const string MessageIdText = "Msg Id";
 
         /// <summary>
-        /// Every row of a table: each column's text read by its type through ColumnValueReader2 and
+        /// Every row of a table: each column's text read by its type through TypedColumnReader and
         /// cleaned through TableRowFormatter, a binary column's bytes as they are, and the message
         /// id's text under MessageIdText when a reader for it is given.
         /// </summary>
@@ -162,7 +162,7 @@ namespace EmailRecoverySoftware
                     var row = new Dictionary<string, object>();
                     foreach (ColumnInfo column in columns)
                     {
-                        var reader = new ColumnValueReader2 { columnid = column.Columnid };
+                        var reader = new TypedColumnReader { columnid = column.Columnid };
                         switch (column.Coltyp)
                         {
                             case JET_coltyp.LongBinary:

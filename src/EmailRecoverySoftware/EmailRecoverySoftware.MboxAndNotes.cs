@@ -298,8 +298,8 @@ namespace EmailRecoverySoftware
         /// This function goes through the open database and gets a list of the folders so the folder picker has only actual Notes
         /// Folders to pick
         /// </summary>
-        /// <param name="e"></param>
-        private void LoadNotesDatabase(String e)
+        /// <param name="databasePath"></param>
+        private void LoadNotesDatabase(String databasePath)
         {
             // Reads every view name from the database and sorts it into one of three lists. The
             // lists are then merged into the folder picker tree, and the tree is expanded at the
@@ -316,7 +316,7 @@ namespace EmailRecoverySoftware
                 notesSession.ConvertMime = false;
 
                 //create a database object
-                notesDatabase = notesSession.GetDatabase("", e, false);
+                notesDatabase = notesSession.GetDatabase("", databasePath, false);
                 defaultFolders = new ListOfFolder();
                 unknownFolders = new ListOfFolder();
                 otherFolders = new ListOfFolder();

@@ -176,10 +176,10 @@ namespace EmailRecoverySoftware
             return operationType == StringTable.WBvYS9Ip7h(204450) || operationType == StringTable.WBvYS9Ip7h(204460);
         }
 
-        /// <summary>The OST or PST file loaded: RunScanInBackground reads the first from exportFilePath, the other from importFilePath.</summary>
+        /// <summary>The OST or PST file loaded: RunScanInBackground reads the first from ostFilePath, the other from pstFilePath.</summary>
         private string StorePath()
         {
-            return operationType == StringTable.WBvYS9Ip7h(204450) ? exportFilePath : importFilePath;
+            return operationType == StringTable.WBvYS9Ip7h(204450) ? ostFilePath : pstFilePath;
         }
 
         private static clsMessageHeader Header(Mime message, string path, int index)
@@ -301,7 +301,7 @@ namespace EmailRecoverySoftware
             var display = new MailDisplayUpdater
             {
                 HeaderHolder = new HeaderHolder { messageHeader = header },
-                text3 = "Date: " + header.szDate + "    Attachments: " + header.Attachment.Count,
+                infoLine = "Date: " + header.szDate + "    Attachments: " + header.Attachment.Count,
                 tempFile = tempFile,
                 MainForm = this
             };

@@ -72,17 +72,17 @@ namespace EmailRecoverySoftware
         {
             internal EmailRecoverySoftware Owner;
 
-            internal TreeNode Node1;
+            internal TreeNode Node;
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             internal void ExpandAndSelectNode()
             {
                 // The node is selected only when it exists; a null node leaves the current
                 // selection unchanged.
-                if (this.Node1 != null)
+                if (this.Node != null)
                 {
-                    this.Node1.Expand();
-                    this.Owner.folderTreeView.SelectedNode = this.Node1;
+                    this.Node.Expand();
+                    this.Owner.folderTreeView.SelectedNode = this.Node;
                 }
             }
         }
@@ -137,15 +137,15 @@ namespace EmailRecoverySoftware
         {
             internal EmailRecoverySoftware Owner;
 
-            internal TreeNode Node1;
+            internal TreeNode Node;
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             internal void ExpandAndSelectSubtree()
             {
-                if (this.Node1 != null)
+                if (this.Node != null)
                 {
-                    this.Node1.Expand();
-                    this.Owner.folderTreeView.SelectedNode = this.Node1;
+                    this.Node.Expand();
+                    this.Owner.folderTreeView.SelectedNode = this.Node;
                 }
             }
         }
@@ -356,7 +356,7 @@ namespace EmailRecoverySoftware
         /// of table t in session s and returns it as display text, so a caller can choose the
         /// reader that matches the column type.
         /// </summary>
-        private sealed class ColumnValueReader2
+        private sealed class TypedColumnReader
         {
             internal Microsoft.Isam.Esent.Interop.JET_COLUMNID columnid;
 
@@ -513,7 +513,7 @@ namespace EmailRecoverySoftware
 
         private sealed partial class ColumnReaderContext
         {
-            internal ColumnValueReader2 ColumnInfo;
+            internal TypedColumnReader ColumnInfo;
 
             internal Encoding encoding;
         }

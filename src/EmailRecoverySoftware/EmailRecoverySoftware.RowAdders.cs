@@ -227,7 +227,7 @@ namespace EmailRecoverySoftware
 		{
 			public HeaderHolder HeaderHolder;
 
-			public string text3;
+			public string infoLine;
 
 			public string tempFile;
 
@@ -239,7 +239,7 @@ namespace EmailRecoverySoftware
 				MainForm.fromText.Text = HeaderHolder.messageHeader.szFrom.ToString();
 				MainForm.subjectText.Text = HeaderHolder.messageHeader.szSubject.ToString();
 				MainForm.toText.Text = HeaderHolder.messageHeader.szTO.ToString();
-				MainForm.infoText.Text = text3;
+				MainForm.infoText.Text = infoLine;
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]

@@ -39,8 +39,8 @@ namespace EmailRecoverySoftware
         // The source chosen in BrowseLoadDialog, one path per kind.
         private string edbFilePath;
         private string edbStmPath;
-        private string exportFilePath;
-        private string importFilePath;
+        private string ostFilePath;
+        private string pstFilePath;
         private string databaseFilePath;
         private string mboxFolderPath;
         private string emlFolderPath;
@@ -51,7 +51,7 @@ namespace EmailRecoverySoftware
         private BackgroundWorker scanWorker;
 
         private List<clsFolderList> folderList = new List<clsFolderList>();
-        private List<ExMailBoxFolderTreeClass> folderList2 = new List<ExMailBoxFolderTreeClass>();
+        private List<ExMailBoxFolderTreeClass> mailboxFolderList = new List<ExMailBoxFolderTreeClass>();
         private ExMailBoxFolderTreeClass selectedFolder;
         private List<ExMailHeaderClass> messageHeaders;
         private List<ExMailHeaderClass> displayedHeaders;

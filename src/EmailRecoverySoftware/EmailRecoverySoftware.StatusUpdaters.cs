@@ -25,7 +25,7 @@ namespace EmailRecoverySoftware
         /// </summary>
         private sealed class LongTextColumnFormatter
         {
-            public ColumnValueReader2 ColumnInfo;
+            public TypedColumnReader ColumnInfo;
             public Encoding encodinglngtext;
 
             public string FormatLongText(JET_SESID s, JET_TABLEID t)

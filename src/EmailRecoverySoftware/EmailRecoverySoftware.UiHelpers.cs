@@ -120,7 +120,7 @@ namespace EmailRecoverySoftware
 			}
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private static void OnClosedNoOp1(object e, FormClosedEventArgs i)
+		private static void OnClosedNoOp1(object sender, FormClosedEventArgs args)
 		{
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -176,9 +176,9 @@ namespace EmailRecoverySoftware
 			this.statusLabel.Text = string.Empty;
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private static bool IsInvalidCharacter(char e)
+		private static bool IsInvalidCharacter(char c)
 		{
-			return e >= 131072 && e <= 64045;
+			return c >= 131072 && c <= 64045;
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void DisableFolderTree()
@@ -270,7 +270,7 @@ namespace EmailRecoverySoftware
 				this.selectedFolder = new ExMailBoxFolderTreeClass();
 				// The folder is matched by reference to the tree node, not by name, so two folders
 				// with the same name stay distinct.
-				foreach (ExMailBoxFolderTreeClass current in this.folderList2)
+				foreach (ExMailBoxFolderTreeClass current in this.mailboxFolderList)
 				{
 					TreeNode folderTreeNode = current.FolderTreeNode;
 					if (this.folderTreeView.SelectedNode == folderTreeNode)
@@ -320,79 +320,79 @@ namespace EmailRecoverySoftware
 			this.detailList.Items.Clear();
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private string FormatBooleanColumn(JET_SESID e, JET_TABLEID i)
+		private string FormatBooleanColumn(JET_SESID session, JET_TABLEID table)
 		{
 			// Each Format* helper reads the column in formatColumnId from the current record of the
 			// given table, so that field must be set to a column of that table before the call.
-			return string.Format(StringTable.WBvYS9Ip7h(236324), Api.RetrieveColumnAsBoolean(e, i, this.formatColumnId));
+			return string.Format(StringTable.WBvYS9Ip7h(236324), Api.RetrieveColumnAsBoolean(session, table, this.formatColumnId));
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private string FormatByteColumn(JET_SESID e, JET_TABLEID i)
+		private string FormatByteColumn(JET_SESID session, JET_TABLEID table)
 		{
-			return string.Format(StringTable.WBvYS9Ip7h(236324), Api.RetrieveColumnAsByte(e, i, this.formatColumnId));
+			return string.Format(StringTable.WBvYS9Ip7h(236324), Api.RetrieveColumnAsByte(session, table, this.formatColumnId));
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private string FormatInt16Column(JET_SESID e, JET_TABLEID i)
+		private string FormatInt16Column(JET_SESID session, JET_TABLEID table)
 		{
-			return string.Format(StringTable.WBvYS9Ip7h(236324), Api.RetrieveColumnAsInt16(e, i, this.formatColumnId));
+			return string.Format(StringTable.WBvYS9Ip7h(236324), Api.RetrieveColumnAsInt16(session, table, this.formatColumnId));
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private string FormatInt32Column(JET_SESID e, JET_TABLEID i)
+		private string FormatInt32Column(JET_SESID session, JET_TABLEID table)
 		{
-			return string.Format(StringTable.WBvYS9Ip7h(236324), Api.RetrieveColumnAsInt32(e, i, this.formatColumnId));
+			return string.Format(StringTable.WBvYS9Ip7h(236324), Api.RetrieveColumnAsInt32(session, table, this.formatColumnId));
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private string FormatInt64Column(JET_SESID e, JET_TABLEID i)
+		private string FormatInt64Column(JET_SESID session, JET_TABLEID table)
 		{
-			return string.Format(StringTable.WBvYS9Ip7h(236324), Api.RetrieveColumnAsInt64(e, i, this.formatColumnId));
+			return string.Format(StringTable.WBvYS9Ip7h(236324), Api.RetrieveColumnAsInt64(session, table, this.formatColumnId));
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private string FormatFloatColumn(JET_SESID e, JET_TABLEID i)
+		private string FormatFloatColumn(JET_SESID session, JET_TABLEID table)
 		{
-			return string.Format(StringTable.WBvYS9Ip7h(236324), Api.RetrieveColumnAsFloat(e, i, this.formatColumnId));
+			return string.Format(StringTable.WBvYS9Ip7h(236324), Api.RetrieveColumnAsFloat(session, table, this.formatColumnId));
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private string FormatDoubleColumn(JET_SESID e, JET_TABLEID i)
+		private string FormatDoubleColumn(JET_SESID session, JET_TABLEID table)
 		{
-			return string.Format(StringTable.WBvYS9Ip7h(236324), Api.RetrieveColumnAsDouble(e, i, this.formatColumnId));
+			return string.Format(StringTable.WBvYS9Ip7h(236324), Api.RetrieveColumnAsDouble(session, table, this.formatColumnId));
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private string FormatRawColumn(JET_SESID e, JET_TABLEID i)
+		private string FormatRawColumn(JET_SESID session, JET_TABLEID table)
 		{
 			// Raw bytes are passed to ToHexString for formatting, unlike the typed helpers, which
 			// use the shared format string.
-			return EmailRecoverySoftware.ToHexString(Api.RetrieveColumn(e, i, this.formatColumnId));
+			return EmailRecoverySoftware.ToHexString(Api.RetrieveColumn(session, table, this.formatColumnId));
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private static void OnClosedNoOp2(object e, FormClosedEventArgs i)
+		private static void OnClosedNoOp2(object sender, FormClosedEventArgs args)
 		{
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private static void OnClosedNoOp3(object e, FormClosedEventArgs i)
+		private static void OnClosedNoOp3(object sender, FormClosedEventArgs args)
 		{
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private static void OnClosedNoOp4(object e, FormClosedEventArgs i)
+		private static void OnClosedNoOp4(object sender, FormClosedEventArgs args)
 		{
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private static void OnClosedNoOp5(object e, FormClosedEventArgs i)
+		private static void OnClosedNoOp5(object sender, FormClosedEventArgs args)
 		{
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private static void OnClosedNoOp6(object e, FormClosedEventArgs i)
+		private static void OnClosedNoOp6(object sender, FormClosedEventArgs args)
 		{
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private static void OnClosedNoOp7(object e, FormClosedEventArgs i)
+		private static void OnClosedNoOp7(object sender, FormClosedEventArgs args)
 		{
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private static void OnClosedNoOp8(object e, FormClosedEventArgs i)
+		private static void OnClosedNoOp8(object sender, FormClosedEventArgs args)
 		{
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private static void OnClosedNoOp9(object e, FormClosedEventArgs i)
+		private static void OnClosedNoOp9(object sender, FormClosedEventArgs args)
 		{
 		}
 		/// <summary>
@@ -485,7 +485,7 @@ namespace EmailRecoverySoftware
 			public BrowseLoadDialog Dialog;
 			public EmailRecoverySoftware Owner;
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			public void OnDialogClosed(object e, FormClosedEventArgs arg)
+			public void OnDialogClosed(object sender, FormClosedEventArgs args)
 			{
 				// The handoff and the background scan run only when the dialog is still set and
 				// was not cancelled, so a second close event or a cancelled browse never starts a
@@ -496,8 +496,8 @@ namespace EmailRecoverySoftware
 					this.Owner.edbStmPath = this.Dialog.EDBSTMPath;
 					this.Owner.EDBTempPath = this.Dialog.EDBTempPath;
 					this.Owner.operationType = this.Dialog.FileRecoveryType;
-					this.Owner.exportFilePath = this.Dialog.OSTFilePath;
-					this.Owner.importFilePath = this.Dialog.PSTFilePath;
+					this.Owner.ostFilePath = this.Dialog.OSTFilePath;
+					this.Owner.pstFilePath = this.Dialog.PSTFilePath;
 					this.Owner.databaseFilePath = this.Dialog.NSFFilePath;
 					this.Owner.mboxFolderPath = this.Dialog.MBOXFolderPath;
 					this.Owner.emlFolderPath = this.Dialog.EMLFolderPath;

@@ -458,11 +458,11 @@ namespace EmailRecoverySoftware
             }
             else if (operationType == StringHelpers.StringTable.WBvYS9Ip7h(204450))
             {
-                LoadStoreFile(exportFilePath);
+                LoadStoreFile(ostFilePath);
             }
             else if (operationType == StringHelpers.StringTable.WBvYS9Ip7h(204460))
             {
-                LoadStoreFile(importFilePath);
+                LoadStoreFile(pstFilePath);
             }
             else if (operationType == StringHelpers.StringTable.WBvYS9Ip7h(202360))
             {
