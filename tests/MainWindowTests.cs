@@ -92,8 +92,8 @@ namespace Tests
                     about = f;
                     description = Ui.Find<TextBox>(f, "descriptionTextBox").Text;
                     logo = Ui.Find<PictureBox>(f, "logoPictureBox").Image;
-                    copyright = Ui.Find<Label>(f, "label2").Text;
-                    company = Ui.Find<Label>(f, "label3").Text;
+                    copyright = Ui.Find<Label>(f, "copyrightLabel").Text;
+                    company = Ui.Find<Label>(f, "companyLabel").Text;
                     f.Close();
                 });
                 Ui.Click(main, "registerMenuItem");

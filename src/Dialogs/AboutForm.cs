@@ -23,23 +23,23 @@ namespace Dialogs
 		private Label fileLimitHeaderLabel;
 		private Label fileTypeHeaderLabel;
 		private Label label_app_title;
-		private Label label6;
-		private Label label2;
-		private Label label3;
-		private Label label7;
-		private Label label27;
+		private Label versionLabel;
+		private Label copyrightLabel;
+		private Label companyLabel;
+		private Label licenseLabel;
+		private Label emlLimitLabel;
 		private Label emlCaptionLabel;
-		private Label label19;
+		private Label msgLimitLabel;
 		private Label msgCaptionLabel;
-		private Label label9;
+		private Label nsfLimitLabel;
 		private Label nsfCaptionLabel;
-		private Label label4;
+		private Label mboxLimitLabel;
 		private Label mboxCaptionLabel;
-		private Label label15;
+		private Label pstLimitLabel;
 		private Label pstCaptionLabel;
-		private Label label5;
+		private Label ostLimitLabel;
 		private Label ostCaptionLabel;
-		private Label label12;
+		private Label edbLimitLabel;
 		private Label edbCaptionLabel;
 		private Label infoCaptionLabel1;
 		private Label infoValueLabel1;
@@ -79,24 +79,24 @@ namespace Dialogs
 			this.fileTypeHeaderLabel = new Label();
 			this.fileLimitHeaderLabel = new Label();
 			this.label_app_title = new Label();
-			this.label6 = new Label();
-			this.label2 = new Label();
-			this.label3 = new Label();
-			this.label7 = new Label();
+			this.versionLabel = new Label();
+			this.copyrightLabel = new Label();
+			this.companyLabel = new Label();
+			this.licenseLabel = new Label();
 			this.edbCaptionLabel = new Label();
-			this.label12 = new Label();
+			this.edbLimitLabel = new Label();
 			this.ostCaptionLabel = new Label();
-			this.label5 = new Label();
+			this.ostLimitLabel = new Label();
 			this.pstCaptionLabel = new Label();
-			this.label15 = new Label();
+			this.pstLimitLabel = new Label();
 			this.mboxCaptionLabel = new Label();
-			this.label4 = new Label();
+			this.mboxLimitLabel = new Label();
 			this.nsfCaptionLabel = new Label();
-			this.label9 = new Label();
+			this.nsfLimitLabel = new Label();
 			this.msgCaptionLabel = new Label();
-			this.label19 = new Label();
+			this.msgLimitLabel = new Label();
 			this.emlCaptionLabel = new Label();
-			this.label27 = new Label();
+			this.emlLimitLabel = new Label();
 			this.infoCaptionLabel1 = new Label();
 			this.infoValueLabel1 = new Label();
 			this.infoValueLabel2 = new Label();
@@ -204,19 +204,19 @@ namespace Dialogs
 			this.fileSupportTable.ColumnCount = 2;
 			this.fileSupportTable.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 62.86408F));
 			this.fileSupportTable.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 37.13592F));
-			this.fileSupportTable.Controls.Add(this.label27, 1, 7);
+			this.fileSupportTable.Controls.Add(this.emlLimitLabel, 1, 7);
 			this.fileSupportTable.Controls.Add(this.emlCaptionLabel, 0, 7);
-			this.fileSupportTable.Controls.Add(this.label19, 1, 6);
+			this.fileSupportTable.Controls.Add(this.msgLimitLabel, 1, 6);
 			this.fileSupportTable.Controls.Add(this.msgCaptionLabel, 0, 6);
-			this.fileSupportTable.Controls.Add(this.label9, 1, 5);
+			this.fileSupportTable.Controls.Add(this.nsfLimitLabel, 1, 5);
 			this.fileSupportTable.Controls.Add(this.nsfCaptionLabel, 0, 5);
-			this.fileSupportTable.Controls.Add(this.label4, 1, 4);
+			this.fileSupportTable.Controls.Add(this.mboxLimitLabel, 1, 4);
 			this.fileSupportTable.Controls.Add(this.mboxCaptionLabel, 0, 4);
-			this.fileSupportTable.Controls.Add(this.label15, 1, 3);
+			this.fileSupportTable.Controls.Add(this.pstLimitLabel, 1, 3);
 			this.fileSupportTable.Controls.Add(this.pstCaptionLabel, 0, 3);
-			this.fileSupportTable.Controls.Add(this.label5, 1, 2);
+			this.fileSupportTable.Controls.Add(this.ostLimitLabel, 1, 2);
 			this.fileSupportTable.Controls.Add(this.ostCaptionLabel, 0, 2);
-			this.fileSupportTable.Controls.Add(this.label12, 1, 1);
+			this.fileSupportTable.Controls.Add(this.edbLimitLabel, 1, 1);
 			this.fileSupportTable.Controls.Add(this.edbCaptionLabel, 0, 1);
 			this.fileSupportTable.Controls.Add(this.fileLimitHeaderLabel, 1, 0);
 			this.fileSupportTable.Controls.Add(this.fileTypeHeaderLabel, 0, 0);
@@ -272,46 +272,46 @@ namespace Dialogs
 			this.label_app_title.Text = "label_app_title";
 			this.label_app_title.TextAlign = ContentAlignment.MiddleLeft;
 			// 
-			// label6
+			// versionLabel
 			// 
-			this.label6.AutoSize = true;
-			this.label6.Location = new Point(223, 33);
-			this.label6.Name = "label6";
-			this.label6.Size = new Size(22, 13);
-			this.label6.TabIndex = 28;
-			this.label6.Text = "label6";
-			this.label6.TextAlign = ContentAlignment.MiddleLeft;
+			this.versionLabel.AutoSize = true;
+			this.versionLabel.Location = new Point(223, 33);
+			this.versionLabel.Name = "versionLabel";
+			this.versionLabel.Size = new Size(22, 13);
+			this.versionLabel.TabIndex = 28;
+			this.versionLabel.Text = "label6";
+			this.versionLabel.TextAlign = ContentAlignment.MiddleLeft;
 			// 
-			// label2
+			// copyrightLabel
 			// 
-			this.label2.AutoSize = true;
-			this.label2.Location = new Point(223, 59);
-			this.label2.Name = "label2";
-			this.label2.Size = new Size(19, 13);
-			this.label2.TabIndex = 29;
-			this.label2.Text = "label2";
-			this.label2.TextAlign = ContentAlignment.MiddleLeft;
+			this.copyrightLabel.AutoSize = true;
+			this.copyrightLabel.Location = new Point(223, 59);
+			this.copyrightLabel.Name = "copyrightLabel";
+			this.copyrightLabel.Size = new Size(19, 13);
+			this.copyrightLabel.TabIndex = 29;
+			this.copyrightLabel.Text = "label2";
+			this.copyrightLabel.TextAlign = ContentAlignment.MiddleLeft;
 			// 
-			// label3
+			// companyLabel
 			// 
-			this.label3.AutoSize = true;
-			this.label3.Location = new Point(223, 80);
-			this.label3.Name = "label3";
-			this.label3.Size = new Size(19, 13);
-			this.label3.TabIndex = 30;
-			this.label3.Text = "label3";
-			this.label3.TextAlign = ContentAlignment.MiddleLeft;
+			this.companyLabel.AutoSize = true;
+			this.companyLabel.Location = new Point(223, 80);
+			this.companyLabel.Name = "companyLabel";
+			this.companyLabel.Size = new Size(19, 13);
+			this.companyLabel.TabIndex = 30;
+			this.companyLabel.Text = "label3";
+			this.companyLabel.TextAlign = ContentAlignment.MiddleLeft;
 			// 
-			// label7
+			// licenseLabel
 			// 
-			this.label7.AutoSize = true;
-			this.label7.Font = new Font(fontFamily, 8.25F);
-			this.label7.ForeColor = Color.Blue;
-			this.label7.Location = new Point(164, 150);
-			this.label7.Name = "label7";
-			this.label7.Size = new Size(19, 13);
-			this.label7.TabIndex = 31;
-			this.label7.Text = "label7";
+			this.licenseLabel.AutoSize = true;
+			this.licenseLabel.Font = new Font(fontFamily, 8.25F);
+			this.licenseLabel.ForeColor = Color.Blue;
+			this.licenseLabel.Location = new Point(164, 150);
+			this.licenseLabel.Name = "licenseLabel";
+			this.licenseLabel.Size = new Size(19, 13);
+			this.licenseLabel.TabIndex = 31;
+			this.licenseLabel.Text = "label7";
 			// 
 			// edbCaptionLabel
 			// 
@@ -326,18 +326,18 @@ namespace Dialogs
 			this.edbCaptionLabel.Text = "edbCaptionLabel";
 			this.edbCaptionLabel.TextAlign = ContentAlignment.MiddleLeft;
 			// 
-			// label12
+			// edbLimitLabel
 			// 
-			this.label12.AutoSize = true;
-			this.label12.Dock = DockStyle.Fill;
-			this.label12.Font = new Font(fontFamily, 11.25F, FontStyle.Regular, GraphicsUnit.Pixel, ((byte)(0)));
-			this.label12.ForeColor = Color.FromArgb(((int)(((byte)(0)))), ((int)(((byte)(192)))), ((int)(((byte)(0)))));
-			this.label12.Location = new Point(287, 35);
-			this.label12.Name = "label12";
-			this.label12.Size = new Size(157, 23);
-			this.label12.TabIndex = 3;
-			this.label12.Text = "label12";
-			this.label12.TextAlign = ContentAlignment.MiddleLeft;
+			this.edbLimitLabel.AutoSize = true;
+			this.edbLimitLabel.Dock = DockStyle.Fill;
+			this.edbLimitLabel.Font = new Font(fontFamily, 11.25F, FontStyle.Regular, GraphicsUnit.Pixel, ((byte)(0)));
+			this.edbLimitLabel.ForeColor = Color.FromArgb(((int)(((byte)(0)))), ((int)(((byte)(192)))), ((int)(((byte)(0)))));
+			this.edbLimitLabel.Location = new Point(287, 35);
+			this.edbLimitLabel.Name = "edbLimitLabel";
+			this.edbLimitLabel.Size = new Size(157, 23);
+			this.edbLimitLabel.TabIndex = 3;
+			this.edbLimitLabel.Text = "label12";
+			this.edbLimitLabel.TextAlign = ContentAlignment.MiddleLeft;
 			// 
 			// ostCaptionLabel
 			// 
@@ -352,18 +352,18 @@ namespace Dialogs
 			this.ostCaptionLabel.Text = "ostCaptionLabel";
 			this.ostCaptionLabel.TextAlign = ContentAlignment.MiddleLeft;
 			// 
-			// label5
+			// ostLimitLabel
 			// 
-			this.label5.AutoSize = true;
-			this.label5.Dock = DockStyle.Fill;
-			this.label5.Font = new Font(fontFamily, 11.25F, FontStyle.Regular, GraphicsUnit.Pixel, ((byte)(0)));
-			this.label5.ForeColor = Color.FromArgb(((int)(((byte)(0)))), ((int)(((byte)(192)))), ((int)(((byte)(0)))));
-			this.label5.Location = new Point(287, 60);
-			this.label5.Name = "label5";
-			this.label5.Size = new Size(157, 23);
-			this.label5.TabIndex = 5;
-			this.label5.Text = "label5";
-			this.label5.TextAlign = ContentAlignment.MiddleLeft;
+			this.ostLimitLabel.AutoSize = true;
+			this.ostLimitLabel.Dock = DockStyle.Fill;
+			this.ostLimitLabel.Font = new Font(fontFamily, 11.25F, FontStyle.Regular, GraphicsUnit.Pixel, ((byte)(0)));
+			this.ostLimitLabel.ForeColor = Color.FromArgb(((int)(((byte)(0)))), ((int)(((byte)(192)))), ((int)(((byte)(0)))));
+			this.ostLimitLabel.Location = new Point(287, 60);
+			this.ostLimitLabel.Name = "ostLimitLabel";
+			this.ostLimitLabel.Size = new Size(157, 23);
+			this.ostLimitLabel.TabIndex = 5;
+			this.ostLimitLabel.Text = "label5";
+			this.ostLimitLabel.TextAlign = ContentAlignment.MiddleLeft;
 			// 
 			// pstCaptionLabel
 			// 
@@ -378,18 +378,18 @@ namespace Dialogs
 			this.pstCaptionLabel.Text = "pstCaptionLabel";
 			this.pstCaptionLabel.TextAlign = ContentAlignment.MiddleLeft;
 			// 
-			// label15
+			// pstLimitLabel
 			// 
-			this.label15.AutoSize = true;
-			this.label15.Dock = DockStyle.Fill;
-			this.label15.Font = new Font(fontFamily, 11.25F, FontStyle.Regular, GraphicsUnit.Pixel, ((byte)(0)));
-			this.label15.ForeColor = Color.FromArgb(((int)(((byte)(0)))), ((int)(((byte)(192)))), ((int)(((byte)(0)))));
-			this.label15.Location = new Point(287, 85);
-			this.label15.Name = "label15";
-			this.label15.Size = new Size(157, 23);
-			this.label15.TabIndex = 7;
-			this.label15.Text = "label15";
-			this.label15.TextAlign = ContentAlignment.MiddleLeft;
+			this.pstLimitLabel.AutoSize = true;
+			this.pstLimitLabel.Dock = DockStyle.Fill;
+			this.pstLimitLabel.Font = new Font(fontFamily, 11.25F, FontStyle.Regular, GraphicsUnit.Pixel, ((byte)(0)));
+			this.pstLimitLabel.ForeColor = Color.FromArgb(((int)(((byte)(0)))), ((int)(((byte)(192)))), ((int)(((byte)(0)))));
+			this.pstLimitLabel.Location = new Point(287, 85);
+			this.pstLimitLabel.Name = "pstLimitLabel";
+			this.pstLimitLabel.Size = new Size(157, 23);
+			this.pstLimitLabel.TabIndex = 7;
+			this.pstLimitLabel.Text = "label15";
+			this.pstLimitLabel.TextAlign = ContentAlignment.MiddleLeft;
 			// 
 			// mboxCaptionLabel
 			// 
@@ -404,18 +404,18 @@ namespace Dialogs
 			this.mboxCaptionLabel.Text = "mboxCaptionLabel";
 			this.mboxCaptionLabel.TextAlign = ContentAlignment.MiddleLeft;
 			// 
-			// label4
+			// mboxLimitLabel
 			// 
-			this.label4.AutoSize = true;
-			this.label4.Dock = DockStyle.Fill;
-			this.label4.Font = new Font(fontFamily, 11.25F, FontStyle.Regular, GraphicsUnit.Pixel, ((byte)(0)));
-			this.label4.ForeColor = Color.FromArgb(((int)(((byte)(0)))), ((int)(((byte)(192)))), ((int)(((byte)(0)))));
-			this.label4.Location = new Point(287, 110);
-			this.label4.Name = "label4";
-			this.label4.Size = new Size(157, 23);
-			this.label4.TabIndex = 9;
-			this.label4.Text = "label4";
-			this.label4.TextAlign = ContentAlignment.MiddleLeft;
+			this.mboxLimitLabel.AutoSize = true;
+			this.mboxLimitLabel.Dock = DockStyle.Fill;
+			this.mboxLimitLabel.Font = new Font(fontFamily, 11.25F, FontStyle.Regular, GraphicsUnit.Pixel, ((byte)(0)));
+			this.mboxLimitLabel.ForeColor = Color.FromArgb(((int)(((byte)(0)))), ((int)(((byte)(192)))), ((int)(((byte)(0)))));
+			this.mboxLimitLabel.Location = new Point(287, 110);
+			this.mboxLimitLabel.Name = "mboxLimitLabel";
+			this.mboxLimitLabel.Size = new Size(157, 23);
+			this.mboxLimitLabel.TabIndex = 9;
+			this.mboxLimitLabel.Text = "label4";
+			this.mboxLimitLabel.TextAlign = ContentAlignment.MiddleLeft;
 			// 
 			// nsfCaptionLabel
 			// 
@@ -430,18 +430,18 @@ namespace Dialogs
 			this.nsfCaptionLabel.Text = "nsfCaptionLabel";
 			this.nsfCaptionLabel.TextAlign = ContentAlignment.MiddleLeft;
 			// 
-			// label9
+			// nsfLimitLabel
 			// 
-			this.label9.AutoSize = true;
-			this.label9.Dock = DockStyle.Fill;
-			this.label9.Font = new Font(fontFamily, 11.25F, FontStyle.Regular, GraphicsUnit.Pixel, ((byte)(0)));
-			this.label9.ForeColor = Color.FromArgb(((int)(((byte)(0)))), ((int)(((byte)(192)))), ((int)(((byte)(0)))));
-			this.label9.Location = new Point(287, 135);
-			this.label9.Name = "label9";
-			this.label9.Size = new Size(157, 23);
-			this.label9.TabIndex = 11;
-			this.label9.Text = "label9";
-			this.label9.TextAlign = ContentAlignment.MiddleLeft;
+			this.nsfLimitLabel.AutoSize = true;
+			this.nsfLimitLabel.Dock = DockStyle.Fill;
+			this.nsfLimitLabel.Font = new Font(fontFamily, 11.25F, FontStyle.Regular, GraphicsUnit.Pixel, ((byte)(0)));
+			this.nsfLimitLabel.ForeColor = Color.FromArgb(((int)(((byte)(0)))), ((int)(((byte)(192)))), ((int)(((byte)(0)))));
+			this.nsfLimitLabel.Location = new Point(287, 135);
+			this.nsfLimitLabel.Name = "nsfLimitLabel";
+			this.nsfLimitLabel.Size = new Size(157, 23);
+			this.nsfLimitLabel.TabIndex = 11;
+			this.nsfLimitLabel.Text = "label9";
+			this.nsfLimitLabel.TextAlign = ContentAlignment.MiddleLeft;
 			// 
 			// msgCaptionLabel
 			// 
@@ -456,18 +456,18 @@ namespace Dialogs
 			this.msgCaptionLabel.Text = "msgCaptionLabel";
 			this.msgCaptionLabel.TextAlign = ContentAlignment.MiddleLeft;
 			// 
-			// label19
+			// msgLimitLabel
 			// 
-			this.label19.AutoSize = true;
-			this.label19.Dock = DockStyle.Fill;
-			this.label19.Font = new Font(fontFamily, 11.25F, FontStyle.Regular, GraphicsUnit.Pixel, ((byte)(0)));
-			this.label19.ForeColor = Color.FromArgb(((int)(((byte)(0)))), ((int)(((byte)(192)))), ((int)(((byte)(0)))));
-			this.label19.Location = new Point(287, 160);
-			this.label19.Name = "label19";
-			this.label19.Size = new Size(157, 23);
-			this.label19.TabIndex = 13;
-			this.label19.Text = "label19";
-			this.label19.TextAlign = ContentAlignment.MiddleLeft;
+			this.msgLimitLabel.AutoSize = true;
+			this.msgLimitLabel.Dock = DockStyle.Fill;
+			this.msgLimitLabel.Font = new Font(fontFamily, 11.25F, FontStyle.Regular, GraphicsUnit.Pixel, ((byte)(0)));
+			this.msgLimitLabel.ForeColor = Color.FromArgb(((int)(((byte)(0)))), ((int)(((byte)(192)))), ((int)(((byte)(0)))));
+			this.msgLimitLabel.Location = new Point(287, 160);
+			this.msgLimitLabel.Name = "msgLimitLabel";
+			this.msgLimitLabel.Size = new Size(157, 23);
+			this.msgLimitLabel.TabIndex = 13;
+			this.msgLimitLabel.Text = "label19";
+			this.msgLimitLabel.TextAlign = ContentAlignment.MiddleLeft;
 			// 
 			// emlCaptionLabel
 			// 
@@ -482,18 +482,18 @@ namespace Dialogs
 			this.emlCaptionLabel.Text = "emlCaptionLabel";
 			this.emlCaptionLabel.TextAlign = ContentAlignment.MiddleLeft;
 			// 
-			// label27
+			// emlLimitLabel
 			// 
-			this.label27.AutoSize = true;
-			this.label27.Dock = DockStyle.Fill;
-			this.label27.Font = new Font(fontFamily, 11.25F, FontStyle.Regular, GraphicsUnit.Pixel, ((byte)(0)));
-			this.label27.ForeColor = Color.FromArgb(((int)(((byte)(0)))), ((int)(((byte)(192)))), ((int)(((byte)(0)))));
-			this.label27.Location = new Point(287, 185);
-			this.label27.Name = "label27";
-			this.label27.Size = new Size(157, 26);
-			this.label27.TabIndex = 15;
-			this.label27.Text = "label27";
-			this.label27.TextAlign = ContentAlignment.MiddleLeft;
+			this.emlLimitLabel.AutoSize = true;
+			this.emlLimitLabel.Dock = DockStyle.Fill;
+			this.emlLimitLabel.Font = new Font(fontFamily, 11.25F, FontStyle.Regular, GraphicsUnit.Pixel, ((byte)(0)));
+			this.emlLimitLabel.ForeColor = Color.FromArgb(((int)(((byte)(0)))), ((int)(((byte)(192)))), ((int)(((byte)(0)))));
+			this.emlLimitLabel.Location = new Point(287, 185);
+			this.emlLimitLabel.Name = "emlLimitLabel";
+			this.emlLimitLabel.Size = new Size(157, 26);
+			this.emlLimitLabel.TabIndex = 15;
+			this.emlLimitLabel.Text = "label27";
+			this.emlLimitLabel.TextAlign = ContentAlignment.MiddleLeft;
 			// 
 			// infoCaptionLabel1
 			// 
@@ -543,10 +543,10 @@ namespace Dialogs
 			this.Controls.Add(this.infoCaptionLabel2);
 			this.Controls.Add(this.infoValueLabel1);
 			this.Controls.Add(this.infoCaptionLabel1);
-			this.Controls.Add(this.label7);
-			this.Controls.Add(this.label3);
-			this.Controls.Add(this.label2);
-			this.Controls.Add(this.label6);
+			this.Controls.Add(this.licenseLabel);
+			this.Controls.Add(this.companyLabel);
+			this.Controls.Add(this.copyrightLabel);
+			this.Controls.Add(this.versionLabel);
 			this.Controls.Add(this.label_app_title);
 			this.Controls.Add(this.fileSupportTable);
 			this.Controls.Add(this.licenseHeaderLabel);
@@ -624,52 +624,50 @@ namespace Dialogs
 			// GetProduct() must not be null here. Without SetProduct, loading the form throws a
 			// NullReferenceException.
 			this.Text = String.Format("About {0}", GetProduct().pd_title);
-			label6.Text=String.Format("Version {0}", this.GetAssemblyVersion());
+			versionLabel.Text=String.Format("Version {0}", this.GetAssemblyVersion());
 			label_app_title.Text = GetProduct().pd_title;
-			label2.Text = this.GetAssemblyCopyright();
-			label3.Text = this.GetAssemblyCompany();
+			copyrightLabel.Text = this.GetAssemblyCopyright();
+			companyLabel.Text = this.GetAssemblyCompany();
 			// A null registered-to value is formatted as an empty string, giving "Lisense: ".
-			label7.Text = String.Format("Lisense: {0}", this.GetRegisteredTo());
-			// With no license, the limit column keeps its designer placeholder text. The value
-			// labels map to rows as label12 EDB, label5 OST, label15 PST, label4 MBOX, label9 NSF,
-			// label19 MSG and label27 EML.
+			licenseLabel.Text = String.Format("Lisense: {0}", this.GetRegisteredTo());
+			// With no license, the limit column keeps its designer placeholder text.
 			if(GetLicense() != null) {
 				// "*" means unlimited and is shown as is. Any other value gets " files" appended,
 				// so "5" shows as "5 files". A null limit shows as " files".
 				if(GetLicense().fileSupportEDB == "*") {
-					label12.Text = GetLicense().fileSupportEDB;
+					edbLimitLabel.Text = GetLicense().fileSupportEDB;
 				}else{
-					label12.Text = GetLicense().fileSupportEDB+" files";
+					edbLimitLabel.Text = GetLicense().fileSupportEDB+" files";
 				}
 				if(GetLicense().fileSupportEML == "*") {
-					label27.Text = GetLicense().fileSupportEML;
+					emlLimitLabel.Text = GetLicense().fileSupportEML;
 				}else{
-					label27.Text = GetLicense().fileSupportEML+" files";
+					emlLimitLabel.Text = GetLicense().fileSupportEML+" files";
 				}
 				if(GetLicense().fileSupportMBOX == "*") {
-					label4.Text = GetLicense().fileSupportMBOX;
+					mboxLimitLabel.Text = GetLicense().fileSupportMBOX;
 				}else{
-					label4.Text = GetLicense().fileSupportMBOX+" files";
+					mboxLimitLabel.Text = GetLicense().fileSupportMBOX+" files";
 				}
 				if(GetLicense().fileSupportMSG == "*") {
-					label19.Text = GetLicense().fileSupportMSG;
+					msgLimitLabel.Text = GetLicense().fileSupportMSG;
 				}else{
-					label19.Text = GetLicense().fileSupportMSG+" files";
+					msgLimitLabel.Text = GetLicense().fileSupportMSG+" files";
 				}
 				if(GetLicense().fileSupportNSF == "*") {
-					label9.Text = GetLicense().fileSupportNSF;
+					nsfLimitLabel.Text = GetLicense().fileSupportNSF;
 				}else{
-					label9.Text = GetLicense().fileSupportNSF+" files";
+					nsfLimitLabel.Text = GetLicense().fileSupportNSF+" files";
 				}
 				if(GetLicense().fileSupportOST == "*") {
-					label5.Text = GetLicense().fileSupportOST;
+					ostLimitLabel.Text = GetLicense().fileSupportOST;
 				}else{
-					label5.Text = GetLicense().fileSupportOST+" files";
+					ostLimitLabel.Text = GetLicense().fileSupportOST+" files";
 				}
 				if(GetLicense().fileSupportPST == "*") {
-					label15.Text = GetLicense().fileSupportPST;
+					pstLimitLabel.Text = GetLicense().fileSupportPST;
 				}else{
-					label15.Text = GetLicense().fileSupportPST+" files";
+					pstLimitLabel.Text = GetLicense().fileSupportPST+" files";
 				}
 			}
 		}
