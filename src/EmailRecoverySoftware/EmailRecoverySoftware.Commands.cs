@@ -38,10 +38,9 @@ namespace EmailRecoverySoftware
 					{
 						text = text.Substring(index);
 						index = 0;
-						string remaining = text;
-						for (int k = 0; k < remaining.Length; k++)
+						for (int k = 0; k < text.Length; k++)
 						{
-							char ch = remaining[k];
+							char ch = text[k];
 							// The number continues through digits and the listed separator
 							// characters, including the non-breaking space and the two restored
 							// sequences. The first other character ends it.
@@ -60,10 +59,7 @@ namespace EmailRecoverySoftware
 					firstNumber = firstNumber.Trim();
 					if (text.Length > index)
 					{
-						if (text.Length > index)
-						{
-							text = text.Substring(index);
-						}
+						text = text.Substring(index);
 						// The second number is searched from the first 'M' after the first number,
 						// when there is one. At position 0 the text is kept as is.
 						index = text.IndexOfAny(new char[] { 'M' });
@@ -78,10 +74,9 @@ namespace EmailRecoverySoftware
 						if (index >= 0 && string.IsNullOrEmpty(secondNumber))
 						{
 							text = text.Substring(index);
-							string rest = text;
-							for (int k2 = 0; k2 < rest.Length; k2++)
+							for (int k2 = 0; k2 < text.Length; k2++)
 							{
-								char ch2 = rest[k2];
+								char ch2 = text[k2];
 								if (!char.IsDigit(ch2) && ch2.ToString() != StringHelpers.StringTable.WBvYS9Ip7h(412) && ch2.ToString() != StringHelpers.StringTable.WBvYS9Ip7h(1634) && ch2.ToString() != StringHelpers.StringTable.WBvYS9Ip7h(221948) && ch2.ToString() != StringHelpers.StringTable.WBvYS9Ip7h(233400) && ch2.ToString() != StringHelpers.StringTable.WBvYS9Ip7h(213052) && ch2.ToString() != StringHelpers.StringTable.WBvYS9Ip7h(1640) && ch2.ToString() != StringHelpers.StringTable.WBvYS9Ip7h(1508) && ch2.ToString() != StringHelpers.StringTable.WBvYS9Ip7h(233406) && ch2.ToString() != StringHelpers.StringTable.WBvYS9Ip7h(233412) && ch2.ToString() != StringHelpers.StringTable.WBvYS9Ip7h(233418) && ch2.ToString() != StringHelpers.StringTable.WBvYS9Ip7h(233424) && ch2.ToString() != StringHelpers.StringTable.WBvYS9Ip7h(233430) && ch2.ToString() != StringHelpers.StringTable.WBvYS9Ip7h(233436) && ch2.ToString() != StringHelpers.StringTable.WBvYS9Ip7h(211834) && ch2.ToString() != StringHelpers.StringTable.WBvYS9Ip7h(204412) && ch2.ToString() != nbsp && ch2.ToString() != StringHelpers.StringTable.WBvYS9Ip7h(1622) && ch2.ToString() != StringHelpers.StringTable.WBvYS9Ip7h(1628))
 								{
 									break;
@@ -517,7 +512,7 @@ namespace EmailRecoverySoftware
 					}
 					else
 					{
-						encodedWord.Append('_' == current ? current : current);
+						encodedWord.Append(current);
 					}
 					pos++;
 				}
@@ -554,8 +549,7 @@ namespace EmailRecoverySoftware
 			{
 				byte current = bytes[readPos];
 				char[] hexChars = new char[2];
-				byte code = current;
-				switch (code)
+				switch (current)
 				{
 					case 61:
 						// An '=' in the last two bytes cannot be followed by two hex digits, so it

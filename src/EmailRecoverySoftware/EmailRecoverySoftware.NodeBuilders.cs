@@ -300,8 +300,7 @@ namespace EmailRecoverySoftware
                 {
                     // After the suffix is added, the node text no longer matches its key, which
                     // stays the bare display name.
-                    TreeNode tempNode = this.tempNode;
-                    tempNode.Text = tempNode.Text + " [" + this.countmessage.ToString() + "]";
+                    this.tempNode.Text = this.tempNode.Text + " [" + this.countmessage.ToString() + "]";
                 }
             }
         }
@@ -345,8 +344,7 @@ namespace EmailRecoverySoftware
                 // messages shows as "Sent [3]".
                 if (this.countmessage != 0)
                 {
-                    TreeNode tempNode = this.tempNode;
-                    tempNode.Text = tempNode.Text + " [" + this.countmessage.ToString() + "]";
+                    this.tempNode.Text = this.tempNode.Text + " [" + this.countmessage.ToString() + "]";
                 }
             }
         }

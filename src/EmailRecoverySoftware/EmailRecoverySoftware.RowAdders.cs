@@ -26,7 +26,6 @@ namespace EmailRecoverySoftware
 			}
 		}
 
-		[CompilerGenerated]
 		private sealed class RowAdder
 		{
 			public NotesProgressUpdater NotesProgress;
@@ -45,7 +44,6 @@ namespace EmailRecoverySoftware
 			}
 		}
 
-		[CompilerGenerated]
 		private sealed class NotesMaximumUpdater
 		{
 			public Domino.NotesViewEntryCollection notesViewCollection;
@@ -62,7 +60,6 @@ namespace EmailRecoverySoftware
 			}
 		}
 
-		[CompilerGenerated]
 		private sealed class NotesRowAdder
 		{
 			public NotesMaximumUpdater MaxUpdater;
@@ -79,7 +76,6 @@ namespace EmailRecoverySoftware
 			}
 		}
 
-		[CompilerGenerated]
 		private sealed class NotesMaxSetter
 		{
 			public Domino.NotesViewEntryCollection notesViewCollection;
@@ -96,13 +92,11 @@ namespace EmailRecoverySoftware
 			}
 		}
 
-		[CompilerGenerated]
 		private sealed class RowCounter
 		{
 			public int rowCount;
 		}
 
-		[CompilerGenerated]
 		private sealed class MailRowFormatter
 		{
 			public RowCounter RowCounter;
@@ -123,13 +117,11 @@ namespace EmailRecoverySoftware
 			}
 		}
 
-		[CompilerGenerated]
 		private sealed class FolderHolder
 		{
 			public FolderInfo folderInfo;
 		}
 
-		[CompilerGenerated]
 		private sealed class FolderMessageCounter
 		{
 			public FolderHolder FolderHolder;
@@ -144,11 +136,10 @@ namespace EmailRecoverySoftware
 				// One more than the message count, so a folder with zero messages still gets a
 				// maximum of 1 and indices 0 through Count fit; for 40 messages the maximum is 41.
 				MainForm.progressBar.Maximum = messageInfoCollection.Count + 1;
-				MainForm.statusLabel.Text = "Scanning Mail - " + FolderHolder.folderInfo.RetrieveFullPath().ToString() + " - Deleted Mail/s";
+				MainForm.statusLabel.Text = "Scanning Mail - " + FolderHolder.folderInfo.RetrieveFullPath() + " - Deleted Mail/s";
 			}
 		}
 
-		[CompilerGenerated]
 		private sealed class MessageCounterState
 		{
 			public int Index;
@@ -156,7 +147,6 @@ namespace EmailRecoverySoftware
 			public int counter;
 		}
 
-		[CompilerGenerated]
 		private sealed class MessageRowAdder
 		{
 			public MessageCounterState CounterState;
@@ -186,21 +176,11 @@ namespace EmailRecoverySoftware
 				// the prior message while the bar advances.
 				if (message.Subject != null)
 				{
-					FolderMessageCounter.MainForm.statusLabel.Text = string.Concat(new object[]
-						{
-							"Scanning Mail - ",
-							CounterState.Index,
-							"/",
-							CounterState.counter,
-							" - ",
-							message.Subject.ToString(),
-							" - Deleted Mail/s"
-						});
+					FolderMessageCounter.MainForm.statusLabel.Text = "Scanning Mail - " + CounterState.Index + "/" + CounterState.counter + " - " + message.Subject + " - Deleted Mail/s";
 				}
 			}
 		}
 
-		[CompilerGenerated]
 		private sealed class AttachmentAdder
 		{
 			public AttachmentList atlist;
@@ -216,13 +196,11 @@ namespace EmailRecoverySoftware
 			}
 		}
 
-		[CompilerGenerated]
 		private sealed class HeaderHolder
 		{
 			public ExMailHeaderClass messageHeader;
 		}
 
-		[CompilerGenerated]
 		private sealed class MailDisplayUpdater
 		{
 			public HeaderHolder HeaderHolder;
@@ -261,13 +239,11 @@ namespace EmailRecoverySoftware
 			}
 		}
 
-		[CompilerGenerated]
 		private sealed class EsentSessionHolder
 		{
 			public JET_SESID session;
 		}
 
-		[CompilerGenerated]
 		private sealed class TableRowFormatter
 		{
 			public EsentSessionHolder SessionHolder;
@@ -279,17 +255,15 @@ namespace EmailRecoverySoftware
 			{
 				// Every formatter result goes through CleanText before it is returned, so callers
 				// get the cleaned string rather than the raw column text.
-				return EmailRecoverySoftware.CleanText(formatter.Invoke(SessionHolder.session, this.table));
+				return EmailRecoverySoftware.CleanText(formatter(SessionHolder.session, this.table));
 			}
 		}
 
-		[CompilerGenerated]
 		private sealed class EsentSessionContext
 		{
 			public JET_SESID session;
 		}
 
-		[CompilerGenerated]
 		private sealed class TableQueryFormatter
 		{
 			public EsentSessionContext EsentSessionContext;
@@ -299,11 +273,10 @@ namespace EmailRecoverySoftware
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			public string FormatQueryResult(Func<JET_SESID, JET_TABLEID, string> formatter)
 			{
-				return EmailRecoverySoftware.CleanText(formatter.Invoke(EsentSessionContext.session, this.table));
+				return EmailRecoverySoftware.CleanText(formatter(EsentSessionContext.session, this.table));
 			}
 		}
 
-		[CompilerGenerated]
 		private sealed class ColumnStringReader
 		{
 			public Encoding encoding;
@@ -319,7 +292,6 @@ namespace EmailRecoverySoftware
 			}
 		}
 
-		[CompilerGenerated]
 		private sealed class TableSessionFormatter
 		{
 			public Table table;
@@ -331,7 +303,7 @@ namespace EmailRecoverySoftware
 			{
 				// Reads with the form's MailSession rather than a captured session, so it uses
 				// whichever session the form holds when it is invoked.
-				return EmailRecoverySoftware.CleanText(formatter.Invoke(MainForm.MailSession, this.table));
+				return EmailRecoverySoftware.CleanText(formatter(MainForm.MailSession, this.table));
 			}
 		}
 	}

@@ -323,7 +323,7 @@ namespace EmailRecoverySoftware
                 // is skipped, so a null subject never throws from ToString.
                 if (subject != null)
                 {
-                    Folder.Owner.statusLabel.Text = global::StringHelpers.StringTable.WBvYS9Ip7h(222456) + Counters.countj + global::StringHelpers.StringTable.WBvYS9Ip7h(1700) + Counters.counter + global::StringHelpers.StringTable.WBvYS9Ip7h(1858) + subject.ToString() + global::StringHelpers.StringTable.WBvYS9Ip7h(1816);
+                    Folder.Owner.statusLabel.Text = global::StringHelpers.StringTable.WBvYS9Ip7h(222456) + Counters.countj + global::StringHelpers.StringTable.WBvYS9Ip7h(1700) + Counters.counter + global::StringHelpers.StringTable.WBvYS9Ip7h(1858) + subject + global::StringHelpers.StringTable.WBvYS9Ip7h(1816);
                 }
             }
         }
@@ -371,7 +371,7 @@ namespace EmailRecoverySoftware
                 Folder.Owner.progressBar.Value = Counters.countj;
                 if (subject != null)
                 {
-                    Folder.Owner.statusLabel.Text = global::StringHelpers.StringTable.WBvYS9Ip7h(222456) + Counters.countj + global::StringHelpers.StringTable.WBvYS9Ip7h(1700) + Counters.counter + global::StringHelpers.StringTable.WBvYS9Ip7h(1858) + subject.ToString() + global::StringHelpers.StringTable.WBvYS9Ip7h(1816);
+                    Folder.Owner.statusLabel.Text = global::StringHelpers.StringTable.WBvYS9Ip7h(222456) + Counters.countj + global::StringHelpers.StringTable.WBvYS9Ip7h(1700) + Counters.counter + global::StringHelpers.StringTable.WBvYS9Ip7h(1858) + subject + global::StringHelpers.StringTable.WBvYS9Ip7h(1816);
                 }
             }
         }
@@ -421,7 +421,7 @@ namespace EmailRecoverySoftware
                 // only the status text.
                 if (message.MainEntity != null && message.MainEntity.Subject != null)
                 {
-                    Folder.Owner.statusLabel.Text = global::StringHelpers.StringTable.WBvYS9Ip7h(222456) + Counters.countj + global::StringHelpers.StringTable.WBvYS9Ip7h(1700) + Counters.counter + global::StringHelpers.StringTable.WBvYS9Ip7h(1858) + message.MainEntity.Subject.ToString() + global::StringHelpers.StringTable.WBvYS9Ip7h(1816);
+                    Folder.Owner.statusLabel.Text = global::StringHelpers.StringTable.WBvYS9Ip7h(222456) + Counters.countj + global::StringHelpers.StringTable.WBvYS9Ip7h(1700) + Counters.counter + global::StringHelpers.StringTable.WBvYS9Ip7h(1858) + message.MainEntity.Subject + global::StringHelpers.StringTable.WBvYS9Ip7h(1816);
                 }
             }
         }

@@ -275,8 +275,6 @@ namespace EmailRecoverySoftware
 					TreeNode folderTreeNode = current.FolderTreeNode;
 					if (this.folderTreeView.SelectedNode == folderTreeNode)
 					{
-						current.CLSTYPE.ToString();
-						current.FOLDER_NAME.ToString().ToLower();
 						this.selectedFolder = current;
 						break;
 					}
@@ -293,7 +291,6 @@ namespace EmailRecoverySoftware
 					this.messageHeaders = this.selectedFolder.MessageHeaderList;
 					this.messageList.AddObjects(this.selectedFolder.MessageHeaderList);
 				}
-				this.displayedHeaders = new List<ExMailHeaderClass>();
 				// This holds the same list instance as the folder, so changes made through it also
 				// change the folder's cached headers.
 				this.displayedHeaders = this.selectedFolder.MessageHeaderList;

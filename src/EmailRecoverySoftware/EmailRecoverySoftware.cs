@@ -43,8 +43,8 @@ namespace EmailRecoverySoftware
                 Func<JET_SESID, JET_TABLEID, string> GetdataBytes = null;
 
                 var columnid = column.Columnid;
-                // Code page 1200 is UTF-16; every other code page is read as ASCII.
-                var encoding = (int)column.Cp == 1200 ? Encoding.Unicode : Encoding.ASCII;
+                // The Unicode code page is UTF-16; every other code page is read as ASCII.
+                var encoding = column.Cp == JET_CP.Unicode ? Encoding.Unicode : Encoding.ASCII;
 
                 if (column.Name == "TemplateId" || column.Name == "Objid" || column.Name == "Entryid" || column.Name == "Name")
                 {
@@ -283,7 +283,7 @@ namespace EmailRecoverySoftware
                             var columnid = column.Columnid;
                             if (column.Name == "Name")
                             {
-                                var encoding = (int)column.Cp == 1200 ? Encoding.Unicode : Encoding.ASCII;
+                                var encoding = column.Cp == JET_CP.Unicode ? Encoding.Unicode : Encoding.ASCII;
 
                                 Func<JET_SESID, JET_TABLEID, string> GetdataString = null;
                                 valueUpdaters.Add(GetdataString ?? (GetdataString = (sessionid, tableid) => Api.RetrieveColumnAsString(sessionid, tableid, columnid, encoding))
@@ -398,21 +398,21 @@ namespace EmailRecoverySoftware
         /// three get 4/15 each. For a width of 600 that is 40, 40, 40, 160, 160, 160, which adds up
         /// to 600.
         /// </summary>
-        private void ResizeListColumns(FastObjectListView dataGriViewField)
+        private void ResizeListColumns(FastObjectListView listView)
         {
             // The content-based sizing is overwritten right away for columns 0 to 5. It still
             // affects any further columns.
-            dataGriViewField.AutoResizeColumns(ColumnHeaderAutoResizeStyle.ColumnContent);
+            listView.AutoResizeColumns(ColumnHeaderAutoResizeStyle.ColumnContent);
 
             // The result is kept at 1 or more so that narrow views never get zero-width columns.
-            int width = dataGriViewField.Width / 15 == 0 ? 1 : dataGriViewField.Width / 15;
+            int width = listView.Width / 15 == 0 ? 1 : listView.Width / 15;
 
-            dataGriViewField.Columns[0].Width = width;
-            dataGriViewField.Columns[1].Width = width;
-            dataGriViewField.Columns[2].Width = width;
-            dataGriViewField.Columns[3].Width = width * 4;
-            dataGriViewField.Columns[4].Width = width * 4;
-            dataGriViewField.Columns[5].Width = width * 4;
+            listView.Columns[0].Width = width;
+            listView.Columns[1].Width = width;
+            listView.Columns[2].Width = width;
+            listView.Columns[3].Width = width * 4;
+            listView.Columns[4].Width = width * 4;
+            listView.Columns[5].Width = width * 4;
         }
 
         /// <summary>
