@@ -9,7 +9,7 @@ using MainForm = EmailRecoverySoftware.EmailRecoverySoftware;
 
 namespace Tests
 {
-    /// <summary>Start, licence state, Activate, About, links and Quit/Exit: issue "Build, start, CI".</summary>
+    /// <summary>Start, licence state, Activate, About, links and Quit/Exit.</summary>
     public class MainWindowTests
     {
         /// <summary>Runs Program.Main; continue closes the evaluation dialog and then acts on the main window.</summary>

@@ -599,8 +599,7 @@ namespace Dialogs
 		}
 		
 		public string GetAssemblyVersion() {
-			string app_version_info = System.Reflection.Assembly.GetExecutingAssembly().GetName().Version.ToString();
-			return app_version_info;
+			return System.Reflection.Assembly.GetExecutingAssembly().GetName().Version.ToString();
 		}
 		
 		public string GetAssemblyCopyright() {

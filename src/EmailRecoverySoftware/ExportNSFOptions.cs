@@ -30,7 +30,6 @@ namespace EmailRecoverySoftware
                     var receivedate = "";
                     var sentdate = "";
                     var msgSubject = String.Empty;
-                    var messagetextvalue = "";
                     var messagetext = "";
                     var msgDisplayTo = "";
                     var msgDisplayCC = "";
@@ -81,8 +80,7 @@ namespace EmailRecoverySoftware
                         receivedate = sentdate = msgSubject = msgDisplayTo = msgDisplayCC = msgBody = "";
                         NotesViewEntry ve = collection.GetNthEntry(rowCount);
                         NotesDocument doc = ve.Document;
-                        var notesItems = doc.Items;
-                        Array items = (Array)notesItems;
+                        Array items = (Array)doc.Items;
                         // An item that this document lacks leaves its variable empty. When the
                         // same name occurs more than once, the last item seen wins. Whichever of
                         // Body or HTML_Body comes later in the item order sets msgBody.
@@ -107,8 +105,7 @@ namespace EmailRecoverySoftware
                             // receiveddate feeds StartDate and createddate feeds DueDate below.
                             if (subitem.Name == "receiveddate")
                             {
-                                messagetextvalue = subitem.Text;
-                                receivedate = messagetextvalue;
+                                receivedate = subitem.Text;
                             }
                             if (subitem.Name == "createddate")
                             {
@@ -127,10 +124,6 @@ namespace EmailRecoverySoftware
                                 msgBody = subitem.Text;
 
 
-                            }
-                            if (subitem.Name == "Body")
-                            {
-                                msgBody = subitem.Text;
                             }
                         }
                         if (saveFormat == "PST")
@@ -180,7 +173,6 @@ namespace EmailRecoverySoftware
                                             {
                                                 object[] val = (object[])subitem.Values;
                                                 messagetext = messagetext + val[0].ToString() + "</br>";
-                                                string fff1 = val[0].ToString();
                                                 // Each entry gets its own folder, so attachments
                                                 // with the same name in different entries do not
                                                 // overwrite each other. tempPath "C:\t\" with row 3
@@ -297,7 +289,6 @@ namespace EmailRecoverySoftware
                                             {
                                                 object[] val = (object[])subitem.Values;
                                                 messagetext = messagetext + val[0].ToString() + "</br>";
-                                                string fff1 = val[0].ToString();
                                                 string tmppath = tempPath + rowCount.ToString();
                                                 System.IO.Directory.CreateDirectory(tmppath);
                                                 string fpath = AttachmentPath(tmppath, val[0].ToString());
@@ -365,7 +356,7 @@ namespace EmailRecoverySoftware
             }
             catch (Exception ex)
             {
-                MessageBox.Show(ex.Message.ToString());
+                MessageBox.Show(ex.Message);
  
             }
         } 
@@ -482,7 +473,6 @@ namespace EmailRecoverySoftware
                                         {
                                             object[] val = (object[])subitem.Values;
                                             messagetext = messagetext + val[0].ToString() + "</br>";
-                                            string fff1 = val[0].ToString();
                                             // Attachments use the same per-row temp folder and
                                             // safety check as in exportTaskView.
                                             string tmppath = tempPath + rowCount.ToString();
@@ -577,7 +567,6 @@ namespace EmailRecoverySoftware
                                         {
                                             object[] val = (object[])subitem.Values;
                                             messagetext = messagetext + val[0].ToString() + "</br>";
-                                            string fff1 = val[0].ToString();
                                             string tmppath = tempPath + rowCount.ToString();
                                             System.IO.Directory.CreateDirectory(tmppath);
                                             string fpath = AttachmentPath(tmppath, val[0].ToString());
@@ -641,7 +630,7 @@ namespace EmailRecoverySoftware
             catch (Exception ex)
             {
                 // This is the only error shown to the user. Errors inside an entry never reach it.
-                MessageBox.Show(ex.Message.ToString());
+                MessageBox.Show(ex.Message);
             }
         }
 
