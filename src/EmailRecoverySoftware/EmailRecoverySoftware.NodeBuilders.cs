@@ -184,11 +184,11 @@ namespace EmailRecoverySoftware
             {
                 // Image index 14 is fixed for file entries, unlike folder entries, whose index
                 // comes from GetFolderImageIndex.
-                TreeNode e = this.TempAdder.myNode.Nodes.Add(this.theFile.Name, this.theFile.Name, 14, 14);
+                TreeNode fileNode = this.TempAdder.myNode.Nodes.Add(this.theFile.Name, this.theFile.Name, 14, 14);
                 // A new clsFolderList is stored on TempAdder, replacing the previous one, so that
                 // field always refers to the most recently imported file.
                 this.TempAdder.temp = new clsFolderList();
-                this.TempAdder.temp.TreeNode = e;
+                this.TempAdder.temp.TreeNode = fileNode;
                 // Every file imported through this path is tagged as "PST", whatever its
                 // extension.
                 this.TempAdder.temp.type = "PST";
