@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -24,7 +25,7 @@ namespace Tests
                 inbox.AddSubFolder("Projects").AddMessage(new MapiMessage { Subject = "Three", Body = "third" });
                 store.RootFolder.AddSubFolder("Tasks", "IPF.Task");
             }
-            string output = MailData.NewFolder();
+            string output = MailData.NewFolder(), pstOutput = MailData.NewFolder();
             Ui.Run(() =>
             {
                 MainForm main = MainWindowTests.ShowMainWindow();
@@ -43,19 +44,23 @@ namespace Tests
 
                 root.Nodes[0].Checked = false;
                 root.Nodes[1].Checked = false;
-                string done = null;
-                Ui.When<EmailRecoverySoftware.SaveostpstOptions>(dialog =>
+                foreach (var export in new[] { Tuple.Create("BIN", output), Tuple.Create("PST", pstOutput) })
                 {
-                    Ui.Find<ComboBox>(dialog, "formatBox").Text = "BIN";
-                    Ui.Find<TextBox>(dialog, "destinationBox").Text = output;
-                    Ui.WhenMessage(text => { done = text; Ui.When<EmailRecoverySoftware.SaveostpstOptions>(d => d.Close()); });
-                    Ui.Find<Button>(dialog, "startButton").PerformClick();
-                });
-                Ui.Click(main, "saveMenuItem");
-                Assert.Equal("Export is done.", done);
+                    string done = null;
+                    Ui.When<EmailRecoverySoftware.SaveostpstOptions>(dialog =>
+                    {
+                        Ui.Find<ComboBox>(dialog, "formatBox").Text = export.Item1;
+                        Ui.Find<TextBox>(dialog, "destinationBox").Text = export.Item2;
+                        Ui.WhenMessage(text => { done = text; Ui.When<EmailRecoverySoftware.SaveostpstOptions>(d => d.Close()); });
+                        Ui.Find<Button>(dialog, "startButton").PerformClick();
+                    });
+                    Ui.Click(main, "saveMenuItem");
+                    Assert.Equal("Export is done.", done);
+                }
                 main.Close();
             });
             Assert.Equal("Three_1.bin", Path.GetFileName(Directory.GetFiles(output).Single()));
+            Assert.Equal("mail.pst", Path.GetFileName(Directory.GetFiles(pstOutput).Single()));
         }
 
         [Fact]

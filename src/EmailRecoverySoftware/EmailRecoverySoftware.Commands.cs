@@ -228,7 +228,7 @@ namespace EmailRecoverySoftware
 				saveostpstOptions.treeView = folderTreeView;
 				saveostpstOptions.pd = product;
 				// The first type reads from ostFilePath, the other from pstFilePath. Both
-				// name the destination store after ostFilePath.
+				// name the destination store after the file they read.
 				if (operationType == StringHelpers.StringTable.WBvYS9Ip7h(204450))
 				{
 					saveostpstOptions.SourceOSTPath = ostFilePath;
@@ -252,7 +252,7 @@ namespace EmailRecoverySoftware
 				else
 				{
 					saveostpstOptions.SourceOSTPath = pstFilePath;
-					saveostpstOptions.DestinationStoreName = Path.GetFileNameWithoutExtension(ostFilePath);
+					saveostpstOptions.DestinationStoreName = Path.GetFileNameWithoutExtension(pstFilePath);
 					if (license != null)
 					{
 						if (license.fileSupportPST == StringHelpers.StringTable.WBvYS9Ip7h(5266))
