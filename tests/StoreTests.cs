@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -44,19 +43,17 @@ namespace Tests
 
                 root.Nodes[0].Checked = false;
                 root.Nodes[1].Checked = false;
-                foreach (var export in new[] { Tuple.Create("BIN", output), Tuple.Create("PST", pstOutput) })
+                string done = null;
+                Ui.When<EmailRecoverySoftware.SaveostpstOptions>(dialog =>
                 {
-                    string done = null;
-                    Ui.When<EmailRecoverySoftware.SaveostpstOptions>(dialog =>
-                    {
-                        Ui.Find<ComboBox>(dialog, "formatBox").Text = export.Item1;
-                        Ui.Find<TextBox>(dialog, "destinationBox").Text = export.Item2;
-                        Ui.WhenMessage(text => { done = text; Ui.When<EmailRecoverySoftware.SaveostpstOptions>(d => d.Close()); });
-                        Ui.Find<Button>(dialog, "startButton").PerformClick();
-                    });
-                    Ui.Click(main, "saveMenuItem");
-                    Assert.Equal("Export is done.", done);
-                }
+                    Ui.Find<ComboBox>(dialog, "formatBox").Text = "BIN";
+                    Ui.Find<TextBox>(dialog, "destinationBox").Text = output;
+                    Ui.WhenMessage(text => { done = text; Ui.When<EmailRecoverySoftware.SaveostpstOptions>(d => d.Close()); });
+                    Ui.Find<Button>(dialog, "startButton").PerformClick();
+                });
+                Ui.Click(main, "saveMenuItem");
+                Assert.Equal("Export is done.", done);
+                ExportTests.Export(main, "PST", pstOutput);
                 main.Close();
             });
             Assert.Equal("Three_1.bin", Path.GetFileName(Directory.GetFiles(output).Single()));
